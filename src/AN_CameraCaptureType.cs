@@ -1,0 +1,4 @@
+public enum AN_CameraCaptureType {
+	Thumbnail,
+	FullSizePhoto
+}

@@ -1,0 +1,5 @@
+public enum AN_InAppType {
+	Consumable,
+	NonConsumable,
+	Subscription
+}

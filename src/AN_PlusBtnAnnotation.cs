@@ -1,0 +1,5 @@
+public enum AN_PlusBtnAnnotation {
+	ANNOTATION_NONE,
+	ANNOTATION_BUBBLE,
+	ANNOTATION_INLINE
+}

@@ -1,0 +1,6 @@
+public enum AN_PlusBtnSize {
+	SIZE_SMALL,
+	SIZE_MEDIUM,
+	SIZE_TALL,
+	SIZE_STANDARD
+}

@@ -1,0 +1,5 @@
+public enum AN_PushNotificationService {
+	Google,
+	OneSignal,
+	Parse
+}

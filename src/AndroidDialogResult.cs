@@ -1,0 +1,8 @@
+public enum AndroidDialogResult {
+	YES,
+	NO,
+	RATED,
+	REMIND,
+	DECLINED,
+	CLOSED
+}

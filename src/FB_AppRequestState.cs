@@ -1,0 +1,4 @@
+public enum FB_AppRequestState {
+	Pending,
+	Deleted
+}

@@ -1,0 +1,4 @@
+public enum FB_Gender {
+	Male = 1,
+	Female = 2
+}

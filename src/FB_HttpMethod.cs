@@ -1,0 +1,5 @@
+public enum FB_HttpMethod {
+	GET,
+	POST,
+	DELETE
+}

@@ -1,0 +1,4 @@
+public enum FB_PermissionStatus {
+	Granted,
+	Declined
+}

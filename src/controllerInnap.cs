@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class controllerInnap : MonoBehaviour {
+	
+	void Start () {
+		
+		if (!mt.innapEnable) {
+			gameObject.SetActive (false);
+		}
+	}
+
+	void Update () {
+
+	}
+}
