@@ -136,6 +136,19 @@ public class Billing_Manager : MonoBehaviour {
         }
     }
 
+    public static bool isSuccess { get { return Instance != null && Instance.IsSuccess; } }
+
+    public static void Purchase(SKU sku)
+    {
+        if (Instance != null)
+            Instance.Purchase(sku.ToString());
+    }
+
+    public static void ConsumePurchase(SKU sku)
+    {
+        Purchase(sku);
+    }
+
 	//Методы для начисления наград за покупки
     void PurchaseApply(string sku)
     {

@@ -142,7 +142,7 @@ public class ball : MonoBehaviour
     {
         if (obj.tag == "star")
         {
-            if (mt.player == EPlayer.Self)
+            if (mt.player == mt.eplayer.player1)
             {
                 // Instantiate copies a new GameObject, which also leaves the original empty "star"
                 // object in the scene.
@@ -210,11 +210,11 @@ public class ball : MonoBehaviour
                 // Touching vorota1 gives the goal to player2, and vorota2 gives it to player1.
                 if (obj.tag == "vorota1")
                 {
-                    if (mt.player == EPlayer.Self || mt.mode == gameModes.emodes.ai || mt.mode == gameModes.emodes.twoplayers)
+                    if (mt.player == mt.eplayer.player1 || mt.mode == gameModes.emodes.ai || mt.mode == gameModes.emodes.twoplayers)
                     {
                         // Only the local player on a networked game marks the goal as their own;
                         // in ai or twoplayers mode the goal is set with false.
-                        if(mt.player == EPlayer.Self && mt.mode != gameModes.emodes.ai && mt.mode != gameModes.emodes.twoplayers)
+                        if(mt.player == mt.eplayer.player1 && mt.mode != gameModes.emodes.ai && mt.mode != gameModes.emodes.twoplayers)
                         mt.mscript.SetGoal(mt.eplayer.player2, true);
 
                         if(mt.mode == gameModes.emodes.ai || mt.mode == gameModes.emodes.twoplayers || mt.AI)
@@ -226,9 +226,9 @@ public class ball : MonoBehaviour
                 }
                 if (obj.tag == "vorota2")
                 {
-                    if (mt.player == EPlayer.Self || mt.mode == gameModes.emodes.ai || mt.mode == gameModes.emodes.twoplayers)
+                    if (mt.player == mt.eplayer.player1 || mt.mode == gameModes.emodes.ai || mt.mode == gameModes.emodes.twoplayers)
                     {
-                        if (mt.player == EPlayer.Self && mt.mode != gameModes.emodes.ai && mt.mode != gameModes.emodes.twoplayers)
+                        if (mt.player == mt.eplayer.player1 && mt.mode != gameModes.emodes.ai && mt.mode != gameModes.emodes.twoplayers)
                             mt.mscript.SetGoal(mt.eplayer.player1, true);
                         
                         if (mt.mode == gameModes.emodes.ai || mt.mode == gameModes.emodes.twoplayers || mt.AI)

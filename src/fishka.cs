@@ -519,7 +519,7 @@ public class fishka : MonoBehaviour {
                 if (!mt.mscript.goal && !mt.findVel) {
                     if (mt.mscript.teleportPositions.Count == 0) {
                         if (mt.player == mt.eplayer.player1 || mt.AI || mt.mode == gameModes.emodes.twoplayers) {
-                            mt.mscript.SetToPosFree(gameObject, true);
+                            mt.mscript.SetToPosFree(gameObject, true, false);
                         }
                     }
                 }

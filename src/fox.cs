@@ -223,6 +223,7 @@ public class fox : MonoBehaviour
         InvokeRepeating("Ping", 5, 5);
         //Client
         mt.fox = GetComponent<fox>();
+        Connection();
     }
 
     public void Connection()
@@ -853,7 +854,10 @@ public class fox : MonoBehaviour
             data.PutUtfString("login", loggedData.GetUtfString("login"));
             data.PutUtfString("pass", loggedData.GetUtfString("pass"));
             data.PutUtfString("name", loggedData.GetUtfString("name"));
+            PlayerPrefs.SetString("loginto", loggedData.GetUtfString("login"));
+            PlayerPrefs.SetString("passto", loggedData.GetUtfString("pass"));
         }
+        GetAllSaveData();
 
         OnLoginAction(data);
     }
@@ -944,7 +948,6 @@ public class fox : MonoBehaviour
             isConnnected = true;
             OnConnectionToServer(true);
             print("Conntected to server");
-            if (isLogin)
             {
                 string login = PlayerPrefs.GetString("loginto");
                 string pass = PlayerPrefs.GetString("passto");

@@ -4,7 +4,7 @@ public class inapp_pattern : MonoBehaviour {
 	
 	public string id;
 
-	public billing_manager.SKU sku;
+	public Billing_Manager.SKU sku;
 	public iosBilling.SKU skuIOS;
 	public GameObject button;
 	public TextMesh button_text;
@@ -14,7 +14,7 @@ public class inapp_pattern : MonoBehaviour {
 	public AudioClip sound;
 
 	void Start () {
-		if (billing_manager.isSuccess) {
+		if (Billing_Manager.isSuccess) {
 			if(SA_Singleton<AndroidInAppPurchaseManager>.Instance.Inventory.Products.Count > 0)
 				button_text.text = SA_Singleton<AndroidInAppPurchaseManager>.Instance.Inventory.GetProductDetails (sku.ToString()).LocalizedPrice + " " + SA_Singleton<AndroidInAppPurchaseManager>.Instance.Inventory.GetProductDetails (sku.ToString()).PriceCurrencyCode;
 
@@ -35,14 +35,14 @@ public class inapp_pattern : MonoBehaviour {
 			RaycastHit2D hit = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint (Input.mousePosition),Vector3.forward);
 			if (hit.collider != null) {
 				if (hit.collider.gameObject == button) {
-					if (billing_manager.isSuccess) {
+					if (Billing_Manager.isSuccess) {
 						if(sound != null)
 							AudioSource.PlayClipAtPoint(sound, Vector3.zero,0.3f );
 						button.GetComponent<Animator>().SetTrigger("push");
 						if (!isConsume) {
-								billing_manager.Purchase (sku);
+								Billing_Manager.Purchase (sku);
 						} else {
-								billing_manager.ConsumePurchase (sku);
+								Billing_Manager.ConsumePurchase (sku);
 						}
 					} else {
 						button.GetComponent<Animator>().SetTrigger("error");

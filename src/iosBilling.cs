@@ -96,24 +96,24 @@ public class iosBilling : MonoBehaviour {
 		PlayerPrefs.SetInt ("editor_lock", 1);
 		if (ID == SKU.funnypack.ToString ()) {
 			
-			billing_manager.GetFunny();
+			Billing_Manager.GetFunny();
 			mt.AddMoney(100000);
 		} 
 		if (ID == SKU.premiumpack.ToString ()) {
 
-			billing_manager.GetPremium();
+			Billing_Manager.GetPremium();
 			mt.AddMoney(150000);
 		} 
 		if (ID == SKU.startuppack.ToString ()) {
 
-			billing_manager.GetStartUp();
+			Billing_Manager.GetStartUp();
 			mt.AddMoney(50000);
 			mt.AddHints(20);
 		} 
 		if (ID == SKU.totalpack.ToString ()) {
 			
 			
-			billing_manager.GetAllPack();
+			Billing_Manager.GetAllPack();
 			mt.AddMoney(500000);
 			mt.AddHints(1000000);
 		} 
@@ -124,7 +124,7 @@ public class iosBilling : MonoBehaviour {
 		}
 		
 		if (ID == SKU.coins400k.ToString ()) {
-			mt.AddMoney(200000);
+			mt.AddMoney(400000);
 			mt.AddGems(10);
 		}
 		
@@ -148,7 +148,7 @@ public class iosBilling : MonoBehaviour {
 			mt.AddGems(30);        
 		}
 		
-		billing_manager.openOK();
+		Billing_Manager.openOK();
 	}
 
 
@@ -160,23 +160,23 @@ public class iosBilling : MonoBehaviour {
 		if (ID == SKU.funnypack.ToString ()) {
 			
 			
-			billing_manager.GetFunny();
+			Billing_Manager.GetFunny();
 			
 		} 
 		if (ID == SKU.premiumpack.ToString ()) {
 			
-			billing_manager.GetPremium();
+			Billing_Manager.GetPremium();
 			
 		} 
 		if (ID == SKU.startuppack.ToString ()) {
 
-			billing_manager.GetStartUp();
+			Billing_Manager.GetStartUp();
 			
 			} 
 		if (ID == SKU.totalpack.ToString ()) {
 			
 			
-			billing_manager.GetAllPack();
+			Billing_Manager.GetAllPack();
 			
 		} 
 		

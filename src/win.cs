@@ -65,6 +65,11 @@ public class win : MonoBehaviour
 		Destroy (gameObject, 0.1f);
 	}
 
+	public void CloseWindow ()
+	{
+		res (eresult.none);
+	}
+
 	public void SetWin (string title, string text)
 	{
 		tText.text = text.Replace ("\\n", "\n");

@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+
+/// <summary>
+/// The start: settings from the environment (UNITY_PREFS the PlayerPrefs file, FOX_HOST and
+/// FOX_PORT the game server, VK_ACCOUNT read by the VK stand-in), the first scene (argument, else
+/// "logo"), then the frame loop at 60 frames a second with the typed commands read from stdin.
+/// Game logs go to stderr. End of input or "quit" ends it.
+/// </summary>
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		string prefs = Environment.GetEnvironmentVariable("UNITY_PREFS");
+		if (!string.IsNullOrEmpty(prefs)) PlayerPrefs.FilePath = prefs;
+		string host = Environment.GetEnvironmentVariable("FOX_HOST");
+		if (!string.IsNullOrEmpty(host)) Scenes.FoxHost = host;
+		int port;
+		if (int.TryParse(Environment.GetEnvironmentVariable("FOX_PORT"), out port)) Scenes.FoxPort = port;
+		Host.Log = s => Console.Error.WriteLine("[" + Time.time.ToString("0.00") + " " + Application.loadedLevelName + "] " + s);
+		Scenes.RegisterAll();
+		Host.LoadScene(args.Length > 0 ? args[0] : "logo");
+
+		var lines = new BlockingCollection<string>();
+		new Thread(() => {
+			string l;
+			while ((l = Console.ReadLine()) != null) lines.Add(l);
+			lines.CompleteAdding();
+		}) { IsBackground = true }.Start();
+		var clock = Stopwatch.StartNew();
+		double next = 0;
+		while (!Host.Quit)
+		{
+			string line;
+			if (lines.TryTake(out line))
+			{
+				string answer = Commands.Run(line);
+				if (answer.Length > 0) Console.WriteLine(answer);
+			}
+			else if (lines.IsCompleted) break;
+			Host.Step();
+			next = Math.Max(next + 1000.0 / 60, clock.ElapsedMilliseconds);
+			int sleep = (int)(next - clock.ElapsedMilliseconds);
+			if (sleep > 0) Thread.Sleep(sleep);
+		}
+		PlayerPrefs.Save();
+	}
+}
