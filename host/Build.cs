@@ -105,7 +105,7 @@ public static class Build
 		if (Array.IndexOf(names, ".") >= 0) Tap(c.gameObject);
 		foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (f.IsInitOnly || f.IsNotSerialized || f.DeclaringType.Assembly == typeof(GameObject).Assembly) continue;
+			if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.DeclaringType.Assembly == typeof(GameObject).Assembly) continue;
 			if (skip != null && Array.IndexOf(skip.Split(' '), f.Name) >= 0) continue;
 			object v = f.GetValue(c);
 			if (v is UnityEngine.Object o ? o == null : v == null)
@@ -124,7 +124,7 @@ public static class Build
 	// Types Unity serializes, so a scene holds a value for them (empty arrays and lists).
 	static bool Kept(Type t)
 	{
-		return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(UnityEngine.Object).IsAssignableFrom(t) || t.IsSerializable
+		return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(UnityEngine.Object).IsAssignableFrom(t) || t.IsDefined(typeof(SerializableAttribute), false)
 			|| t.IsValueType && t.Namespace == "UnityEngine";
 	}
 
@@ -157,7 +157,7 @@ public static class Build
 		if (t == typeof(Gradient)) return new Gradient();
 		if (t.IsArray && Kept(t.GetElementType())) return Array.CreateInstance(t.GetElementType(), 0);
 		if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Kept(t.GetGenericArguments()[0])) return Activator.CreateInstance(t);
-		if (t.IsClass && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+		if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
 		{
 			var o = Activator.CreateInstance(t);
 			foreach (var f in t.GetFields(BindingFlags.Public | BindingFlags.Instance))

@@ -49,7 +49,10 @@ public static class Scenes
 		});
 		Build.Prefab("inviteManager", () => {
 			var g = O("inviteManager");
-			C<fox>(g).server = FoxHost;
+			var f = C<fox>(g);
+			f.server = FoxHost;
+			f.pingText = Build.Off(O("pingText", g)).AddComponent<UnityEngine.UI.Text>();
+			f.roomText = Build.Off(O("roomText", g)).AddComponent<UnityEngine.UI.Text>();
 			if (FoxPort != 9933) g.AddComponent<global::FoxPort>().port = FoxPort;
 			return g;
 		});
@@ -111,15 +114,17 @@ public static class Scenes
 		foreach (var n in new[] { "sp_all", "sp_new", "sp_top", "obv_play", "obv_fb", "obv_caltaza", "iconGame" }) Build.Tap(O(n, v.Lands));
 	}
 
+	// Buttons stand under "menu": chatIn takes a tapped collider's parent for a message.
 	static void MainMenu()
 	{
 		Cam();
-		Mode(gameModes.emodes.ai, 100, 0, 0);
-		Mode(gameModes.emodes.twoplayers, 0, 0, 0);
-		Mode(gameModes.emodes.blitz, 500, 0, 0);
-		Mode(gameModes.emodes.blitzBids, 100, 0, 0);
-		Mode(gameModes.emodes.worlchamp, 0, 10, 1);
-		Mode(gameModes.emodes.worlchampBids, 0, 0, 2);
+		var menu = O("menu");
+		Mode(gameModes.emodes.ai, 100, 0, 0, menu);
+		Mode(gameModes.emodes.twoplayers, 0, 0, 0, menu);
+		Mode(gameModes.emodes.blitz, 500, 0, 0, menu);
+		Mode(gameModes.emodes.blitzBids, 100, 0, 0, menu);
+		Mode(gameModes.emodes.worlchamp, 0, 10, 1, menu);
+		Mode(gameModes.emodes.worlchampBids, 0, 0, 2, menu);
 		C<controllerInnap>(Panel().gameObject);
 		var info = UserInfo();
 		var chat = N<chatIn>("chatIn");
@@ -139,10 +144,10 @@ public static class Scenes
 		sd.countGemsFromDays = new[] { 1, 2, 3, 4, 5, 6, 10 };
 		sd.animSlotMachine = N<slotMachine>("slotMachine");
 		Build.Off(sd.animSlotMachine.gameObject);
-		Build.Label(N<exit_but>("exit_but").gameObject, "exit");
+		Build.Label(N<exit_but>("exit_but", menu).gameObject, "exit");
 		var mc = N<menuChamps>("menuChamps");
 		mc.ids = new[] { Champ("champ1day", 1, mt.eTypeGameFromStats.countchamp1day, mc.gameObject), Champ("champ7day", 2, mt.eTypeGameFromStats.countchamp7day, mc.gameObject) };
-		var ad = N<addCoinsFromAd>("addCoinsFromAd");
+		var ad = N<addCoinsFromAd>("addCoinsFromAd", menu);
 		C<adController>(ad.gameObject);
 		ad.button = ad.gameObject;
 		ad.buttonText = ad.gameObject.AddComponent<TextMesh>();
@@ -164,9 +169,9 @@ public static class Scenes
 		vj.joinObj1 = O("joinObj1", vj.vkObj);
 		vj.joinObj2 = O("joinObj2", vj.vkObj);
 		O("VkApi").AddComponent<com.playGenesis.VkUnityPlugin.VkApi>();
-		C<RatemeController>(Build.Label(O("rateme"), "rate"));
-		Button("tutorial", "tutorial1", null, "tutorial");
-		Button("minigame", "minigame", null, null);
+		C<RatemeController>(Build.Label(O("rateme", menu), "rate"));
+		Button("tutorial", "tutorial1", menu, "tutorial");
+		Button("minigame", "minigame", menu, null);
 	}
 
 	static void Game()
@@ -186,7 +191,10 @@ public static class Scenes
 		ai.radiusball = 0.4f;
 		ai.layer = 1;
 		C<timer>(mg);
-		C<streaming>(mg).buffer_time = 0.2f;
+		var st = C<streaming>(mg);
+		st.buffer_time = 0.2f;
+		m.debug = st.debug = Build.Off(O("debug", mg)).AddComponent<TextMesh>();
+		m.debug.text = "";
 		m.ball = Ball(0, 0).gameObject;
 		for (int i = 0; i < 5; i++)
 			foreach (var p in new[] { mt.eplayer.player1, mt.eplayer.player2 })
@@ -213,6 +221,7 @@ public static class Scenes
 		ch.panel = Build.Off(O("panel", ch.gameObject));
 		m.chat = ch;
 		m.userInfo = UserInfo();
+		N<debug_sys>("debug_sys");
 		var sb = N<starBar>("starBar");
 		sb.starsObj = Stars(sb.gameObject);
 		sb.star = Resources.Load<GameObject>("star");

@@ -89,9 +89,7 @@ namespace UnityEngine
 			Coroutines();
 			AnimationEvents(dt);
 			Each(2);
-			var due = destroys.FindAll(d => d.due <= now + 1e-6);
-			destroys.RemoveAll(d => d.due <= now + 1e-6);
-			foreach (var d in due) if (d.obj) d.obj.DestroyNow();
+			DestroyDue();
 			Input.prevHeld = Input.held;
 			if (loadRequest != null) { var n = loadRequest; loadRequest = null; Load(n); }
 			Compact();
@@ -123,6 +121,14 @@ namespace UnityEngine
 			catch (Exception e) { Debug.LogException(e); }
 			finally { defer--; }
 			Flush();
+			DestroyDue();
+		}
+
+		static void DestroyDue()
+		{
+			var due = destroys.FindAll(d => d.due <= now + 1e-6);
+			destroys.RemoveAll(d => d.due <= now + 1e-6);
+			foreach (var d in due) if (d.obj) d.obj.DestroyNow();
 		}
 
 		static void Compact()

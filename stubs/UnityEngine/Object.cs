@@ -147,7 +147,8 @@ namespace UnityEngine
 				r = nl; return true;
 			}
 			if (!type.Attributes.HasFlag(TypeAttributes.Serializable) || (type.Namespace ?? "").StartsWith("System")) return false;
-			var n = Activator.CreateInstance(type, true);
+			var n = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 			for (var t = type; t != null && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.Attributes.HasFlag(FieldAttributes.NotSerialized) && !f.IsInitOnly && Copy(f.GetValue(v), map, depth + 1, out var e)) f.SetValue(n, e);
