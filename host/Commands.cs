@@ -82,6 +82,8 @@ public static class Commands
 			if (!string.IsNullOrEmpty(t.text)) s.Append("\n" + t.name + ": " + t.text.Replace("\n", " / "));
 		foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>())
 			if (!string.IsNullOrEmpty(t.text)) s.Append("\n" + t.name + ": " + t.text.Replace("\n", " / "));
+		foreach (var t in UnityEngine.Object.FindObjectsOfType<InputField>())
+			if (!string.IsNullOrEmpty(t.text)) s.Append("\n" + t.name + ": " + t.text);
 		return s.ToString();
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Globalization;
 using System.Threading;
 using UnityEngine;
 
@@ -32,12 +33,18 @@ public static class Program
 		}) { IsBackground = true }.Start();
 		var clock = Stopwatch.StartNew();
 		double next = 0;
+		float until = 0, wait = 0;
 		while (!Host.Quit)
 		{
 			string line;
-			if (lines.TryTake(out line))
+			if (Time.time < until) { }
+			else if (lines.TryTake(out line))
 			{
-				string answer = Commands.Run(line);
+				// "wait" passes as game time passes on a device, so the server's answers come in it.
+				var p = line.Trim().Split(' ');
+				bool isWait = p.Length == 2 && p[0] == "wait" && float.TryParse(p[1], NumberStyles.Float, CultureInfo.InvariantCulture, out wait);
+				if (isWait) until = Time.time + wait;
+				string answer = isWait ? "" : Commands.Run(line);
 				if (answer.Length > 0) Console.WriteLine(answer);
 			}
 			else if (lines.IsCompleted) break;

@@ -11,6 +11,7 @@ public static class Scenes
 {
 	public static string FoxHost = "127.0.0.1";
 	public static int FoxPort = 9933;
+	public static string PromoUrl = "http://valratia.example/promotion/android/config.xml";
 
 	static GameObject O(string name, GameObject parent = null) { return Build.Obj(name, parent); }
 	static T C<T>(GameObject g) where T : Component { return Build.Add<T>(g); }
@@ -30,6 +31,7 @@ public static class Scenes
 		Build.Scene("tutorial2", () => Tutorial(tutorial.eType.board, "tutorial3", false));
 		Build.Scene("tutorial3", () => Tutorial(tutorial.eType.mega, "", true));
 		Build.Scene("minigame", MiniGame);
+		Build.Scene("editor", Editor);
 
 		Build.Prefab("yesno", () => Win("yesno", false));
 		Build.Prefab("ok", () => Win("ok", false));
@@ -156,7 +158,7 @@ public static class Scenes
 		ad.textToBonus = "+100";
 		ad.TypeBonus = new addCoinsFromAd.Bonus { bonus = addCoinsFromAd.Bonus.ebonus.money, count = 100 };
 		var cp = N<CrossPromo>("CrossPromo");
-		cp.url = "http://valratia.example/promotion/android/config.xml";
+		cp.url = PromoUrl;
 		cp.btnElement = O("btnElement", cp.gameObject);
 		cp.btn = N<BtnSystem>("promo", cp.btnElement);
 		cp.btn.isClickLock = true;
@@ -172,6 +174,10 @@ public static class Scenes
 		C<RatemeController>(Build.Label(O("rateme", menu), "rate"));
 		Button("tutorial", "tutorial1", menu, "tutorial");
 		Button("minigame", "minigame", menu, null);
+		var ed = N<button>("editor", menu);
+		ed.scene = "editor";
+		C<editor_lock>(Build.Label(ed.gameObject, "formations")).but = ed;
+		C<adTest>(O("adTest", menu)).isCB = true;
 	}
 
 	static void Game()
@@ -222,6 +228,20 @@ public static class Scenes
 		m.chat = ch;
 		m.userInfo = UserInfo();
 		N<debug_sys>("debug_sys");
+		var bv = C<ballAnimAndBloor>(O("ballView", m.ball));
+		bv.rig = m.ball.GetComponent<Rigidbody2D>();
+		bv.imgs = Sprites(4);
+		bv.spr = new[] { O("sp", bv.gameObject).GetComponent<SpriteRenderer>(), O("bloor", bv.gameObject).GetComponent<SpriteRenderer>() };
+		bv.anim = new[] { bv.spr[0].GetComponent<Animator>(), bv.spr[1].GetComponent<Animator>() };
+		var r3 = C<rot3D>(bv.gameObject);
+		r3.rig = bv.rig;
+		r3.obj = bv.spr[0].transform;
+		C<posrot>(O("shadow", m.ball)).posFix = true;
+		C<ZorederSprite>(bv.gameObject);
+		N<applyRootMotion>("applyRootMotion");
+		N<fixBlink>("fixBlink");
+		N<base64>("base64");
+		N<ever>("ever");
 		var sb = N<starBar>("starBar");
 		sb.starsObj = Stars(sb.gameObject);
 		sb.star = Resources.Load<GameObject>("star");
@@ -272,7 +292,17 @@ public static class Scenes
 		for (int i = 0; i < 7; i++) lob.calendar.days[i] = N<dayCalendar>("day" + (i + 1), lob.calendar.gameObject);
 		lob.buttons1Day = Build.Off(O("buttons1Day", lob.gameObject));
 		lob.buttons7Day = Build.Off(O("buttons7Day", lob.gameObject));
-		lob.buttons = new List<gameModes> { Mode(gameModes.emodes.champ, 0, 0, 3, lob.buttons1Day), Mode(gameModes.emodes.champ, 0, 0, 4, lob.buttons7Day) };
+		// Championship matches play for score (worlchamp: bidScore, the server's championship score).
+		lob.buttons = new List<gameModes> { Mode(gameModes.emodes.worlchamp, 0, 10, 3, lob.buttons1Day), Mode(gameModes.emodes.worlchamp, 0, 10, 4, lob.buttons7Day) };
+		info.isGameScore = true;
+		var ad = N<addCoinsFromAd>("addScoreFromAd", lob.gameObject);
+		C<adController>(ad.gameObject);
+		ad.button = ad.gameObject;
+		ad.buttonText = ad.gameObject.AddComponent<TextMesh>();
+		ad.timerName = "addScoreFromAd";
+		ad.secondsToNew = 300;
+		ad.textToBonus = "+10";
+		ad.TypeBonus = new addCoinsFromAd.Bonus { bonus = addCoinsFromAd.Bonus.ebonus.score, count = 10 };
 		Build.Off(lob.gameObject);
 		Build.Off(sc.gameObject);
 		Build.Off(bon.gameObject);
@@ -315,6 +345,18 @@ public static class Scenes
 		Button("menu", "main_menu", s.endPanel);
 		var a = N<addSteps>("addSteps");
 		a.button = Build.Off(O("button", a.gameObject));
+	}
+
+	// The screen editor_lock opens: entries that reorder by drag.
+	static void Editor()
+	{
+		Cam();
+		var l = N<animPosList>("list");
+		l.transform.position = new Vector3(0, 1.55f, 0);
+		l.speed = 0.2f;
+		l.MyList = new GameObject[5];
+		for (int i = 0; i < 5; i++) l.MyList[i] = Build.Tap(O("entry" + i, l.gameObject));
+		Button("back", "main_menu");
 	}
 
 	// The table: borders round 16x9 with the goal mouths (y -1.5..1.5) open into the goals behind.

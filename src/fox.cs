@@ -858,6 +858,8 @@ public class fox : MonoBehaviour
             PlayerPrefs.SetString("passto", loggedData.GetUtfString("pass"));
         }
         GetAllSaveData();
+        foreach (SFSObject g in ActionSaveListGems.ToArray()) SendGemsData(g);
+        GetGems();
 
         OnLoginAction(data);
     }

@@ -760,6 +760,8 @@ public class streaming : MonoBehaviour {
 							mt.maxGoals=3;
 						}
 						
+						// A side that decides before the peer's connectOK sends its session now, ahead of its first position update.
+						if(!connectOK){ InitSession(); connectOK=true; }
 						// Position sync at three times a second and ping at once a second start
 						// only after the session is agreed. Stopet cancels them, so they never run
 						// twice.

@@ -10,9 +10,9 @@ namespace FoxServer
         {
             int port, seconds;
             if (!int.TryParse(Environment.GetEnvironmentVariable("FOX_PORT"), out port)) port = 9933;
-            if (!int.TryParse(Environment.GetEnvironmentVariable("FOX_CHAMP_SECONDS"), out seconds)) seconds = 7 * 24 * 3600;
+            int.TryParse(Environment.GetEnvironmentVariable("FOX_CHAMP_SECONDS"), out seconds);
             Server server = Server.Start(port, seconds);
-            Console.WriteLine("FoxServer on 127.0.0.1:" + server.Port + ", zone MiniFootbal, championship " + seconds + " s");
+            Console.WriteLine("FoxServer on 127.0.0.1:" + server.Port + ", zone MiniFootbal, championship " + (seconds > 0 ? seconds + " s" : "1 and 7 days"));
             Thread.Sleep(Timeout.Infinite);
         }
     }

@@ -15,7 +15,9 @@ namespace FoxServer
     public class Server
     {
         const string Zone = "MiniFootbal";
-        const int ChampFee = 1000, ChampStartScore = 100;
+        const int ChampStartScore = 100;
+        // The entry fee of championship 1 (one day) and 2 (seven days), as the client takes it (startChamp day1Cost, day7Cost).
+        const int Day1Fee = 1000, Day7Fee = 5000;
         // The client counts down a championship's seconds less 1800 (fox.cs), so they are sent with 1800 added.
         const int ChampMargin = 1800;
         static readonly string[] Stats = { "coins", "gold", "aims", "level", "totalexp", "currentexp", "levelexp", "wins", "fwins", "goals", "countgames",
@@ -33,7 +35,8 @@ namespace FoxServer
 
         public int Port { get; private set; }
 
-        public static Server Start(int port, int champSeconds = 7 * 24 * 3600)
+        // champSeconds 0: championship 1 lasts one day, 2 seven days.
+        public static Server Start(int port, int champSeconds = 0)
         {
             Server s = new Server { champSeconds = champSeconds, listener = new TcpListener(IPAddress.Loopback, port) };
             s.listener.Start();
@@ -46,6 +49,14 @@ namespace FoxServer
         {
             listener.Stop();
             lock (sessions) foreach (Session s in sessions) s.Client.Close();
+        }
+
+        // Listens again on the same port after Stop, the accounts kept: the service back up with its data.
+        public void Restart()
+        {
+            listener = new TcpListener(IPAddress.Loopback, Port);
+            listener.Start();
+            new Thread(Accept) { IsBackground = true }.Start();
         }
 
         void Accept()
@@ -296,7 +307,7 @@ namespace FoxServer
                     {
                         a.Champ = Current(p.GetInt("id"));
                         a.Champ.Scores[a.Login] = ChampStartScore;
-                        a.Champ.Jackpot += ChampFee;
+                        a.Champ.Jackpot += (p.GetInt("id") == 2 ? Day7Fee : Day1Fee);
                     }
                     Ext(s, cmd, Score(a, Pick(a, p.GetInt("id"))));
                     break;
@@ -390,7 +401,7 @@ namespace FoxServer
         {
             Champ c;
             if (!champs.TryGetValue(id, out c) || c.Over)
-                champs[id] = c = new Champ { Id = id, End = DateTime.UtcNow.AddSeconds(champSeconds) };
+                champs[id] = c = new Champ { Id = id, End = DateTime.UtcNow.AddSeconds(champSeconds > 0 ? champSeconds : (id == 2 ? 7 : 1) * 24 * 3600) };
             return c;
         }
 

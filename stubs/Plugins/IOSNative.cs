@@ -72,6 +72,9 @@ public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
 
 	// Test-only: the next purchase of this product is paid.
 	public void SetPaid (string id) { paid.Add (id); }
+
+	// The store goes with the app: its listeners too.
+	void OnDestroy () { OnStoreKitInitComplete = null; OnTransactionComplete = null; }
 }
 
 public static class IOSNativePopUpManager

@@ -104,7 +104,7 @@ namespace UnityEngine
 			Time.frameCount = 0; Time.timeScale = 1; Time.deltaTime = 0; Time.fixedDeltaTime = 0.02f;
 			Input.mouse = Vector3.zero; Input.held = Input.prevHeld = false;
 			PlayerPrefs.cache = null;
-			OpenedUrls.Clear(); Quit = false;
+			OpenedUrls.Clear(); Quit = false; AndroidJavaObject.Installed.Clear();
 			Random.Reset();
 			Advertisement.isInitialized = false;
 		}

@@ -215,7 +215,7 @@ namespace UnityEngine
 
 	public static partial class Random
 	{
-		static System.Random rnd = new System.Random(12345);
+		static System.Random rnd = new System.Random(); // seeded per run, as Unity seeds it; Reset fixes it for tests
 		internal static void Reset() { rnd = new System.Random(12345); }
 		public static float Range(float min, float max) => min + (float)rnd.NextDouble() * (max - min);
 		public static int Range(int min, int max) => max <= min ? min : rnd.Next(min, max);

@@ -96,12 +96,20 @@ namespace UnityEngine
 			return new Collision2D { collider = other, relativeVelocity = rel, contacts = new[] { new ContactPoint2D { point = point, normal = n } } };
 		}
 
+		// Centre and half size (with a margin) of each collider: pairs whose boxes do not meet are skipped.
+		static void Bounds(List<Collider2D> cs, Rect[] box)
+		{
+			for (int i = 0; i < cs.Count; i++) { Vector2 c = cs[i].Center, e = cs[i].Extents; box[i] = new Rect(c.x, c.y, e.x + 0.05f, e.y + 0.05f); }
+		}
+		static bool Apart(Rect[] b, int i, int j) { return Mathf.Abs(b[i].x - b[j].x) > b[i].width + b[j].width || Mathf.Abs(b[i].y - b[j].y) > b[i].height + b[j].height; }
+
 		public static bool Simulate(float step)
 		{
 			Rigidbody2D[] bodies = Object.FindObjectsOfType<Rigidbody2D>();
 			List<Collider2D> cs = Colliders();
 			Rigidbody2D[] owner = cs.Select(c => c.attachedRigidbody).ToArray();
 			var events = new List<Action>();
+			var box = new Rect[cs.Count];
 			float far = 0;
 			foreach (Rigidbody2D rb in bodies) {
 				if (rb.isKinematic) continue;
@@ -117,12 +125,13 @@ namespace UnityEngine
 			for (int k = 0; k < steps; k++) {
 				foreach (Rigidbody2D rb in bodies)
 					if (rb.velocity.sqrMagnitude > 0) rb.position += rb.velocity * dt;
+				Bounds(cs, box);
 				for (int i = 0; i < cs.Count; i++)
 					for (int j = i + 1; j < cs.Count; j++) {
 						Collider2D a = cs[i], b = cs[j];
 						Rigidbody2D ra = owner[i], rb = owner[j];
 						float ia = ra != null ? ra.InvMass : 0, ib = rb != null ? rb.InvMass : 0;
-						if (a.isTrigger || b.isTrigger || ra == rb || ia + ib == 0) continue;
+						if (a.isTrigger || b.isTrigger || ra == rb || ia + ib == 0 || Apart(box, i, j)) continue;
 						Vector2 n, point;
 						float pen;
 						Touch(a, b, out n, out pen, out point);
@@ -146,10 +155,11 @@ namespace UnityEngine
 				if (rb.angularVelocity != 0) rb.transform.Rotate(0, 0, rb.angularVelocity * step);
 
 			var over = new HashSet<(Collider2D, Collider2D)>();
+			Bounds(cs, box);
 			for (int i = 0; i < cs.Count; i++)
 				for (int j = i + 1; j < cs.Count; j++) {
 					Collider2D a = cs[i], b = cs[j];
-					if (!a.isTrigger && !b.isTrigger || owner[i] == owner[j]) continue;
+					if (!a.isTrigger && !b.isTrigger || owner[i] == owner[j] || Apart(box, i, j)) continue;
 					Vector2 n, point;
 					float pen;
 					Touch(a, b, out n, out pen, out point);
