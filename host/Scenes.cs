@@ -149,14 +149,7 @@ public static class Scenes
 		Build.Label(N<exit_but>("exit_but", menu).gameObject, "exit");
 		var mc = N<menuChamps>("menuChamps");
 		mc.ids = new[] { Champ("champ1day", 1, mt.eTypeGameFromStats.countchamp1day, mc.gameObject), Champ("champ7day", 2, mt.eTypeGameFromStats.countchamp7day, mc.gameObject) };
-		var ad = N<addCoinsFromAd>("addCoinsFromAd", menu);
-		C<adController>(ad.gameObject);
-		ad.button = ad.gameObject;
-		ad.buttonText = ad.gameObject.AddComponent<TextMesh>();
-		ad.timerName = "addCoinsFromAd";
-		ad.secondsToNew = 300;
-		ad.textToBonus = "+100";
-		ad.TypeBonus = new addCoinsFromAd.Bonus { bonus = addCoinsFromAd.Bonus.ebonus.money, count = 100 };
+		AdButton("addCoinsFromAd", menu, addCoinsFromAd.Bonus.ebonus.money, 100);
 		var cp = N<CrossPromo>("CrossPromo");
 		cp.url = PromoUrl;
 		cp.btnElement = O("btnElement", cp.gameObject);
@@ -295,14 +288,7 @@ public static class Scenes
 		// Championship matches play for score (worlchamp: bidScore, the server's championship score).
 		lob.buttons = new List<gameModes> { Mode(gameModes.emodes.worlchamp, 0, 10, 3, lob.buttons1Day), Mode(gameModes.emodes.worlchamp, 0, 10, 4, lob.buttons7Day) };
 		info.isGameScore = true;
-		var ad = N<addCoinsFromAd>("addScoreFromAd", lob.gameObject);
-		C<adController>(ad.gameObject);
-		ad.button = ad.gameObject;
-		ad.buttonText = ad.gameObject.AddComponent<TextMesh>();
-		ad.timerName = "addScoreFromAd";
-		ad.secondsToNew = 300;
-		ad.textToBonus = "+10";
-		ad.TypeBonus = new addCoinsFromAd.Bonus { bonus = addCoinsFromAd.Bonus.ebonus.score, count = 10 };
+		AdButton("addScoreFromAd", lob.gameObject, addCoinsFromAd.Bonus.ebonus.score, 10);
 		Build.Off(lob.gameObject);
 		Build.Off(sc.gameObject);
 		Build.Off(bon.gameObject);
@@ -561,5 +547,18 @@ public static class Scenes
 		var s = new Sprite[n];
 		for (int i = 0; i < n; i++) s[i] = Build.Sprite();
 		return s;
+	}
+
+	// A rewarded-ad button: its bonus, then a five-minute cooldown under its own timer name.
+	static void AdButton(string name, GameObject parent, addCoinsFromAd.Bonus.ebonus bonus, int count)
+	{
+		var ad = N<addCoinsFromAd>(name, parent);
+		C<adController>(ad.gameObject);
+		ad.button = ad.gameObject;
+		ad.buttonText = ad.gameObject.AddComponent<TextMesh>();
+		ad.timerName = name;
+		ad.secondsToNew = 300;
+		ad.textToBonus = "+" + count;
+		ad.TypeBonus = new addCoinsFromAd.Bonus { bonus = bonus, count = count };
 	}
 }

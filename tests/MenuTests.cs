@@ -52,8 +52,9 @@ public class MenuTests
 			ann.Connect(new Sfs2X.Util.ConfigData { Host = "127.0.0.1", Port = server.Port, Zone = "MiniFootbal" });
 			Assert.True(on.Wait(5000));
 			VkApi.LoadAccount(acc);
-			mt.provider = "vk";
-			ShopTests.Boot("logo", null, server.Port);
+			string prefs = Path.GetTempFileName();
+			File.WriteAllText(prefs, "s\tautologin\tvk\n");
+			ShopTests.Boot("logo", prefs, server.Port);
 			friend_card[] cards = null;
 			for (int i = 0; i < 500 && (cards = Object.FindObjectsOfType<friend_card>()).Length < 3; i++) { Host.Step(); Thread.Sleep(10); }
 			Assert.Contains("NamePlayer: Ann / A", Screen());
@@ -63,7 +64,7 @@ public class MenuTests
 			Assert.True(byName["Bob"].invite);
 			Assert.False(byName["Ann"].invite);
 		}
-		finally { mt.provider = null; VkApi.LoadAccount(null); ann.Disconnect(); server.Stop(); }
+		finally { VkApi.LoadAccount(null); ann.Disconnect(); server.Stop(); }
 	}
 
 	[Fact]
