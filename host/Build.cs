@@ -18,7 +18,7 @@ public static class Build
 		{ "champLobby", "OnlineTab Top10Tab" }, { "changeName", "edit" }, { "chatIn", "button globalButton flagButton" },
 		{ "chatUserInfo", "but_addFriend battleButton close" }, { "inapp_pattern", "button" }, { "startChamp", "button" },
 		{ "main", "b_pricel userInfoPlayer1 userInfoPlayer2" }, { "win", "bYes bNo" }, { "vkJoinGroup", "joinObj1 joinObj2" },
-		{ "endlevel", "revansButton menuButton" }, { "bids", "options closeButton" }, { "chatsystem", "phraseButtons sendButton toggleButton" },
+		{ "endlevel", "revansButton menuButton" }, { "bids", "options closeButton" }, { "chatsystem", "phraseButtons sendButton toggleButton likeButton" },
 		{ "BtnSystem", "." }, { "adTest", "." }, { "button", "." }, { "exit_but", "." }, { "openChamp", "." }, { "gameModes", "." },
 	};
 	// Back-references the scripts set at run time, left empty.

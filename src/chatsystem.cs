@@ -5,7 +5,8 @@ using System.Text;
 /// <summary>
 /// In-game chat with the opponent: a tap on a phrase button sends its number ("chat" macro), the
 /// send button sends the typed text packed as streaming packs packets ("chatIn" macro), the toggle
-/// turns typed messages from the opponent on or off. Received messages show for a few seconds.
+/// turns typed messages from the opponent on or off, the like button gives the opponent a like on
+/// the server. Received messages show for a few seconds.
 /// </summary>
 public class chatsystem : MonoBehaviour {
 
@@ -15,6 +16,7 @@ public class chatsystem : MonoBehaviour {
 	public InputField input;
 	public GameObject sendButton;
 	public GameObject toggleButton;
+	public GameObject likeButton;
 	public GameObject panel;
 	public TextMesh message;
 	public TextMesh likes;
@@ -34,6 +36,7 @@ public class chatsystem : MonoBehaviour {
 				input.text = string.Empty;
 			}
 			if (g == toggleButton) isOn = !isOn;
+			if (g == likeButton) { fox.AddLikeToUser(mt.user2.id); mt.user2.likes++; }
 		}
 	}
 

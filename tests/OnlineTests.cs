@@ -142,6 +142,11 @@ public class OnlineTests
 			Assert.True(Until(() => (screen = BScreen()).Contains("score: " + mt.scoreP2 + ":" + mt.scoreP1)));
 			Assert.Contains("message: Good luck!", screen);
 			Assert.Contains("likes: 3", screen);
+			int likes = -1;
+			Commands.Run("tap likeButton");
+			mt.fox.OnGetUserStat += d => likes = d.GetInt("like");
+			fox.GetUserStat(mt.user2.id);
+			Assert.True(Until(() => likes == 1));
 			Say("quit");
 			Assert.True(Until(() => mt.mode == gameModes.emodes.ai));
 			Assert.True(mt.mscript.GetComponent<AI>().enabled);
