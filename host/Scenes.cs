@@ -391,6 +391,9 @@ public static class Scenes
 		t.isTrigger = true;
 		f.arrow = O("arrow", g);
 		f.m_arrow = O("m_arrow", f.arrow);
+		var spin = N<system3DSkins>("skin3D", g);
+		spin.name = "skin3D";
+		spin.grad = 10;
 		return f;
 	}
 
