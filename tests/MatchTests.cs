@@ -12,10 +12,8 @@ public class MatchTests
 
 	static void Begin(string scene, Action prefs = null)
 	{
-		Host.Reset();
-		PlayerPrefs.FilePath = Path.GetTempFileName();
+		Fresh.Game(Path.GetTempFileName());
 		if (prefs != null) prefs();
-		Scenes.RegisterAll();
 		mt.cliclLock = mt.isHint = mt.kick = mt.findVel = mt.motion = false;
 		mt.mode = gameModes.emodes.ai;
 		mt.bid = 100;

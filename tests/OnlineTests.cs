@@ -16,15 +16,12 @@ public class OnlineTests
 
 	void Start(bool withB = true, string bPrefs = "")
 	{
-		Host.Reset();
 		// Both took today's daily reward already.
 		string day = "s\tdaySevenDays\t" + DateTime.Now.ToString("MM/dd/yyyy") + "\n";
-		PlayerPrefs.FilePath = Path.GetTempFileName();
-		File.WriteAllText(PlayerPrefs.FilePath, day);
-		fox.isLogin = fox.isLoginLoad = fox.isReciveDataSave = mt.online = false;
+		string prefs = Path.GetTempFileName();
+		File.WriteAllText(prefs, day);
 		server = FoxServer.Server.Start(0);
-		Scenes.RegisterAll();
-		Scenes.FoxPort = server.Port;
+		Fresh.Game(prefs, server.Port);
 		Host.LoadScene("logo");
 		if (!withB) return;
 		var psi = new ProcessStartInfo("dotnet", Path.Combine(Path.GetDirectoryName(typeof(Scenes).Assembly.Location), "host.dll"))

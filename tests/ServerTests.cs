@@ -7,14 +7,10 @@ using Xunit;
 
 public class ServerTests
 {
-	// A fresh start of the game on the given PlayerPrefs file: the static state as a new process has it.
+	// A fresh start of the game on the given PlayerPrefs file, from the logo.
 	static void Open(string prefs, int port)
 	{
-		Host.Reset();
-		PlayerPrefs.FilePath = prefs;
-		fox.isLogin = fox.isLoginLoad = fox.isReciveDataSave = mt.online = false;
-		Scenes.RegisterAll();
-		Scenes.FoxPort = port;
+		Fresh.Game(prefs, port);
 		Host.LoadScene("logo");
 	}
 

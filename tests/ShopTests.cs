@@ -11,11 +11,7 @@ public class ShopTests
 	// A device with its own prefs and no server unless given (fox's failure comes in on the logo, quietly).
 	internal static string Boot(string scene = "logo", string prefs = null, int port = 1)
 	{
-		Host.Reset();
-		PlayerPrefs.FilePath = prefs ?? Path.GetTempFileName();
-		Scenes.RegisterAll();
-		Scenes.FoxPort = port;
-		mt.online = false;
+		Fresh.Game(prefs ?? Path.GetTempFileName(), port);
 		mt.LoadUserStat();
 		Host.LoadScene(scene);
 		Host.Run(0.1f);

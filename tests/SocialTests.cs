@@ -22,13 +22,8 @@ public class SocialTests
 	{
 		var s = FoxServer.Server.Start(0, champSeconds);
 		lock (got) got.Clear();
-		Host.Reset();
-		PlayerPrefs.FilePath = Path.GetTempFileName();
+		Fresh.Game(Path.GetTempFileName(), s.Port);
 		PlayerPrefs.SetString("daySevenDays", DateTime.Now.ToString("MM/dd/yyyy"));
-		mt.user1.id = null;
-		mt.online = false;
-		Scenes.RegisterAll();
-		Scenes.FoxPort = s.Port;
 		Host.LoadScene("logo");
 		Until(() => Application.loadedLevelName == "main_menu" && mt.user1.id != null);
 		return s;
@@ -181,6 +176,8 @@ public class SocialTests
 		Shown("playing " + bert);
 		a.Disconnect();
 		foreach (var x in new[] { b, c }) { Ext(x, "inviteGame", "roomName", "r" + bert); x.Send(new JoinRoomRequest("r" + bert)); }
+		// Half a second of real time for the server to drop Anna and seat Bert.
+		Thread.Sleep(500);
 		Host.Run(0.5f);
 		var info = Find<chatUserInfo>();
 		foreach (var who in new[] { "left " + anna, "playing " + bert })
