@@ -18,7 +18,7 @@ public static class Commands
 		float a = 0, b = 0;
 		if (p[0] == "screen" && p.Length == 1) return Show();
 		if (p[0] == "quit" && p.Length == 1) { Host.Quit = true; return ""; }
-		if (p[0] == "wait" && p.Length == 2 && Num(p[1], out a)) { Host.Run(a); return ""; }
+		if (IsWait(line, out a)) { Host.Run(a); return ""; }
 		bool tap = p[0] == "tap" && p.Length == 2, drag = p[0] == "drag" && p.Length == 4 && Num(p[2], out a) && Num(p[3], out b);
 		if (!tap && !drag && !(p[0] == "type" && p.Length >= 2)) return "error: unknown command: " + line;
 		GameObject g = Find(p[1]);
@@ -47,6 +47,14 @@ public static class Commands
 			else return "error: " + p[1] + " takes no text";
 		}
 		return "";
+	}
+
+	/// <summary>"wait SECONDS": the host lets them pass in real time, a test at once.</summary>
+	public static bool IsWait(string line, out float seconds)
+	{
+		var p = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		seconds = 0;
+		return p.Length == 2 && p[0] == "wait" && Num(p[1], out seconds);
 	}
 
 	static bool Num(string s, out float v)

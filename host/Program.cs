@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
-using System.Globalization;
 using System.Threading;
 using UnityEngine;
 
@@ -41,8 +40,7 @@ public static class Program
 			else if (lines.TryTake(out line))
 			{
 				// "wait" passes as game time passes on a device, so the server's answers come in it.
-				var p = line.Trim().Split(' ');
-				bool isWait = p.Length == 2 && p[0] == "wait" && float.TryParse(p[1], NumberStyles.Float, CultureInfo.InvariantCulture, out wait);
+				bool isWait = Commands.IsWait(line, out wait);
 				if (isWait) until = Time.time + wait;
 				string answer = isWait ? "" : Commands.Run(line);
 				if (answer.Length > 0) Console.WriteLine(answer);
