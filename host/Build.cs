@@ -91,9 +91,11 @@ public static class Build
 		return g;
 	}
 
-	public static Sprite Sprite()
+	public static Sprite Sprite(string name = null)
 	{
-		return UnityEngine.Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
+		var s = UnityEngine.Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
+		if (name != null) s.name = name;
+		return s;
 	}
 
 	static void Fill(Component c, int depth)

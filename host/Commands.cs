@@ -15,11 +15,11 @@ public static class Commands
 		line = line.Trim();
 		var p = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (p.Length == 0) return "";
-		float a = 0, b = 0;
+		float a = 0, b = 0, hold = 0;
 		if (p[0] == "screen" && p.Length == 1) return Show();
 		if (p[0] == "quit" && p.Length == 1) { Host.Quit = true; return ""; }
 		if (IsWait(line, out a)) { Host.Run(a); return ""; }
-		bool tap = p[0] == "tap" && p.Length == 2, drag = p[0] == "drag" && p.Length == 4 && Num(p[2], out a) && Num(p[3], out b);
+		bool tap = p[0] == "tap" && p.Length == 2, drag = p[0] == "drag" && (p.Length == 4 || p.Length == 5 && Num(p[4], out hold)) && Num(p[2], out a) && Num(p[3], out b);
 		if (!tap && !drag && !(p[0] == "type" && p.Length >= 2)) return "error: unknown command: " + line;
 		GameObject g = Find(p[1]);
 		if (g == null) return "error: no active object " + p[1];
@@ -34,7 +34,7 @@ public static class Commands
 			Vector3 to = at + new Vector3(a, b, 0);
 			Mouse(at, true, 1);
 			for (int i = 1; i <= 10; i++) Mouse(Vector3.Lerp(at, to, i / 10f), true, 1);
-			Mouse(to, true, 2);
+			Mouse(to, true, 2 + (int)Math.Ceiling(hold * 60));
 			Mouse(to, false, 2);
 		}
 		else
@@ -92,6 +92,13 @@ public static class Commands
 			if (!string.IsNullOrEmpty(t.text)) s.Append("\n" + t.name + ": " + t.text.Replace("\n", " / "));
 		foreach (var t in UnityEngine.Object.FindObjectsOfType<InputField>())
 			if (!string.IsNullOrEmpty(t.text)) s.Append("\n" + t.name + ": " + t.text);
+		// What a player sees of the table: the bodies and spots with their sprites.
+		foreach (var c in UnityEngine.Object.FindObjectsOfType<Collider2D>())
+		{
+			var r = c.GetComponent<SpriteRenderer>();
+			if (r != null && r.sprite != null && !string.IsNullOrEmpty(r.sprite.name))
+				s.Append(string.Format(CultureInfo.InvariantCulture, "\n{0} ({1:0.00}, {2:0.00}) {3}", c.name, c.transform.position.x, c.transform.position.y, r.sprite.name));
+		}
 		return s.ToString();
 	}
 }

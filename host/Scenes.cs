@@ -81,7 +81,11 @@ public static class Scenes
 			l.maxY = -2.2f;
 			return g;
 		});
-		Build.Prefab("fcard", () => N<friend_card>("fcard").gameObject);
+		Build.Prefab("fcard", () => {
+			var c = N<friend_card>("fcard");
+			c.online = Build.Off(O("online", c.gameObject));
+			return c.gameObject;
+		});
 		Build.Prefab("star", () => Spot("star", "star", 0.3f, 2));
 		Build.Prefab("circle", () => Spot("circle", "miniGameCircle", 0.8f, 0));
 		Build.Prefab("hole", () => Spot("hole", "miniGameHole", 0.35f, 0));
@@ -179,8 +183,8 @@ public static class Scenes
 		Table();
 		N<manager_fields>("field").fields = new[] { Build.Sprite(), Build.Sprite(), Build.Sprite() };
 		var msd = N<MSD>("MSD");
-		msd.Easy = Sprites(14); msd.Flags = Sprites(43); msd.PremiumS1 = Sprites(10); msd.PremiumS2 = Sprites(10);
-		msd.PseudoS1 = Sprites(4); msd.PseudoS2 = Sprites(4); msd.S3dS1 = Sprites(13); msd.S3dS2 = Sprites(13);
+		msd.Easy = Sprites(14, "easy"); msd.Flags = Sprites(43, "flags"); msd.PremiumS1 = Sprites(10, "premium"); msd.PremiumS2 = Sprites(10);
+		msd.PseudoS1 = Sprites(4, "pseudo"); msd.PseudoS2 = Sprites(4); msd.S3dS1 = Sprites(13, "d3D"); msd.S3dS2 = Sprites(13);
 		msd.mainSp = Sprites(3); msd.mainSh = Sprites(3);
 		var mg = O("main");
 		var m = C<main>(mg);
@@ -199,7 +203,7 @@ public static class Scenes
 			foreach (var p in new[] { mt.eplayer.player1, mt.eplayer.player2 })
 			{
 				var f = Piece(p + "_" + i, p, 0, 0);
-				C<manager_skin>(f.gameObject);
+				C<manager_skin>(f.gameObject).skin = f.GetComponent<SpriteRenderer>();
 				C<manager_position>(f.gameObject).tagID = i.ToString();
 			}
 		m.noiseGate = 0.1f;
@@ -372,6 +376,7 @@ public static class Scenes
 	static ball Ball(float x, float y)
 	{
 		var g = Body("ball", "ball", x, y, 0.4f, 0.5f, 1.2f);
+		g.GetComponent<SpriteRenderer>().sprite = Build.Sprite("ball");
 		C<id_stream>(g).id = "ball";
 		return C<ball>(g);
 	}
@@ -391,6 +396,9 @@ public static class Scenes
 		t.isTrigger = true;
 		f.arrow = O("arrow", g);
 		f.m_arrow = O("m_arrow", f.arrow);
+		f.line = Build.Off(O("line", g)).AddComponent<LineRenderer>();
+		f.line2 = Build.Off(O("line2", g)).AddComponent<LineRenderer>();
+		f.l_circle = Build.Off(O("l_circle", g));
 		var spin = N<system3DSkins>("skin3D", g);
 		spin.name = "skin3D";
 		spin.grad = 10;
@@ -462,6 +470,7 @@ public static class Scenes
 		var g = O(name);
 		g.tag = tag;
 		g.layer = layer;
+		g.GetComponent<SpriteRenderer>().sprite = Build.Sprite(name);
 		var c = g.AddComponent<CircleCollider2D>();
 		c.radius = r;
 		c.isTrigger = true;
@@ -541,14 +550,19 @@ public static class Scenes
 	static SpriteRenderer[] Stars(GameObject parent)
 	{
 		var s = new SpriteRenderer[3];
-		for (int i = 0; i < 3; i++) s[i] = O("star" + (i + 1), parent).GetComponent<SpriteRenderer>();
+		for (int i = 0; i < 3; i++)
+		{
+			s[i] = O("star" + (i + 1), parent).GetComponent<SpriteRenderer>();
+			s[i].color = new Color32(0, 0, 0, 255);
+		}
 		return s;
 	}
 
-	static Sprite[] Sprites(int n)
+	// Sprites named as the skins' art (name and number), blank.
+	static Sprite[] Sprites(int n, string name = null)
 	{
 		var s = new Sprite[n];
-		for (int i = 0; i < n; i++) s[i] = Build.Sprite();
+		for (int i = 0; i < n; i++) s[i] = Build.Sprite(name == null ? null : name + i);
 		return s;
 	}
 

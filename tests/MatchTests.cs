@@ -185,6 +185,7 @@ public class MatchTests
 		Begin("game");
 		var bar = starBar.instance;
 		Put("starBonus", 1.5f, 0);
+		Assert.NotEqual(White, bar.starsObj[0].color);
 		Shoot("player1_0", "ball", 2);
 		Until(() => bar.starsCount == 1, 5);
 		Assert.Equal(White, bar.starsObj[0].color);
