@@ -6,8 +6,10 @@ using UnityEngine;
 
 /// <summary>
 /// The start: settings from the environment (UNITY_PREFS the PlayerPrefs file, FOX_HOST and
-/// FOX_PORT the game server, VK_ACCOUNT read by the VK stand-in), the first scene (argument, else
-/// "logo"), then the frame loop at 60 frames a second with the typed commands read from stdin.
+/// FOX_PORT the game server, PROMO_URL the cross-promo feed with its banners/ beside it,
+/// VK_ACCOUNT read by the VK stand-in, ANDROID_INSTALLED read by the device stand-in), the first
+/// scene (argument, else "logo"), then the frame loop at 60 frames a second with the typed
+/// commands read from stdin.
 /// Game logs go to stderr. End of input or "quit" ends it.
 /// </summary>
 public static class Program
@@ -20,6 +22,8 @@ public static class Program
 		if (!string.IsNullOrEmpty(host)) Scenes.FoxHost = host;
 		int port;
 		if (int.TryParse(Environment.GetEnvironmentVariable("FOX_PORT"), out port)) Scenes.FoxPort = port;
+		string promo = Environment.GetEnvironmentVariable("PROMO_URL");
+		if (!string.IsNullOrEmpty(promo)) Scenes.PromoUrl = promo;
 		Host.Log = s => Console.Error.WriteLine("[" + Time.time.ToString("0.00") + " " + Application.loadedLevelName + "] " + s);
 		Scenes.RegisterAll();
 		Host.LoadScene(args.Length > 0 ? args[0] : "logo");

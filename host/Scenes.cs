@@ -46,7 +46,7 @@ public static class Scenes
 			var g = Win("GetApp", false);
 			var w = C<CrossPromoWindow>(g);
 			w.win = g.GetComponent<win>();
-			w.baseUrl = "http://valratia.example/promotion/android/banners/";
+			w.baseUrl = PromoUrl.Substring(0, PromoUrl.LastIndexOf('/') + 1) + "banners/";
 			return g;
 		});
 		Build.Prefab("inviteManager", () => {

@@ -25,7 +25,7 @@ namespace UnityEngine
 		public static void LoadLevel(int index) => Host.LoadScene(index);
 		public static int loadedLevel => Host.level;
 		public static string loadedLevelName => Host.levelName;
-		public static void OpenURL(string url) => Host.OpenedUrls.Add(url);
+		public static void OpenURL(string url) { Host.OpenedUrls.Add(url); Host.Log?.Invoke("OpenURL " + url); }
 		public static void Quit() => Host.Quit = true;
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static bool isEditor => false;
