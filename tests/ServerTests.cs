@@ -95,6 +95,25 @@ public class ServerTests
 	}
 
 	[Fact]
+	public void AServerStartedOnTheSameFileKnowsTheLogin()
+	{
+		string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"), prefs = Path.GetTempFileName();
+		var server = FoxServer.Server.Start(0, 0, file);
+		try
+		{
+			Open(prefs, server.Port);
+			Assert.True(Until(Ready));
+			string login = mt.user1.id;
+			server.Stop();
+			server = FoxServer.Server.Start(0, 0, file);
+			Open(prefs, server.Port);
+			Assert.True(Until(Ready));
+			Assert.Equal(login, mt.user1.id);
+		}
+		finally { server.Stop(); Host.Reset(); File.Delete(file); }
+	}
+
+	[Fact]
 	public void ProgressMadeOfflineIsKeptAcrossARestartAndSentOnceOnline()
 	{
 		var server = FoxServer.Server.Start(0);

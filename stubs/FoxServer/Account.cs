@@ -1,5 +1,6 @@
 // Stand-in for an account kept by the game's server: login, name, photo, saved progress, gems and championship membership.
 using System.Collections.Generic;
+using System.Text.Json.Serialization;
 
 namespace FoxServer
 {
@@ -12,7 +13,7 @@ namespace FoxServer
         public HashSet<int> Packs = new HashSet<int>();
         public bool Saved;
         public int Gems;
-        public Champ Champ;
+        [JsonIgnore] public Champ Champ;
 
         public int Get(string key)
         {

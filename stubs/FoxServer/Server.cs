@@ -1,10 +1,11 @@
-// Stand-in for the game's SmartFoxServer 2X server, zone "MiniFootbal": keeps users, rooms and championships in memory and answers from what it was sent.
+// Stand-in for the game's SmartFoxServer 2X server, zone "MiniFootbal": keeps users, rooms and championships in memory, the accounts also in a file when given one, and answers from what it was sent.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json;
 using System.Threading;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
@@ -24,8 +25,10 @@ namespace FoxServer
             "countchamp2", "countchamp3", "countchamp4", "winchamp2", "winchamp3", "winchamp4", "countchamp1day", "countchamp7day", "maxchamp1day", "maxchamp7day", "like" };
         // "set" leaves money and likes alone: only add/remove (and AddLikeToUser) change them.
         static readonly string[] Kept = { "coins", "gold", "aims", "like" };
+        static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true };
 
         TcpListener listener;
+        string file;
         int champSeconds, lastId, lastGuest, lastRoom, lastInvite;
         Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         List<Session> sessions = new List<Session>();
@@ -35,10 +38,11 @@ namespace FoxServer
 
         public int Port { get; private set; }
 
-        // champSeconds 0: championship 1 lasts one day, 2 seven days.
-        public static Server Start(int port, int champSeconds = 0)
+        // champSeconds 0: championship 1 lasts one day, 2 seven days. file: the accounts are read from it and written to it on each change.
+        public static Server Start(int port, int champSeconds = 0, string file = null)
         {
-            Server s = new Server { champSeconds = champSeconds, listener = new TcpListener(IPAddress.Loopback, port) };
+            Server s = new Server { champSeconds = champSeconds, file = file, listener = new TcpListener(IPAddress.Loopback, port) };
+            if (file != null && File.Exists(file)) s.accounts = JsonSerializer.Deserialize<Dictionary<string, Account>>(File.ReadAllText(file), Json);
             s.listener.Start();
             s.Port = ((IPEndPoint)s.listener.LocalEndpoint).Port;
             new Thread(s.Accept) { IsBackground = true }.Start();
@@ -143,6 +147,7 @@ namespace FoxServer
                 a = new Account { Login = login, Pass = string.IsNullOrEmpty(pass) ? Guid.NewGuid().ToString("N").Substring(0, 8) : pass, Name = reg ? p.GetUtfString("name") : login };
                 if (reg && p.GetByteArray("photo") != null) a.Photo = p.GetByteArray("photo").Bytes;
                 accounts[login] = a;
+                Save();
             }
             foreach (Session old in sessions.Where(x => x.Acc == a).ToList())
             {
@@ -283,21 +288,25 @@ namespace FoxServer
                         r.PutBool("extId", done);
                         r.PutInt("packID", pack);
                     }
+                    Save();
                     Ext(s, cmd, r);
                     break;
                 case "setGems":
                     int n = p.GetInt("count");
                     a.Gems = p.GetBool("add") ? a.Gems + n : p.GetBool("remove") ? a.Gems - n : n;
+                    Save();
                     break;
                 case "getGems":
                     Ext(s, cmd, Obj("count", a.Gems));
                     break;
                 case "ChangeName":
                     a.Name = p.GetUtfString("newName");
+                    Save();
                     break;
                 case "AddLikeToUser":
                     Account liked = Find(p.GetUtfString("login"));
                     if (liked != null) liked.Stats["like"] = liked.Get("like") + p.GetInt("like");
+                    Save();
                     break;
                 case "getChampScore":
                     Ext(s, cmd, Score(a, Pick(a, p.GetInt("id"))));
@@ -356,6 +365,11 @@ namespace FoxServer
             foreach (string skin in (p.GetUtfString("skins") ?? "").Split(';'))
                 if (skin != "") a.Skins.Add(skin);
             a.Saved = true;
+        }
+
+        void Save()
+        {
+            if (file != null) File.WriteAllText(file, JsonSerializer.Serialize(accounts, Json));
         }
 
         SFSObject Progress(Account a)
