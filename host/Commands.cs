@@ -18,7 +18,6 @@ public static class Commands
 		float a = 0, b = 0, hold = 0;
 		if (p[0] == "screen" && p.Length == 1) return Show();
 		if (p[0] == "quit" && p.Length == 1) { Host.Quit = true; return ""; }
-		if (IsWait(line, out a)) { Host.Run(a); return ""; }
 		bool tap = p[0] == "tap" && p.Length == 2, drag = p[0] == "drag" && (p.Length == 4 || p.Length == 5 && Num(p[4], out hold)) && Num(p[2], out a) && Num(p[3], out b);
 		if (!tap && !drag && !(p[0] == "type" && p.Length >= 2)) return "error: unknown command: " + line;
 		GameObject g = Find(p[1]);
@@ -49,7 +48,7 @@ public static class Commands
 		return "";
 	}
 
-	/// <summary>"wait SECONDS": the host lets them pass in real time, a test at once.</summary>
+	/// <summary>"wait SECONDS": Program lets them pass in real time.</summary>
 	public static bool IsWait(string line, out float seconds)
 	{
 		var p = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);

@@ -1,4 +1,7 @@
 using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // The game as a new process starts it: the engine reset, the game's static state of the last test
 // cleared (it would keep fox from starting or signing in, and its chat would show the last server's

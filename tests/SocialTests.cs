@@ -98,68 +98,74 @@ public class SocialTests
 	public void LobbyChatGoesToEveryoneAndFiltersByLanguage()
 	{
 		var server = Boot();
-		var (sf, hans) = Raw(server.Port, "Hans");
-		string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
-		Assert.Equal("", Commands.Run("type chatIn/input  hello " + tag + " "));
-		Commands.Run("tap chatIn/button");
-		var mine = Shown("hello " + tag);
-		Assert.True(Got("sendToChat", "text", "hello " + tag));
-		Assert.Equal(new[] { mt.user1.name, mt.user1.id, mt.level_exp.ToString() }, new[] { mine.userName.text, mine.login, mine.level.text });
+		try
+		{
+			var (sf, hans) = Raw(server.Port, "Hans");
+			string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+			Assert.Equal("", Commands.Run("type chatIn/input  hello " + tag + " "));
+			Commands.Run("tap chatIn/button");
+			var mine = Shown("hello " + tag);
+			Assert.True(Got("sendToChat", "text", "hello " + tag));
+			Assert.Equal(new[] { mt.user1.name, mt.user1.id, mt.level_exp.ToString() }, new[] { mine.userName.text, mine.login, mine.level.text });
 
-		Say(sf, hans, "Hans", "guten tag " + tag);
-		Until(() => Bubble("guten tag " + tag)?.userIco.sprite?.texture.width == 3);
-		var his = Shown("guten tag " + tag);
-		Assert.Equal(new[] { "Hans", "7" }, new[] { his.userName.text, his.level.text });
-		var chat = Find<chatIn>();
-		Tap(his.userName.gameObject);
-		Assert.Equal("Hans,", chat.input.text);
+			Say(sf, hans, "Hans", "guten tag " + tag);
+			Until(() => Bubble("guten tag " + tag)?.userIco.sprite?.texture.width == 3);
+			var his = Shown("guten tag " + tag);
+			Assert.Equal(new[] { "Hans", "7" }, new[] { his.userName.text, his.level.text });
+			var chat = Find<chatIn>();
+			Tap(his.userName.gameObject);
+			Assert.Equal("Hans,", chat.input.text);
 
-		Until(() => Got("sendToChat", "text", "guten tag " + tag));
-		int n = got.Count;
-		Commands.Run("type chatIn/input    ");
-		Commands.Run("tap chatIn/button");
-		Thread.Sleep(100);
-		Host.Run(0.5f);
-		Assert.Equal(n, got.Count);
+			Until(() => Got("sendToChat", "text", "guten tag " + tag));
+			int n = got.Count;
+			Commands.Run("type chatIn/input    ");
+			Commands.Run("tap chatIn/button");
+			Thread.Sleep(100);
+			Host.Run(0.5f);
+			Assert.Equal(n, got.Count);
 
-		Commands.Run("tap flagButton");
-		Assert.Equal(loc.default_language.ToString(), chat.filter);
-		Assert.Null(Bubble("guten tag " + tag));
-		Assert.NotNull(Bubble("hello " + tag));
-		Say(sf, hans, "Hans", "noch was " + tag);
-		Until(() => Chat.GetMessages().Any(m => m.text == "noch was " + tag));
-		Host.Step();
-		Assert.Null(Bubble("noch was " + tag));
-		Commands.Run("tap globalButton");
-		Assert.NotNull(Bubble("guten tag " + tag));
-		Assert.NotNull(Bubble("noch was " + tag));
-		server.Stop();
+			Commands.Run("tap flagButton");
+			Assert.Equal(loc.default_language.ToString(), chat.filter);
+			Assert.Null(Bubble("guten tag " + tag));
+			Assert.NotNull(Bubble("hello " + tag));
+			Say(sf, hans, "Hans", "noch was " + tag);
+			Until(() => Chat.GetMessages().Any(m => m.text == "noch was " + tag));
+			Host.Step();
+			Assert.Null(Bubble("noch was " + tag));
+			Commands.Run("tap globalButton");
+			Assert.NotNull(Bubble("guten tag " + tag));
+			Assert.NotNull(Bubble("noch was " + tag));
+		}
+		finally { server.Stop(); }
 	}
 
 	[Fact]
 	public void ProfileShowsServerStatsKeepsAFriendAndChallenges()
 	{
 		var server = Boot();
-		var (sf, hans) = Raw(server.Port, "Hans Gruber");
-		Ext(sf, "UpdateSaveData", "action", "set", "packID", 1, "wins", 4, "level", 5);
-		Ext(sf, "AddLikeToUser", "login", hans, "like", 1234);
-		Say(sf, hans, "Hans Gruber", "profile " + hans);
-		Tap(Shown("profile " + hans).userIco.gameObject);
-		var info = Find<chatUserInfo>();
-		Until(() => info.activButton && info.photo.sprite.texture.width == 3);
-		Assert.Equal("Hans Gruber", info.NameUser.text);
-		Assert.Equal(new[] { "4", "5", "1 234" }, new[] { info.wins.text, info.level.text, info.like.text });
-		Assert.True(info.battleButton.activeSelf && !info.offlineText.activeSelf);
+		try
+		{
+			var (sf, hans) = Raw(server.Port, "Hans Gruber");
+			Ext(sf, "UpdateSaveData", "action", "set", "packID", 1, "wins", 4, "level", 5);
+			Ext(sf, "AddLikeToUser", "login", hans, "like", 1234);
+			Say(sf, hans, "Hans Gruber", "profile " + hans);
+			Tap(Shown("profile " + hans).userIco.gameObject);
+			var info = Find<chatUserInfo>();
+			Until(() => info.activButton && info.photo.sprite.texture.width == 3);
+			Assert.Equal("Hans Gruber", info.NameUser.text);
+			Assert.Equal(new[] { "4", "5", "1 234" }, new[] { info.wins.text, info.level.text, info.like.text });
+			Assert.True(info.battleButton.activeSelf && !info.offlineText.activeSelf);
 
-		Commands.Run("tap but_addFriend");
-		Commands.Run("tap but_addFriend");
-		Assert.Equal(hans, PlayerPrefs.GetString("friendsList"));
-		Assert.Equal("Hans Gruber", PlayerPrefs.GetString("friendname-" + hans));
-		Assert.NotEqual("noData", PlayerPrefs.GetString("friendphoto-" + hans));
+			Commands.Run("tap but_addFriend");
+			Commands.Run("tap but_addFriend");
+			Assert.Equal(hans, PlayerPrefs.GetString("friendsList"));
+			Assert.Equal("Hans Gruber", PlayerPrefs.GetString("friendname-" + hans));
+			Assert.NotEqual("noData", PlayerPrefs.GetString("friendphoto-" + hans));
 
-		Commands.Run("tap battleButton");
-		Until(() => Application.loadedLevelName == "game" && Got("invitation", "cmd", "invitation"));
-		server.Stop();
+			Commands.Run("tap battleButton");
+			Until(() => Application.loadedLevelName == "game" && Got("invitation", "cmd", "invitation"));
+		}
+		finally { server.Stop(); }
 	}
 
 	// The battle button hides for a player who left (-1) and for one in a game of two (-2).
@@ -167,57 +173,63 @@ public class SocialTests
 	public void BattleIsHiddenForOfflineAndInGamePlayers()
 	{
 		var server = Boot();
-		var (a, anna) = Raw(server.Port, "Anna");
-		var (b, bert) = Raw(server.Port, "Bert");
-		var (c, _) = Raw(server.Port, "Carl");
-		Say(a, anna, "Anna", "left " + anna);
-		Say(b, bert, "Bert", "playing " + bert);
-		Shown("left " + anna);
-		Shown("playing " + bert);
-		a.Disconnect();
-		foreach (var x in new[] { b, c }) { Ext(x, "inviteGame", "roomName", "r" + bert); x.Send(new JoinRoomRequest("r" + bert)); }
-		// Half a second of real time for the server to drop Anna and seat Bert.
-		Thread.Sleep(500);
-		Host.Run(0.5f);
-		var info = Find<chatUserInfo>();
-		foreach (var who in new[] { "left " + anna, "playing " + bert })
+		try
 		{
-			Tap(Bubble(who).userIco.gameObject);
-			Until(() => info.activButton);
-			Assert.False(info.battleButton.activeSelf);
-			Assert.Equal(who.StartsWith("left"), info.offlineText.activeSelf);
-			Assert.Equal(who.StartsWith("playing"), info.inGameText.activeSelf);
-			Commands.Run("tap close");
-			Assert.True(chatIn.activeButton);
+			var (a, anna) = Raw(server.Port, "Anna");
+			var (b, bert) = Raw(server.Port, "Bert");
+			var (c, _) = Raw(server.Port, "Carl");
+			Say(a, anna, "Anna", "left " + anna);
+			Say(b, bert, "Bert", "playing " + bert);
+			Shown("left " + anna);
+			Shown("playing " + bert);
+			a.Disconnect();
+			foreach (var x in new[] { b, c }) { Ext(x, "inviteGame", "roomName", "r" + bert); x.Send(new JoinRoomRequest("r" + bert)); }
+			// Half a second of real time for the server to drop Anna and seat Bert.
+			Thread.Sleep(500);
+			Host.Run(0.5f);
+			var info = Find<chatUserInfo>();
+			foreach (var who in new[] { "left " + anna, "playing " + bert })
+			{
+				Tap(Bubble(who).userIco.gameObject);
+				Until(() => info.activButton);
+				Assert.False(info.battleButton.activeSelf);
+				Assert.Equal(who.StartsWith("left"), info.offlineText.activeSelf);
+				Assert.Equal(who.StartsWith("playing"), info.inGameText.activeSelf);
+				Commands.Run("tap close");
+				Assert.True(chatIn.activeButton);
+			}
 		}
-		server.Stop();
+		finally { server.Stop(); }
 	}
 
 	[Fact]
 	public void ChangedNameIsStrippedKeptAndSentToTheServer()
 	{
 		var server = Boot();
-		var (sf, spy) = Raw(server.Port, "Spy");
-		string old = mt.user1.name;
-		foreach (var typed in new[] { " -;- ", "  Neo-(Kid)|  " })
+		try
 		{
-			Commands.Run("tap edit");
-			Assert.Equal(old, Find<win>().TE.text);
-			Commands.Run("type TE " + typed);
-			Commands.Run("tap bYes");
-			Host.Run(0.5f);
-			Assert.False(mt.cliclLock);
+			var (sf, spy) = Raw(server.Port, "Spy");
+			string old = mt.user1.name;
+			foreach (var typed in new[] { " -;- ", "  Neo-(Kid)|  " })
+			{
+				Commands.Run("tap edit");
+				Assert.Equal(old, Find<win>().TE.text);
+				Commands.Run("type TE " + typed);
+				Commands.Run("tap bYes");
+				Host.Run(0.5f);
+				Assert.False(mt.cliclLock);
+			}
+			Assert.Equal("NeoKid", mt.user1.name);
+			Assert.Equal("NeoKid", Find<changeName>().statName.text);
+			Ext(sf, "getUserStat", "login", mt.user1.id);
+			Until(() => Got("getUserStat", "name", "NeoKid"));
+			Commands.Run("type chatIn/input me " + spy);
+			Commands.Run("tap chatIn/button");
+			Tap(Shown("me " + spy).userIco.gameObject);
+			var info = Find<chatUserInfo>();
+			Assert.Equal("NeoKid", info.NameUser.text);
+			Assert.False(info.battleButton.activeSelf || info.but_addFriend.activeSelf);
 		}
-		Assert.Equal("NeoKid", mt.user1.name);
-		Assert.Equal("NeoKid", Find<changeName>().statName.text);
-		Ext(sf, "getUserStat", "login", mt.user1.id);
-		Until(() => Got("getUserStat", "name", "NeoKid"));
-		Commands.Run("type chatIn/input me " + spy);
-		Commands.Run("tap chatIn/button");
-		Tap(Shown("me " + spy).userIco.gameObject);
-		var info = Find<chatUserInfo>();
-		Assert.Equal("NeoKid", info.NameUser.text);
-		Assert.False(info.battleButton.activeSelf || info.but_addFriend.activeSelf);
-		server.Stop();
+		finally { server.Stop(); }
 	}
 }
