@@ -144,6 +144,26 @@ public class OnlineTests
 			mt.fox.OnGetUserStat += d => likes = d.GetInt("like");
 			fox.GetUserStat(mt.user2.id);
 			Assert.True(Until(() => likes == 1));
+			// On to the end: B kicks on its turns; A pushes a piece after its kick-off, else scores as above.
+			while (!mt.mscript.endgame)
+			{
+				Assert.True(Until(() => Again("drag player1_0 0 -0.9") && (mt.mscript.endgame || mt.player == mt.eplayer.player1 && !mt.findVel), 30));
+				if (mt.mscript.endgame) break;
+				bool score = mt.countkick > 0;
+				if (score)
+				{
+					ball.position = new Vector3(7.3f, 1, 0);
+					GameObject.Find("player1_4").transform.position = new Vector3(6.35f, 1, 0);
+					Run(0.5f);
+				}
+				Commands.Run(score ? "drag player1_4 -0.9 0" : "drag player1_1 0 0.9");
+				Assert.True(Until(() => mt.player != mt.eplayer.player1 || mt.mscript.endgame));
+			}
+			// A rematch asked on one side shows on the other; asked on both, both play again.
+			Assert.True(Until(() => Again("tap revansButton") && mt.mscript.EndLevel.revansAsk.activeSelf));
+			Commands.Run("tap revansButton");
+			Assert.False(mt.mscript.EndLevel.gameObject.activeSelf || mt.mscript.endgame);
+			Assert.True(Until(() => !BScreen().Contains("revansButton:")));
 			Say("quit");
 			Assert.True(Until(() => mt.mode == gameModes.emodes.ai));
 			Assert.True(mt.mscript.GetComponent<AI>().enabled);
