@@ -27,7 +27,7 @@ public static class Build
 	};
 	// Texts on objects the builders leave to Fill: class.field -> loc key.
 	static readonly Dictionary<string, string> labels = new Dictionary<string, string> {
-		{ "endlevel.winner", "you_win" }, { "endlevel.loser", "you_lose" }, { "endlevel.revansButton", "rematch" },
+		{ "endlevel.revansButton", "rematch" },
 		{ "endlevel.menuButton", "menu" }, { "chatIn.button", "send" }, { "chatIn.globalButton", "all" },
 		{ "changeName.edit", "edit" }, { "champLobby.OnlineTab", "online" }, { "champLobby.Top10Tab", "top10" },
 		{ "champEnd.button", "next" }, { "champBonus.button", "get" }, { "chatsystem.sendButton", "send" },

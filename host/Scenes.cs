@@ -207,6 +207,8 @@ public static class Scenes
 		m.matc = C<match>(Build.Off(O("match")));
 		var e = N<endlevel>("EndLevel");
 		e.userLeft = Build.Off(Build.Label(O("userLeft", e.gameObject), "user_left"));
+		e.winner = Build.Off(Build.Label(O("winner", e.gameObject), "you_win"));
+		e.loser = Build.Off(Build.Label(O("loser", e.gameObject), "you_lose"));
 		e.revansAsk = Build.Off(O("revansAsk", e.gameObject));
 		C<starBarEndGame>(e.gameObject).stars = Stars(e.gameObject);
 		m.EndLevel = e;

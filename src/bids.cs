@@ -5,6 +5,7 @@ using UnityEngine;
 /// "bidPosition") and closes its choice (sent as "bidState:close"). Once both are closed the
 /// smaller stake is charged - coins in blitzBids, championship score in worlchampBids - and play
 /// starts with the side that won the toss.
+/// A stake above what the side holds (coins, championship score) is refused with the "error" trigger.
 /// </summary>
 public class bids : MonoBehaviour {
 
@@ -33,6 +34,10 @@ public class bids : MonoBehaviour {
 			if (hit.collider == null) continue;
 			for (int i = 0; i < options.Length; i++) {
 				if (hit.collider.gameObject == options[i]) {
+					if (values[i] > (mt.mode == gameModes.emodes.blitzBids ? mt.money : mt.score)) {
+						options[i].GetComponent<Animator>().SetTrigger("error");
+						continue;
+					}
 					SetBidPlayer(1, i);
 					streaming.AddActionMacro("bidPosition:" + i + ":");
 				}

@@ -174,7 +174,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void BidPanelsShowBothLevelsAndChargeTheSmallerStake()
+	public void BidPanelsShowBothLevelsRefuseAStakeAboveTheCoinsAndChargeTheSmallerStake()
 	{
 		Start(true, "i\tlevel\t7\ni\tlevel_exp\t7\n");
 		try
@@ -185,6 +185,10 @@ public class OnlineTests
 			Assert.False(mt.mscript.startgame);
 			Assert.Equal("1", bids.level1.text);
 			Assert.Equal("7", bids.level2.text);
+			// 5000 is above A's 1000 coins: refused, the mark stays.
+			Commands.Run("tap option3");
+			Assert.Contains("error", bids.options[3].GetComponent<Animator>().Triggers);
+			Assert.Equal(bids.options[0].transform.position, bids.mark1.position);
 			Commands.Run("tap option2");
 			Assert.True(Until(() => Again("tap option1") && bids.mark2.position == bids.options[1].transform.position));
 			Commands.Run("tap closeButton");
