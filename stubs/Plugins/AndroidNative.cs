@@ -1,4 +1,4 @@
-// Stand-in for Stan's Assets Android Native plugin: Google Play sign-in, dialogs, messages, unpaid inventory, recorded scores.
+// Stand-in for Stan's Assets Android Native plugin: Google Play sign-in, dialogs, messages, unpaid inventory, scores.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -46,18 +46,16 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 	}
 }
 
-// Answers on the next frame with NextAnswer, which the host sets from its input.
+// Answers on the next frame with NextAnswer: NO unless a test sets it.
 public class AndroidDialog : MonoBehaviour
 {
 	public static AndroidDialogResult NextAnswer = AndroidDialogResult.NO;
 
-	public string title, message, yes, no;
 	public event Action<AndroidDialogResult> ActionComplete;
 
 	public static AndroidDialog Create (string title, string message, string yes, string no)
 	{
 		AndroidDialog d = new GameObject ("AndroidDialog").AddComponent<AndroidDialog> ();
-		d.title = title; d.message = message; d.yes = yes; d.no = no;
 		DontDestroyOnLoad (d.gameObject);
 		return d;
 	}
@@ -71,11 +69,8 @@ public class AndroidDialog : MonoBehaviour
 
 public class AndroidMessage
 {
-	public static readonly List<string> Shown = new List<string> ();
-
 	public static AndroidMessage Create (string title, string message)
 	{
-		Shown.Add (title + "\n" + message);
 		return new AndroidMessage ();
 	}
 }
@@ -105,9 +100,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
 public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 {
-	public readonly List<KeyValuePair<string, long>> Scores = new List<KeyValuePair<string, long>> ();
-
-	public void SubmitScoreById (string leaderboardId, long score) { Scores.Add (new KeyValuePair<string, long> (leaderboardId, score)); }
+	public void SubmitScoreById (string leaderboardId, long score) { }
 }
 
 public enum GP_RTM_RoomStatus

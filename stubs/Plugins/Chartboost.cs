@@ -1,6 +1,5 @@
-// Stand-in for the Chartboost SDK: every ad shows and is closed at once; shows are recorded.
+// Stand-in for the Chartboost SDK: every ad shows and is closed at once.
 using System;
-using System.Collections.Generic;
 
 namespace ChartboostSDK
 {
@@ -19,14 +18,11 @@ namespace ChartboostSDK
 
 	public static class Chartboost
 	{
-		public static readonly List<string> Shown = new List<string> ();
-
 		public static event Action<CBLocation> didDisplayInterstitial, didClickInterstitial, didCloseInterstitial, didDismissInterstitial, didCacheInterstitial;
 		public static event Action<CBLocation, CBImpressionError> didFailToLoadInterstitial;
 
 		public static void showInterstitial (CBLocation location)
 		{
-			Shown.Add ("interstitial " + location);
 			if (didDisplayInterstitial != null) didDisplayInterstitial (location);
 			if (didDismissInterstitial != null) didDismissInterstitial (location);
 			if (didCloseInterstitial != null) didCloseInterstitial (location);
@@ -34,7 +30,6 @@ namespace ChartboostSDK
 
 		public static void showRewardedVideo (CBLocation location)
 		{
-			Shown.Add ("rewarded " + location);
 		}
 	}
 }

@@ -1,5 +1,4 @@
-// Stand-in for the Google Analytics plugin: hits are recorded.
-using System.Collections.Generic;
+// Stand-in for the Google Analytics plugin: hits go nowhere.
 using UnityEngine;
 
 public class CGoogleAnalytics : MonoBehaviour
@@ -9,9 +8,7 @@ public class CGoogleAnalytics : MonoBehaviour
 
 public class GoogleAnalytics
 {
-	public readonly List<string> Hits = new List<string> ();
+	public void TrackSession (bool start) { }
 
-	public void TrackSession (bool start) { Hits.Add ("session " + start); }
-
-	public void TrackEvent (string category, string action, string label, int value) { Hits.Add ("event " + category + "|" + action + "|" + label + "|" + value); }
+	public void TrackEvent (string category, string action, string label, int value) { }
 }

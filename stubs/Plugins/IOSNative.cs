@@ -40,7 +40,6 @@ public class IOSStoreKitResult : ISN_Result
 
 public class IOSProductTemplate
 {
-	public string Id;
 }
 
 public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
@@ -57,7 +56,7 @@ public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
 	public void LoadStore ()
 	{
 		Products.Clear ();
-		foreach (string id in ids) Products.Add (new IOSProductTemplate { Id = id });
+		foreach (string id in ids) Products.Add (new IOSProductTemplate ());
 		if (OnStoreKitInitComplete != null) OnStoreKitInitComplete (new ISN_Result { IsSucceeded = true });
 	}
 

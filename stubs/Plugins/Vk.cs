@@ -16,8 +16,6 @@ namespace com.playGenesis.VkUnityPlugin
 
 	public class VkError
 	{
-		public int error_code;
-		public string error_msg;
 	}
 
 	public class VkResponseRaw
@@ -100,7 +98,7 @@ namespace com.playGenesis.VkUnityPlugin
 
 		static VkResponseRaw Answer (string url)
 		{
-			if (currentToken.user_id == null) return new VkResponseRaw { ei = new VkError { error_code = 5, error_msg = "User authorization failed" } };
+			if (currentToken.user_id == null) return new VkResponseRaw { ei = new VkError () };
 			string[] parts = url.Split ('?');
 			Dictionary<string, string> q = parts.Length < 2 ? new Dictionary<string, string> () : parts [1].Split ('&').Where (p => p.Contains ("="))
 				.Select (p => p.Split ('=')).ToDictionary (p => p [0], p => Uri.UnescapeDataString (p [1]));
@@ -123,7 +121,7 @@ namespace com.playGenesis.VkUnityPlugin
 				response = 1;
 				break;
 			default:
-				return new VkResponseRaw { ei = new VkError { error_code = 3, error_msg = "Unknown method passed" } };
+				return new VkResponseRaw { ei = new VkError () };
 			}
 			return new VkResponseRaw { text = JsonSerializer.Serialize (new Dictionary<string, object> { { "response", response } }) };
 		}

@@ -1,4 +1,4 @@
-// Stand-in for VoxelBusters Cross Platform Native Plugins (billing, game services): unpaid store, recorded scores.
+// Stand-in for VoxelBusters Cross Platform Native Plugins (billing, game services): unpaid store, scores that report success.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,18 +73,13 @@ namespace VoxelBusters.NativePlugins
 	{
 		public delegate void GameServiceViewClosed (string error);
 
-		public readonly List<KeyValuePair<string, long>> Scores = new List<KeyValuePair<string, long>> ();
-		public readonly List<string> LeaderboardsShown = new List<string> ();
-
 		public void ReportScoreWithID (string id, long score, Score.ReportScoreCompletion onCompletion)
 		{
-			Scores.Add (new KeyValuePair<string, long> (id, score));
 			onCompletion (true, null);
 		}
 
 		public void ShowLeaderboardUIWithGlobalID (string id, eLeaderboardTimeScope timeScope, GameServiceViewClosed onCompletion)
 		{
-			LeaderboardsShown.Add (id);
 			onCompletion (null);
 		}
 	}

@@ -172,7 +172,7 @@ namespace Sfs2X
                     Raise(e, "cmd", o.GetUtfString("cmd"), "params", o.GetSFSObject("params"), "room", room);
                     break;
                 case SFSEvent.INVITATION:
-                    Inv.Invitation inv = new Inv.Invitation { Id = o.GetInt("id"), Inviter = ToUser(o.GetSFSObject("user")), Params = o.GetSFSObject("params") };
+                    Inv.Invitation inv = new Inv.Invitation { Id = o.GetInt("id"), Params = o.GetSFSObject("params") };
                     Raise(e, "invitation", inv);
                     break;
                 case SFSEvent.INVITATION_REPLY:

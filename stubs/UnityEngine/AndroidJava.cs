@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public partial class AndroidJavaObject : IDisposable
+	public partial class AndroidJavaObject
 	{
 		// Packages installed on the device (getLaunchIntentForPackage finds them): ANDROID_INSTALLED, package names split by commas; a test adds its own.
 		public static readonly System.Collections.Generic.List<string> Installed = new System.Collections.Generic.List<string>(
@@ -11,7 +11,6 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args) { }
 		public T GetStatic<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default(T);
 		public T Call<T>(string methodName, params object[] args) => typeof(T) == typeof(AndroidJavaObject) && (args.Length == 0 || Installed.Contains(args[0] as string)) ? (T)(object)new AndroidJavaObject(methodName) : default(T);
-		public void Dispose() { }
 	}
 
 	public partial class AndroidJavaClass : AndroidJavaObject

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
 	public enum SystemLanguage
 	{
@@ -12,11 +12,11 @@ namespace UnityEngine
 		SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
+	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 
 	public static partial class SleepTimeout
 	{
-		public const int NeverSleep = -1, SystemSetting = -2;
+		public const int NeverSleep = -1;
 	}
 
 	public static partial class Application
@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Host.OpenedUrls.Add(url); Host.Log?.Invoke("OpenURL " + url); }
 		public static void Quit() => Host.Quit = true;
 		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static bool isEditor => false;
 		public static SystemLanguage systemLanguage =>
 			Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_LANGUAGE") ?? "", true, out SystemLanguage l) ? l : SystemLanguage.English;
 	}
@@ -38,6 +37,6 @@ namespace UnityEngine
 		public static int width => 1280;
 		public static int height => 720;
 		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout = SleepTimeout.SystemSetting;
+		public static int sleepTimeout;
 	}
 }

@@ -28,7 +28,7 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 		internal static int building, defer;
 		internal static bool dirty;
-		internal static double now, fixedNow, unscaled;
+		internal static double now, fixedNow;
 		internal static int level = -1;
 		internal static string levelName = "", loadRequest;
 		internal static Camera fallbackCamera;
@@ -57,11 +57,6 @@ namespace UnityEngine
 			Input.held = held;
 		}
 
-		public static void Pause(bool paused)
-		{
-			foreach (var mb in behaviours.ToArray()) if (!mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, Method(mb.GetType(), "OnApplicationPause", true), paused);
-		}
-
 		public static void Run(float seconds) { for (int n = (int)Math.Ceiling(seconds * 60 - 1e-4); n > 0; n--) Step(); }
 
 		public static void Step()
@@ -69,7 +64,7 @@ namespace UnityEngine
 			Time.frameCount++;
 			float dt = 1f / 60 * Time.timeScale;
 			Time.deltaTime = dt;
-			now += dt; unscaled += 1.0 / 60;
+			now += dt;
 			Starts();
 			for (fixedAcc += dt; fixedAcc >= Time.fixedDeltaTime - 1e-7; fixedAcc -= Time.fixedDeltaTime)
 			{
@@ -100,7 +95,7 @@ namespace UnityEngine
 			foreach (var g in objects.ToArray()) if (!g.destroyed && g.transform.parent == null) { try { g.DestroyNow(); } catch (Exception e) { Debug.LogException(e); } }
 			objects.Clear(); components.Clear(); behaviours.Clear(); cameras.Clear(); invokes.Clear(); coroutines.Clear(); destroys.Clear(); animEvents.Clear(); pending.Clear();
 			scenes.Clear(); prefabs.Clear(); templates.Clear();
-			building = defer = 0; now = fixedNow = unscaled = fixedAcc = 0; level = -1; levelName = ""; loadRequest = null; fallbackCamera = null;
+			building = defer = 0; now = fixedNow = fixedAcc = 0; level = -1; levelName = ""; loadRequest = null; fallbackCamera = null;
 			Time.frameCount = 0; Time.timeScale = 1; Time.deltaTime = 0; Time.fixedDeltaTime = 0.02f;
 			Input.mouse = Vector3.zero; Input.held = Input.prevHeld = false;
 			PlayerPrefs.cache = null;
@@ -238,7 +233,7 @@ namespace UnityEngine
 			foreach (var c in coroutines.ToArray())
 			{
 				if (c.done || !c.owner || !c.owner.go.activeInHierarchy) { c.done = true; continue; }
-				bool ready = c.wait is WaitForSeconds ? now >= c.until - 1e-6 : c.wait is Coroutine d ? d.done : Time.frameCount > c.frame;
+				bool ready = c.wait is Coroutine d ? d.done : Time.frameCount > c.frame;
 				if (ready) Advance(c);
 			}
 			coroutines.RemoveAll(c => c.done);
@@ -259,7 +254,6 @@ namespace UnityEngine
 				if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
 				c.wait = y;
 				c.frame = Time.frameCount;
-				if (y is WaitForSeconds w) c.until = now + w.seconds;
 				return false;
 			}
 			return true;

@@ -9,6 +9,5 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) => button == 0 && held;
 		public static bool GetMouseButtonDown(int button) => button == 0 && held && !prevHeld;
 		public static bool GetMouseButtonUp(int button) => button == 0 && !held && prevHeld;
-		public static int touchCount => 0;
 	}
 }

@@ -11,11 +11,8 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal bool destroyed;
 		[NonSerialized] string _name = "";
-		[NonSerialized] int id = ++lastId;
-		static int lastId;
 
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		static bool Dead(Object o) => o is null || o.destroyed;
@@ -23,20 +20,14 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) { bool an = Dead(a), bn = Dead(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) => !(a == b);
 
-		public static Object Instantiate(Object original) => Clone(original, null, null, null);
-		public static Object Instantiate(Object original, Transform parent) => Clone(original, null, null, parent);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, position, rotation, parent);
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, null, null, parent);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, position, rotation, parent);
+		public static Object Instantiate(Object original) => Clone(original, null, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
+		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
 
 		public static void Destroy(Object obj) => Destroy(obj, 0);
 		public static void Destroy(Object obj, float t) { if (obj) Host.destroys.Add((obj, Host.now + t)); }
 		public static void DestroyObject(Object obj) => Destroy(obj, 0);
-		public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
-		public static void DestroyImmediate(Object obj) { if (obj) obj.DestroyNow(); }
 		internal virtual void DestroyNow() { destroyed = true; }
 
 		public static void DontDestroyOnLoad(Object target)
@@ -72,14 +63,14 @@ namespace UnityEngine
 		}
 
 		// Instantiate: copies the GameObject hierarchy, then its components' serialized fields; references into the copy point at the copy.
-		static Object Clone(Object original, Vector3? pos, Quaternion? rot, Transform parent)
+		static Object Clone(Object original, Vector3? pos, Quaternion? rot)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
 			if (src is null)
 			{
 				var copy = (Object)original.MemberwiseClone();
-				copy.id = ++lastId; copy.destroyed = false;
+				copy.destroyed = false;
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
@@ -92,7 +83,6 @@ namespace UnityEngine
 				foreach (var kv in map)
 					if (kv.Key is Component c) CopyFields(c, (Component)kv.Value, map);
 				root.name = src.name + "(Clone)";
-				if (parent != null) root.transform.SetParent(parent, false);
 				if (pos != null) { root.transform.position = pos.Value; root.transform.rotation = rot.Value; }
 				foreach (var kv in map)
 					if (kv.Key is GameObject g) ((GameObject)kv.Value).active = g.active;

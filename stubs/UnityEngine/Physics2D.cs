@@ -5,13 +5,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force, Impulse }
+	public enum ForceMode2D { Force }
 
 	public partial class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
 		public float angularVelocity;
-		public float mass = 1f, drag, angularDrag = 0.05f, gravityScale = 1f;
+		public float mass = 1f, drag, angularDrag = 0.05f;
 		public bool isKinematic;
 
 		public Vector2 position
@@ -21,10 +21,9 @@ namespace UnityEngine
 		}
 		internal float InvMass { get { return isKinematic ? 0 : 1f / mass; } }
 
-		public void MovePosition(Vector2 p) { position = p; }
 		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
 		{
-			if (!isKinematic) velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
+			if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime;
 		}
 	}
 
@@ -32,25 +31,13 @@ namespace UnityEngine
 	{
 		public Collider2D collider;
 		public Vector2 point, normal;
-		public float distance, fraction;
+		public float distance;
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-		public static implicit operator bool(RaycastHit2D h) { return h.collider != null; }
-	}
-
-	public partial struct ContactPoint2D
-	{
-		public Vector2 point, normal;
 	}
 
 	public partial class Collision2D
 	{
 		public Collider2D collider;
-		public Vector2 relativeVelocity;
-		public ContactPoint2D[] contacts;
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static partial class Physics2D
@@ -62,8 +49,8 @@ namespace UnityEngine
 		static List<Collider2D> Colliders() { return Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList(); }
 		static bool Has(HashSet<(Collider2D, Collider2D)> s, Collider2D a, Collider2D b) { return s.Contains((a, b)) || s.Contains((b, a)); }
 
-		// Contact of a and b: normal n from b towards a, depth pen (negative when apart), point on the edge.
-		static void Touch(Collider2D a, Collider2D b, out Vector2 n, out float pen, out Vector2 point)
+		// Contact of a and b: normal n from b towards a, depth pen (negative when apart).
+		static void Touch(Collider2D a, Collider2D b, out Vector2 n, out float pen)
 		{
 			CircleCollider2D c = a as CircleCollider2D ?? b as CircleCollider2D;
 			if (c == null) {
@@ -71,7 +58,6 @@ namespace UnityEngine
 				float px = e.x - Mathf.Abs(d.x), py = e.y - Mathf.Abs(d.y);
 				n = px < py ? new Vector2(Mathf.Sign(d.x), 0) : new Vector2(0, Mathf.Sign(d.y));
 				pen = Mathf.Min(px, py);
-				point = (a.Center + b.Center) * 0.5f;
 				return;
 			}
 			Collider2D o = c == a ? b : a;
@@ -79,7 +65,6 @@ namespace UnityEngine
 			float s = o.Distance(p);
 			n = o.Normal(p);
 			pen = c.R - s;
-			point = p - n * s;
 			if (c == b) n = -n;
 		}
 
@@ -89,11 +74,6 @@ namespace UnityEngine
 			c.gameObject.SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
 			Rigidbody2D rb = c.attachedRigidbody;
 			if (rb != null && rb.gameObject != c.gameObject) rb.gameObject.SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
-		}
-
-		static Collision2D Hit(Collider2D other, Vector2 rel, Vector2 point, Vector2 n)
-		{
-			return new Collision2D { collider = other, relativeVelocity = rel, contacts = new[] { new ContactPoint2D { point = point, normal = n } } };
 		}
 
 		// Centre and half size (with a margin) of each collider: pairs whose boxes do not meet are skipped.
@@ -132,9 +112,9 @@ namespace UnityEngine
 						Rigidbody2D ra = owner[i], rb = owner[j];
 						float ia = ra != null ? ra.InvMass : 0, ib = rb != null ? rb.InvMass : 0;
 						if (a.isTrigger || b.isTrigger || ra == rb || ia + ib == 0 || Apart(box, i, j)) continue;
-						Vector2 n, point;
+						Vector2 n;
 						float pen;
-						Touch(a, b, out n, out pen, out point);
+						Touch(a, b, out n, out pen);
 						if (pen < -Skin) continue;
 						Vector2 va = ra != null ? ra.velocity : Vector2.zero, vb = rb != null ? rb.velocity : Vector2.zero;
 						float vn = Vector2.Dot(va - vb, n);
@@ -148,7 +128,7 @@ namespace UnityEngine
 							if (rb != null) rb.position -= n * (pen * ib / (ia + ib));
 						}
 						if (!Has(now, a, b) && now.Add((a, b)) && !Has(touching, a, b))
-							events.Add(() => { Send(a, "OnCollisionEnter2D", Hit(b, vb - va, point, n)); Send(b, "OnCollisionEnter2D", Hit(a, va - vb, point, -n)); });
+							events.Add(() => { Send(a, "OnCollisionEnter2D", new Collision2D { collider = b }); Send(b, "OnCollisionEnter2D", new Collision2D { collider = a }); });
 					}
 			}
 			foreach (Rigidbody2D rb in bodies)
@@ -160,9 +140,9 @@ namespace UnityEngine
 				for (int j = i + 1; j < cs.Count; j++) {
 					Collider2D a = cs[i], b = cs[j];
 					if (!a.isTrigger && !b.isTrigger || owner[i] == owner[j] || Apart(box, i, j)) continue;
-					Vector2 n, point;
+					Vector2 n;
 					float pen;
-					Touch(a, b, out n, out pen, out point);
+					Touch(a, b, out n, out pen);
 					if (pen <= 0) continue;
 					over.Add((a, b));
 					string m = Has(inside, a, b) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
@@ -193,7 +173,7 @@ namespace UnityEngine
 				}
 				if (s > 1e-4f || t > max) continue;
 				Vector2 p = o + dir * t, n = t == 0 ? -dir : c.Normal(p);
-				hits.Add(new RaycastHit2D { collider = c, distance = t, fraction = t / distance, normal = n, point = t == 0 ? o : p - n * c.Distance(p) });
+				hits.Add(new RaycastHit2D { collider = c, distance = t, normal = n, point = t == 0 ? o : p - n * c.Distance(p) });
 			}
 			return hits.OrderBy(h => h.distance).ThenBy(h => h.transform.position.z).ToArray();
 		}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's renderers (Renderer, SpriteRenderer, LineRenderer, MeshRenderer, TextMesh) and Material: they keep what they are given and draw nothing.
+// Stand-in for Unity's renderers (Renderer, SpriteRenderer, LineRenderer, MeshRenderer, TextMesh) and Material: they keep the fields the game sets and draw nothing.
 namespace UnityEngine
 {
 	public partial class Renderer : Component
@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 
 	public partial class MeshRenderer : Renderer { }
@@ -21,14 +20,11 @@ namespace UnityEngine
 	public partial class LineRenderer : Renderer
 	{
 		Vector3[] points = { Vector3.zero, Vector3.forward };
-		public float startWidth = 1, endWidth = 1;
-		public Color startColor = Color.white, endColor = Color.white;
 		public int positionCount { get { return points.Length; } set { System.Array.Resize(ref points, value); } }
 		public void SetVertexCount(int count) => positionCount = count;
 		public void SetPosition(int index, Vector3 position) { if (index >= 0 && index < points.Length) points[index] = position; else Debug.LogError("LineRenderer.SetPosition index out of bounds!"); }
-		public Vector3 GetPosition(int index) => points[index];
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+		public void SetWidth(float start, float end) { }
+		public void SetColors(Color start, Color end) { }
 	}
 
 	public partial class TextMesh : Component
@@ -37,10 +33,5 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
-	public partial class Material : Object
-	{
-		public Color color = Color.white;
-		internal Material() { }
-		public Material(Material source) { color = source.color; name = source.name; }
-	}
+	public partial class Material : Object { }
 }

@@ -40,10 +40,8 @@ namespace UnityEngine
 	public partial class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset() : this("") { }
 		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
-		public byte[] bytes => data;
 		public string text => new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF');
 		public override string ToString() => text;
 	}

@@ -1,8 +1,5 @@
-// Stand-in for Unity's UnityEngine.SceneManagement: loads a scene through Host like Application.LoadLevel.
+// Stand-in for Unity's UnityEngine.SceneManagement: only the namespace, which the game names in a using.
 namespace UnityEngine.SceneManagement
 {
-	public static partial class SceneManager
-	{
-		public static void LoadScene(string sceneName) => Host.LoadScene(sceneName);
-	}
+	public static partial class SceneManager { }
 }

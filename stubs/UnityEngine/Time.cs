@@ -8,9 +8,7 @@ namespace UnityEngine
 		public static float time => (float)(inFixed ? Host.fixedNow : Host.now);
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : dt; } internal set { dt = value; } }
 		public static float fixedDeltaTime = 0.02f;
-		public static float fixedTime => (float)Host.fixedNow;
 		public static float timeScale = 1;
-		public static float realtimeSinceStartup => (float)Host.unscaled;
 		public static int frameCount { get; internal set; }
 	}
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
 			get { return _parent == null ? lrot : _parent.rotation * lrot; }
 			set { lrot = _parent == null ? value.Safe : Quaternion.Inverse(_parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale => _parent == null ? lscale : Vector3.Scale(_parent.lossyScale, lscale);
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
@@ -37,7 +36,6 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (ReferenceEquals(p, _parent)) return;
@@ -56,8 +54,6 @@ namespace UnityEngine
 			if (was != gameObject.activeInHierarchy) Host.ActiveChanged(gameObject, !was);
 		}
 		public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public Transform Find(string n)
 		{
 			var t = this;
@@ -78,6 +74,5 @@ namespace UnityEngine
 	public partial class RectTransform : Transform
 	{
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 anchoredPosition, sizeDelta;
 	}
 }

@@ -18,12 +18,10 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) task = Task.Run(() => File.ReadAllBytes(new Uri(url).LocalPath));
 			else task = client.GetByteArrayAsync(url);
 		}
 
-		public string url { get; }
 		public override bool keepWaiting => !isDone;
 		public bool isDone { get { Finish(); return true; } }
 		public string error { get { Finish(); return err; } }

@@ -10,10 +10,5 @@ namespace Sfs2X.Entities.Data
         int GetInt(int index);
         string GetUtfString(int index);
         ISFSArray GetSFSArray(int index);
-        void AddBool(bool val);
-        void AddInt(int val);
-        void AddUtfString(string val);
-        void AddSFSArray(ISFSArray val);
-        void AddSFSObject(ISFSObject val);
     }
 }

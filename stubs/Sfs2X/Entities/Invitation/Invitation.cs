@@ -1,4 +1,4 @@
-// Stand-in for SmartFoxServer 2X's Sfs2X.Entities.Invitation.Invitation: who invites and with what parameters.
+// Stand-in for SmartFoxServer 2X's Sfs2X.Entities.Invitation.Invitation: its id and parameters.
 using Sfs2X.Entities.Data;
 
 namespace Sfs2X.Entities.Invitation
@@ -6,7 +6,6 @@ namespace Sfs2X.Entities.Invitation
     public class Invitation
     {
         public int Id;
-        public User Inviter;
         public ISFSObject Params;
     }
 }
