@@ -288,7 +288,6 @@ namespace FoxServer
                         r.PutBool("extId", done);
                         r.PutInt("packID", pack);
                     }
-                    Save();
                     Ext(s, cmd, r);
                     break;
                 case "setGems":
@@ -365,6 +364,7 @@ namespace FoxServer
             foreach (string skin in (p.GetUtfString("skins") ?? "").Split(';'))
                 if (skin != "") a.Skins.Add(skin);
             a.Saved = true;
+            Save();
         }
 
         void Save()
