@@ -7,7 +7,8 @@ using UnityEngine;
 /// <summary>
 /// The start: settings from the environment (UNITY_PREFS the PlayerPrefs file, FOX_HOST and
 /// FOX_PORT the game server, PROMO_URL the cross-promo feed with its banners/ beside it,
-/// VK_ACCOUNT read by the VK stand-in, ANDROID_INSTALLED read by the device stand-in), the first
+/// VK_ACCOUNT read by the VK stand-in, ANDROID_INSTALLED read by the device stand-in, URL_MAP read by
+/// the WWW stand-in), the first
 /// scene (argument, else "logo"), then the frame loop at 60 frames a second with the typed
 /// commands read from stdin.
 /// Game logs go to stderr. End of input or "quit" ends it.

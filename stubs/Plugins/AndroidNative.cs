@@ -46,7 +46,7 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 	}
 }
 
-// Answers on the next frame with NextAnswer: NO unless a test sets it.
+// Shows its title and message in the log; answers on the next frame with NextAnswer: NO unless a test sets it.
 public class AndroidDialog : MonoBehaviour
 {
 	public static AndroidDialogResult NextAnswer = AndroidDialogResult.NO;
@@ -55,6 +55,7 @@ public class AndroidDialog : MonoBehaviour
 
 	public static AndroidDialog Create (string title, string message, string yes, string no)
 	{
+		Debug.Log ("AndroidDialog " + title + ": " + message);
 		AndroidDialog d = new GameObject ("AndroidDialog").AddComponent<AndroidDialog> ();
 		DontDestroyOnLoad (d.gameObject);
 		return d;

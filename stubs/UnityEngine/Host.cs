@@ -123,7 +123,7 @@ namespace UnityEngine
 		{
 			var due = destroys.FindAll(d => d.due <= now + 1e-6);
 			destroys.RemoveAll(d => d.due <= now + 1e-6);
-			foreach (var d in due) if (d.obj) d.obj.DestroyNow();
+			foreach (var d in due) if (d.obj) { if (d.obj is GameObject g) Physics2D.Exit(g); d.obj.DestroyNow(); }
 		}
 
 		static void Compact()

@@ -156,6 +156,17 @@ namespace UnityEngine
 			return true;
 		}
 
+		// The trigger pairs of a destroyed object's colliders end while it still stands, as Unity sends their exits.
+		internal static void Exit(GameObject g)
+		{
+			Collider2D[] gone = g.GetComponentsInChildren<Collider2D>(true);
+			foreach (var p in inside.Where(p => gone.Contains(p.Item1) || gone.Contains(p.Item2)).ToList()) {
+				inside.Remove(p);
+				Send(p.Item1, "OnTriggerExit2D", p.Item2);
+				Send(p.Item2, "OnTriggerExit2D", p.Item1);
+			}
+		}
+
 		// Sweeps a circle of radius r (0: a ray) from o along dir; a zero dir tests the point only.
 		static RaycastHit2D[] Cast(Vector2 o, float r, Vector2 dir, float distance, int layerMask)
 		{

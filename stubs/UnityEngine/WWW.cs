@@ -1,4 +1,5 @@
 // Stand-in for Unity's UnityEngine.WWW: a real GET (file://, http(s)://) with a short timeout; the answer is waited for, so a coroutine yielding it goes on with the result.
+// URL_MAP (FROM=TO pairs split by commas) maps an address that begins with FROM to TO, as a device's network resolves a host.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -15,9 +16,15 @@ namespace UnityEngine
 		string err;
 		bool finished;
 		Texture2D tex;
+		static readonly string[] map = (Environment.GetEnvironmentVariable("URL_MAP") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
 		public WWW(string url)
 		{
+			foreach (string pair in map)
+			{
+				int eq = pair.IndexOf('=');
+				if (eq > 0 && url.StartsWith(pair.Substring(0, eq))) { url = pair.Substring(eq + 1) + url.Substring(eq); break; }
+			}
 			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) task = Task.Run(() => File.ReadAllBytes(new Uri(url).LocalPath));
 			else task = client.GetByteArrayAsync(url);
 		}
