@@ -132,13 +132,13 @@ public class OnlineTests
 			}
 			Assert.True(Until(() => mt.scoreP1 + mt.scoreP2 == 1));
 			Assert.Equal(aFirst ? 1 : 0, mt.scoreP2);
+			// B's bubble shows for 3 s from when A's phrase comes, so B's screen is read from A's tap on.
 			Commands.Run("tap phrase1");
+			string screen = "";
+			Assert.True(Until(() => (screen = BScreen()).Contains("score: " + mt.scoreP2 + ":" + mt.scoreP1) && screen.Contains("message: Good luck!")));
+			Assert.Contains("likes: 3", screen);
 			Say("tap phrase2");
 			Assert.True(Until(() => mt.mscript.chat.message.text == "Nice shot!"));
-			string screen = "";
-			Assert.True(Until(() => (screen = BScreen()).Contains("score: " + mt.scoreP2 + ":" + mt.scoreP1)));
-			Assert.Contains("message: Good luck!", screen);
-			Assert.Contains("likes: 3", screen);
 			int likes = -1;
 			Commands.Run("tap likeButton");
 			mt.fox.OnGetUserStat += d => likes = d.GetInt("like");
