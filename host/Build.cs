@@ -19,7 +19,7 @@ public static class Build
 		{ "chatUserInfo", "but_addFriend battleButton close" }, { "inapp_pattern", "button" }, { "startChamp", "button" },
 		{ "main", "b_pricel userInfoPlayer1 userInfoPlayer2" }, { "win", "bYes bNo" }, { "vkJoinGroup", "joinObj1 joinObj2" },
 		{ "endlevel", "revansButton menuButton" }, { "bids", "options closeButton" }, { "chatsystem", "phraseButtons sendButton toggleButton likeButton" },
-		{ "BtnSystem", "." }, { "adTest", "." }, { "button", "." }, { "exit_but", "." }, { "openChamp", "." }, { "gameModes", "." },
+		{ "valratia", "adv_sp adv_big_sp" }, { "BtnSystem", "." }, { "adTest", "." }, { "button", "." }, { "exit_but", "." }, { "openChamp", "." }, { "gameModes", "." },
 	};
 	// Back-references the scripts set at run time, left empty.
 	static readonly Dictionary<string, string> skips = new Dictionary<string, string> {

@@ -130,7 +130,9 @@ public class AI : MonoBehaviour
 									// (1,1).
 									Vector3 axis = new Vector3(-normal.y, normal.x).normalized;
 									Vector3 movingDirection = Vector3.Reflect (ball.transform.position - point2, axis).normalized;
+									hit2.collider.gameObject.GetComponent<Collider2D> ().enabled = false;
 									RaycastHit2D hit3 = Physics2D.CircleCast (point2, radiusball, movingDirection, 100, layer);
+									hit2.collider.gameObject.GetComponent<Collider2D> ().enabled = true;
 									if (hit3.collider != null){
 										if(hit3.collider.tag == "vorota1") {
 											kick = true;
@@ -149,7 +151,7 @@ public class AI : MonoBehaviour
 							Vector3 point = new Vector3 (hit.point.x, hit.point.y, 0);
 							Vector2 normal = hit.normal;
 							Vector3 axis = new Vector3 (-normal.y, normal.x).normalized;
-							Vector3 movingDirection = Vector3.Reflect (hit.transform.position - point, axis).normalized;
+							Vector3 movingDirection = Vector3.Reflect (go.transform.position - point, axis).normalized;
 							// The border is disabled so the reflected cast does not hit the same
 							// wall at its start point.
 							hit.collider.gameObject.GetComponent<Collider2D> ().enabled = false;
@@ -229,7 +231,7 @@ public class AI : MonoBehaviour
 													Debug.DrawLine (hit.transform.position, hit2.point, Color.red);
 													Debug.DrawLine (hit2.point, hit3.point, new Color32((byte)255, (byte)255, (byte)0, (byte)255));
 													Debug.DrawLine (hit3.transform.position, hit4.point, Color.magenta);
-													AddKick (direct, lg, 7, new List<Vector2>(new Vector2[]{lg.transform.position, hit.point, hit.transform.position, hit2.point, hit2.point, hit3.point, hit3.transform.position, hit3.point}));
+													AddKick (direct, lg, 7, new List<Vector2>(new Vector2[]{lg.transform.position, hit.point, hit.transform.position, hit2.point, hit2.point, hit3.point, hit3.transform.position, hit4.point}));
 													break;
 												}
 											}
@@ -334,6 +336,8 @@ public class AI : MonoBehaviour
 		kic = false;
 		kick = false;
 		addkic = false;
+		foreach (ekick tempKick in kicks)
+			if (tempKick.line != null) Destroy (tempKick.line);
 		kicks.Clear ();
 	}
 }

@@ -21,8 +21,8 @@ public class CrossPromo : MonoBehaviour
     void OnEnable()
     {
         btnElement.SetActive(false);
-        // The handler is added on every enable and never removed, so each re-enable makes a press
-        // call Show once more.
+        // Removed first, so a re-enable leaves one handler and a press calls Show once.
+        btn.OnPress-=Show;
         btn.OnPress+=Show;
         games = new List<Game>();
         StartCoroutine(LoadXML(url));
@@ -49,7 +49,7 @@ public class CrossPromo : MonoBehaviour
     
                 while (reader.Read())
                 {
-                    if (reader.Name == "game")
+                    if (reader.NodeType == XmlNodeType.Element && reader.Name == "game")
                     {
                         var name = reader.GetAttribute("name");
                         var _bundleId = reader.GetAttribute("url");

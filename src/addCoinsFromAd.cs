@@ -77,9 +77,8 @@ public class addCoinsFromAd : MonoBehaviour {
                 }
                 else
                 {
-                    // Hours is the day-relative component, so a cooldown of a day or more would
-                    // drop the days from the display.
-                    time.text = TimeSpan.FromSeconds(seconds).Hours.ToString("00") + ":" + TimeSpan.FromSeconds(seconds).Minutes.ToString("00") + ":" + TimeSpan.FromSeconds(seconds).Seconds.ToString("00");
+                    // Whole hours, so a cooldown of a day or more keeps its days in the display.
+                    time.text = ((int)TimeSpan.FromSeconds(seconds).TotalHours).ToString("00") + ":" + TimeSpan.FromSeconds(seconds).Minutes.ToString("00") + ":" + TimeSpan.FromSeconds(seconds).Seconds.ToString("00");
                 }
                 info.SetActive(true);
             }

@@ -117,7 +117,7 @@ public class animPosList : MonoBehaviour {
                          
                             // Turns a neighbour's world y back into a slot index from its distance
                             // below this object.
-                            int left = MyList.Length -(int)((transform.position.y + MyList[q].transform.position.y + dist) / dist) - 1;
+                            int left = Mathf.RoundToInt((transform.position.y - MyList[q].transform.position.y) / dist);
                               float Height = transform.position.y - q *dist;
                             print(left);
                             print(newID);
@@ -129,7 +129,7 @@ public class animPosList : MonoBehaviour {
                                 Vector2 newpos = new Vector2(transform.position.x, transform.position.y - (left + 1) * dist);
                                 npos.Add(new nPos(MyList[q], oldpos, newpos,speed));
                             }
-                            if (left <= newID && MyList[q]!=selectObj&&left-1>0)
+                            if (left <= newID && MyList[q]!=selectObj&&left-1>=0)
                             {
                                 Vector3 oldpos = MyList[q].transform.position;
                                 Vector2 newpos = new Vector2(transform.position.x, transform.position.y - (left - 1) * dist);

@@ -144,9 +144,8 @@ public class ball : MonoBehaviour
         {
             if (mt.player == mt.eplayer.player1)
             {
-                // Instantiate copies a new GameObject, which also leaves the original empty "star"
-                // object in the scene.
-                var bl = Instantiate(new GameObject("star"), obj.transform.position, Quaternion.identity) as GameObject;
+                var bl = new GameObject("star");
+                bl.transform.position = obj.transform.position;
                 var spr = bl.AddComponent<SpriteRenderer>();
                 spr.sprite = obj.GetComponent<SpriteRenderer>().sprite;
                 spr.sortingLayerName = "help";

@@ -136,7 +136,7 @@ public class champLobby : MonoBehaviour
     {
         // A negative remaining time means the championship has ended, and every mode button is
         // locked.
-        if (TimeSpan.FromSeconds(mt.secondTimeToEndChamp).TotalDays < 0)
+        if (TimeSpan.FromSeconds(mt.secondTimeToEndChamp - secondsTic).TotalDays < 0)
         {
             calendar.setHour(loc.get("ChampionshipIsOver"));
             foreach (gameModes game in buttons)
@@ -394,14 +394,14 @@ public class champLobby : MonoBehaviour
                 userScript.numPos = obj2.GetInt("position");
 
                 obj4.transform.parent = LidersAll.transform;
-                obj4.transform.localPosition = new Vector2(0, 1.47f - (listOnlineUsers.Count) * userScript.width);
+                obj4.transform.localPosition = new Vector2(0, 1.47f - (listTop10Users.Count) * userScript.width);
 
                 userScript.oldPos = obj4.transform.localPosition;
                 userScript.newPos = userScript.oldPos;
 
                 obj4.transform.localScale = LiderObj.transform.localScale;
 
-                userScript.offsetY = offsetY;
+                userScript.offsetY = offsetYAll;
 
                 userScript.maxwidth = userScript.width;
 

@@ -60,13 +60,12 @@ public class chatIn : MonoBehaviour {
         // it.
         Invoke("FixBlink", 0.3f);                
         Chat.OnReciveMessage += OnReciveMessages;
-        // Fills the view with history from Chat before live messages arrive. The filter is not
-        // applied here.
+        // Fills the view with history from Chat before live messages arrive, under the same filter.
         foreach (var x in Chat.GetMessages())
         {
             lock (messages)
             {
-                if (x.id == idChat)
+                if (x.id == idChat && (filter == string.Empty || filter == x.lang))
                 {
                     CreateMessage(x.text, x.login, x.name, x.time, x.lang, x.level, x.likes);
                 }

@@ -101,12 +101,12 @@ public class chatMessage : MonoBehaviour {
                 if (w.Length <= len)
                 {
                     // i counts the characters on the current line plus one for each space. A word
-                    // that would push it past len starts a new line, where i is set to 1.
+                    // that would push it past len starts a new line, where i counts that word and its space.
                     i += w.Length;
                     if (i > len)
                     {
                         res += "\n" + w + " ";
-                        i = 1;
+                        i = w.Length + 1;
                     }
                     else
                     {

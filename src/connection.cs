@@ -70,7 +70,7 @@ public class connection : MonoBehaviour {
 		WWW www = new WWW("https://studio.example/promotion/minifootv.txt");
 		yield return www;
 		if (www.error == null){
-			if (int.Parse(www.text) >= version){
+			if (int.Parse(www.text) > version){
 				var dialog = AndroidDialog.Create(loc.get("update"), loc.get("new_version"), loc.get("update"), loc.get("offline"));
 				dialog.ActionComplete += OnInvDialogComplete;
 				mt.online = false;

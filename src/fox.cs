@@ -1150,7 +1150,6 @@ public class fox : MonoBehaviour
     {
         SFSObject loggedData = new SFSObject();
         loggedData.PutUtfString("evt", "login");
-        loggedData.PutUtfString("pass", pass_);
         smartFox.Send(new LoginRequest(login_, pass_, zone, loggedData));
     }
 

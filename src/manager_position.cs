@@ -108,7 +108,7 @@ public class manager_position : MonoBehaviour {
 
                         i++;
                   }
-                  File.AppendAllText("Assets/Resources/positions.xml", "<positons>\n" + mt.pos + "</positions>");
+                  File.AppendAllText("Assets/Resources/positions.xml", "<positions>\n" + mt.pos + "</positions>");
                   save = false;
             }
       }

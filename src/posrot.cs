@@ -37,7 +37,7 @@ public class posrot : MonoBehaviour {
         }
         if (rotNo)
         {
-            transform.rotation =new Quaternion(0,0,0,0);
+            transform.rotation =Quaternion.identity;
         }
         if (isProj)
         {

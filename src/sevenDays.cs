@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class sevenDays : MonoBehaviour {
 
@@ -26,10 +27,10 @@ public class sevenDays : MonoBehaviour {
 
 		string strOldDay = PlayerPrefs.GetString("daySevenDays");
 		if (strOldDay == string.Empty) {
-			strOldDay = DateTime.Now.ToString("MM/dd/yyyy");
+			strOldDay = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
 		}
-		string strTodayDay = DateTime.Now.ToString("MM/dd/yyyy");
-		DateTime startDay = DateTime.Parse(strOldDay);
+		string strTodayDay = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+		DateTime startDay = DateTime.Parse(strOldDay, CultureInfo.InvariantCulture);
 		if ((DateTime.Now - startDay).Days == 1) {
 			daySevenDays++;
 			if (daySevenDays > 6) {

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
@@ -148,6 +149,8 @@ public class streaming : MonoBehaviour {
 			if (mt.mode == gameModes.emodes.blitz || mt.mode == gameModes.emodes.champ || mt.mode==gameModes.emodes.worlchamp) {
 				
 				mt.mscript.EndLevel.UserLeft(); //Notification
+				// After the game ended, the state is also reset before the bot takes over.
+				ResetGameState();
 				
 				if (mt.mscript.lobb.gameObject.activeSelf) {
 					mt.mscript.lobb.SetUser();
@@ -171,14 +174,11 @@ public class streaming : MonoBehaviour {
 					mt.mscript.startgame=true;
 					mt.scoreP1=0;
 					mt.scoreP2=0;
-					mt.RemoveMoney(mt.bid);
 					mt.mscript.setAnimUserState(mt.player);
 				}
 				
 				fox.LeaveRoom();
 				Stopet();
-				// After the game ended, the state is also reset before the bot takes over.
-				ResetGameState();
 				mt.mode=gameModes.emodes.ai;
 				mt.mscript.GetComponent<AI>().enabled=(true);
 				timeOutCount = 0;
@@ -486,22 +486,22 @@ public class streaming : MonoBehaviour {
 			build.Append("Action;");
 			build.Append(ac.type+";");
 			if((ac.type == etype.kick) || (ac.type == etype.velocity)){
-				build.Append(ac.vec.x + ";");
-				build.Append(ac.vec.y + ";");
-				build.Append(ac.pos.x + ";");
-				build.Append(ac.pos.y + ";");
+				build.Append(ac.vec.x.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(ac.vec.y.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(ac.pos.x.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(ac.pos.y.ToString(CultureInfo.InvariantCulture) + ";");
 				build.Append(ac.id + ";");
 			}
 			if(ac.type == etype.arrow){
-				build.Append(ac.vec.x + ";");
-				build.Append(ac.vec.y + ";");
-				build.Append(ac.pos.x + ";");
-				build.Append(ac.pos.y + ";");
+				build.Append(ac.vec.x.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(ac.vec.y.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(ac.pos.x.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(ac.pos.y.ToString(CultureInfo.InvariantCulture) + ";");
 				build.Append(ac.id + ";");
 			}
 			if(ac.type == etype.teleport){
-				build.Append(ac.pos.x + ";");
-				build.Append(ac.pos.y + ";");
+				build.Append(ac.pos.x.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(ac.pos.y.ToString(CultureInfo.InvariantCulture) + ";");
 				build.Append(ac.id + ";");
 			}
 			if(ac.type == etype.goal){
@@ -536,7 +536,7 @@ public class streaming : MonoBehaviour {
 			
 			// Every action ends with its local Time.time. The receiver uses it to schedule
 			// playback.
-			build.Append(ac.time+ ";");
+			build.Append(ac.time.ToString(CultureInfo.InvariantCulture) + ";");
 		}
 		
 		if(build.Length>0)
@@ -752,7 +752,7 @@ public class streaming : MonoBehaviour {
 						// These two values anchor the clock mapping. snulltime is the peer's send
 						// time for its session, and nulltime is the local arrival time. Every
 						// later remote timestamp is shifted by their difference.
-						snulltime=float.Parse(deData[i+15]);
+						snulltime=float.Parse(deData[i+15], CultureInfo.InvariantCulture);
 						nulltime=Time.time;
 						
 						if(mt.mode==gameModes.emodes.friend){
@@ -830,13 +830,13 @@ public class streaming : MonoBehaviour {
 				{
 					// The opponent sees the table rotated, so incoming vectors and positions are
 					// negated and player1_n and player2_n swap ids. The ball keeps its id.
-					Vector2 vec= new Vector2(float.Parse(deData[i+2]),float.Parse(deData[i+3])) * -1;
-					Vector2 kpos= new Vector2(float.Parse(deData[i+4]),float.Parse(deData[i+5])) * -1;
+					Vector2 vec= new Vector2(float.Parse(deData[i+2], CultureInfo.InvariantCulture),float.Parse(deData[i+3], CultureInfo.InvariantCulture)) * -1;
+					Vector2 kpos= new Vector2(float.Parse(deData[i+4], CultureInfo.InvariantCulture),float.Parse(deData[i+5], CultureInfo.InvariantCulture)) * -1;
 					string id =deData[i+6];
 					// Maps the remote timestamp onto the local clock plus a playout delay. For
 					// example, nulltime 50, snulltime 120, remote time 125 and buffer_time 0.2
 					// give 50 + 125 - 120 + 0.2 = 55.2.
-					float atime = nulltime+float.Parse(deData[i+7])-snulltime+buffer_time;
+					float atime = nulltime+float.Parse(deData[i+7], CultureInfo.InvariantCulture)-snulltime+buffer_time;
 					time = atime;
 					if(id=="player1_0"){AddActionIDStreem("player2_0",id_stream.eaction.kick,kpos,vec,atime);}
 					if(id=="player1_1"){AddActionIDStreem("player2_1",id_stream.eaction.kick,kpos,vec,atime);}
@@ -855,10 +855,10 @@ public class streaming : MonoBehaviour {
 				//Обновление позиции
 				if(deData[i+1]==etype.velocity.ToString() && i+7<deData.Length)
 				{
-					Vector2 vec= new Vector2(float.Parse(deData[i+2]),float.Parse(deData[i+3])) *-1;
-					Vector2 kpos= new Vector2(float.Parse(deData[i+4]),float.Parse(deData[i+5])) *-1;
+					Vector2 vec= new Vector2(float.Parse(deData[i+2], CultureInfo.InvariantCulture),float.Parse(deData[i+3], CultureInfo.InvariantCulture)) *-1;
+					Vector2 kpos= new Vector2(float.Parse(deData[i+4], CultureInfo.InvariantCulture),float.Parse(deData[i+5], CultureInfo.InvariantCulture)) *-1;
 					string id =deData[i+6];
-					float atime = nulltime+float.Parse(deData[i+7])-snulltime+buffer_time;
+					float atime = nulltime+float.Parse(deData[i+7], CultureInfo.InvariantCulture)-snulltime+buffer_time;
 					time = atime;
 					if(id=="player1_0"){AddActionIDStreem("player2_0",id_stream.eaction.velocity,kpos,vec,atime);}
 					if(id=="player1_1"){AddActionIDStreem("player2_1",id_stream.eaction.velocity,kpos,vec,atime);}
@@ -879,10 +879,10 @@ public class streaming : MonoBehaviour {
 				{
 					// For arrows, only the position is negated. The size is applied unmirrored,
 					// and the i+2/i+3 pair fills the vel argument.
-					Vector3 size= new Vector2(float.Parse(deData[i+2]),float.Parse(deData[i+3]));
-					Vector3 kpos= new Vector2(float.Parse(deData[i+4]),float.Parse(deData[i+5])) * -1;
+					Vector3 size= new Vector2(float.Parse(deData[i+2], CultureInfo.InvariantCulture),float.Parse(deData[i+3], CultureInfo.InvariantCulture));
+					Vector3 kpos= new Vector2(float.Parse(deData[i+4], CultureInfo.InvariantCulture),float.Parse(deData[i+5], CultureInfo.InvariantCulture)) * -1;
 					string id =deData[i+6];
-					float atime = nulltime+float.Parse(deData[i+7])-snulltime+buffer_time;
+					float atime = nulltime+float.Parse(deData[i+7], CultureInfo.InvariantCulture)-snulltime+buffer_time;
 					time = atime;
 					if(id=="player1_0"){AddActionIDStreem("player2_0",id_stream.eaction.arrow,kpos,size,atime);}
 					if(id=="player1_1"){AddActionIDStreem("player2_1",id_stream.eaction.arrow,kpos,size,atime);}
@@ -903,10 +903,10 @@ public class streaming : MonoBehaviour {
 				{
 					// Teleport positions are neither negated nor given a velocity. Only the ids
 					// are swapped.
-					Vector2 vec= new Vector2(float.Parse(deData[i+2]),float.Parse(deData[i+3]));
+					Vector2 vec= new Vector2(float.Parse(deData[i+2], CultureInfo.InvariantCulture),float.Parse(deData[i+3], CultureInfo.InvariantCulture));
 					Vector2 nvec = Vector2.zero;
 					string id =deData[i+4];
-					float atime = nulltime+float.Parse(deData[i+5])-snulltime+buffer_time;
+					float atime = nulltime+float.Parse(deData[i+5], CultureInfo.InvariantCulture)-snulltime+buffer_time;
 					time = atime;
 					if(id=="player1_0"){AddActionIDStreem("player2_0",id_stream.eaction.teleport,vec,nvec,atime);}
 					if(id=="player1_1"){AddActionIDStreem("player2_1",id_stream.eaction.teleport,vec,nvec,atime);}
@@ -931,7 +931,7 @@ public class streaming : MonoBehaviour {
 					if(deData[i+2] == mt.eplayer.player1.ToString()){player = mt.eplayer.player2;}
 					if(deData[i+2] == mt.eplayer.player2.ToString()){player = mt.eplayer.player1;}
 					int sc = int.Parse(deData[i+3]);
-					float ntime = nulltime+float.Parse(deData[i+4])-snulltime+buffer_time;
+					float ntime = nulltime+float.Parse(deData[i+4], CultureInfo.InvariantCulture)-snulltime+buffer_time;
 					time=ntime;
 					AddGoal(player,sc,ntime);
 				}
@@ -941,7 +941,7 @@ public class streaming : MonoBehaviour {
 					mt.eplayer player = mt.eplayer.none;
 					if(deData[i+2] == mt.eplayer.player1.ToString()){player = mt.eplayer.player2;}
 					if(deData[i+2] == mt.eplayer.player2.ToString()){player = mt.eplayer.player1;}
-					float ntime = nulltime+float.Parse(deData[i+3])-snulltime+buffer_time;
+					float ntime = nulltime+float.Parse(deData[i+3], CultureInfo.InvariantCulture)-snulltime+buffer_time;
 					time=ntime;
 					AddEndTurn(ntime,player);
 				}
@@ -1260,9 +1260,8 @@ public class streaming : MonoBehaviour {
 							mt.RemoveMoney(mt.bid);
 					} else {
 						connectionTime = Time.time + 15.0f;
-					} 
-					
 						timeOutCount++;
+					} 
 					}
 					if(mt.mode == gameModes.emodes.champ || mt.fmode == gameModes.emodes.champ)
 					{
@@ -1327,12 +1326,13 @@ public class streaming : MonoBehaviour {
 							mt.scoreP2=0;
 					} else {
 						connectionTime = Time.time + 15.0f;
+						timeOutCount++;
 					} 
 					
 						// Friend games never switch to a bot. Past the deadline they show a
 						// long-wait message and extend by 30 seconds, unless the lobby is
 						// dismissed.
-						timeOutCount++;} if(mt.mode == gameModes.emodes.friend && !mt.mscript.lobb.Dismiss) {
+						} if(mt.mode == gameModes.emodes.friend && !mt.mscript.lobb.Dismiss) {
 						mt.mscript.lobb.state.text = "Долгое ожидание";
 						connectionTime = Time.time + 30.0f;
 					}

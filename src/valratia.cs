@@ -113,7 +113,7 @@ public class valratia : MonoBehaviour {
 				int ii_advgame =0;
 				while (reader.Read())
 				{
-					if(reader.Name == "game")
+					if(reader.NodeType == XmlNodeType.Element && reader.Name == "game")
 					{
 						string id = reader.GetAttribute("id");
 						string name = reader.GetAttribute("name");
@@ -435,13 +435,14 @@ public class valratia : MonoBehaviour {
 			int count_g = 0;
 			
 			
-			for(int u =1; u < advgame.Length + 1; u++)
+			for(int u =0; u < advgame.Length; u++)
 			{
-				Destroy (GameObject.Find (u.ToString () + "_adv"));
-				Destroy (GameObject.Find (u.ToString () + "_ban"));
+				Destroy (GameObject.Find (advgame[u].id.ToString () + "_adv"));
+				Destroy (GameObject.Find (advgame[u].id.ToString () + "_ban"));
 			}
 			
 			int id_banner =0;
+			int ii =0;
 			while (id_banner == 0)
 			{
 				
@@ -496,6 +497,12 @@ public class valratia : MonoBehaviour {
 				{
 					id_banner = 0;
 				}				
+				
+				ii++;
+				if(ii > 1000)
+				{
+					break;
+				}
 			}
 			
 			ga.analytics.TrackEvent ("Game - " + this_game.ToString(), "show baner", "id - "+ id_banner.ToString(), 1);
@@ -658,7 +665,7 @@ public class valratia : MonoBehaviour {
 					_sz = (Camera.main.orthographicSize*2)/5.28f;
 					pos_pos= new Vector3(0.0f, 1.22f ,0.0f);
 				}				
-				GameObject gg_banner =  (GameObject)Instantiate(adv_big_sp,  pos_pos, new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));	
+				GameObject gg_banner =  (GameObject)Instantiate(adv_big_sp,  pos_pos, Quaternion.identity);	
 				
 				gg_banner.transform.localScale = new Vector3(_sz, _sz, _sz);	
 				int _id_ = id_banner;
@@ -694,10 +701,10 @@ public class valratia : MonoBehaviour {
 					pos_pos= new Vector3(-3.62f, 1.9f+h*1.5f-1.5f ,0.0f);
 				}
 
-				GameObject gg =  (GameObject)Instantiate(adv_sp,  pos_pos, new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+				GameObject gg =  (GameObject)Instantiate(adv_sp,  pos_pos, Quaternion.identity);
 
 				gg.transform.localScale = new Vector3(_sz, _sz, _sz);			
-				int _id_ = obj_2[h];
+				int _id_ = obj[h];
 				string nameApp = string.Empty;
 				foreach (advgames ag in advgame) {
 					if(ag.id == _id_)
@@ -729,7 +736,7 @@ public class valratia : MonoBehaviour {
 					_sz = (Camera.main.orthographicSize*1.12f)/5.28f;
 					pos_pos= new Vector3(3.62f, 1.9f+(h-2)*1.5f-1.5f ,0.0f);
 				}
-				GameObject gg =  (GameObject)Instantiate(adv_sp,  pos_pos, new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));	
+				GameObject gg =  (GameObject)Instantiate(adv_sp,  pos_pos, Quaternion.identity);	
 				gg.transform.localScale = new Vector3(_sz, _sz, _sz);				
 				int _id_ = obj_2[h];
 				gg.transform.parent = this.gameObject.transform;
@@ -786,6 +793,7 @@ public class valratia : MonoBehaviour {
 						if(advgame[u].id == __id__)
 						{
 							__id__ = u;
+							break;
 						}
 					}
 					string url = "market://details?id=" + advgame[__id__].url;
@@ -810,6 +818,7 @@ public class valratia : MonoBehaviour {
 						if(advgame[u].id == __id2__)
 						{
 							__id2__ = u;
+							break;
 						}
 					}
 					string url = "market://details?id=" + advgame[__id2__].url;

@@ -116,7 +116,7 @@ public class vkfriend:MonoBehaviour
 		sc.OnEnable ();
 		
 		
-		string method2 = "apps.getFriendsList?extended=1&coun=10&offset=0&type=invite&fields=photo_200";
+		string method2 = "apps.getFriendsList?extended=1&count=10&offset=0&type=invite&fields=photo_200";
 		vk.Call (method2, OnGetFriendsCompleted2);
 	}
 

@@ -46,6 +46,8 @@ public class ChampTests
 			Host.Run(0.5f);
 			Assert.Equal("championship", Application.loadedLevelName);
 
+			// The lobby counts on game time, ahead of the server's clock here: the server's 3 s championship is given its real time to end.
+			System.Threading.Thread.Sleep(3000);
 			Commands.Run("tap back");
 			Enter("champ1day");
 			var end = Find<champEnd>();

@@ -1,3 +1,5 @@
+using System.Diagnostics;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -17,5 +19,26 @@ static class Fresh
 		((System.Collections.Generic.List<Chat.Message>)Chat.GetMessages()).Clear();
 		Scenes.RegisterAll();
 		Scenes.FoxPort = port;
+	}
+
+	// The host program in a child process with these settings (NAME=VALUE), fed the commands; its
+	// output and log, or what came of them when it has not ended after the seconds.
+	internal static string Run(string commands, int seconds, params string[] env)
+	{
+		var psi = new ProcessStartInfo("dotnet", Path.Combine(Path.GetDirectoryName(typeof(Scenes).Assembly.Location), "host.dll"))
+			{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+		foreach (string e in env) psi.Environment[e.Substring(0, e.IndexOf('='))] = e.Substring(e.IndexOf('=') + 1);
+		var output = new System.Text.StringBuilder();
+		var p = Process.Start(psi);
+		DataReceivedEventHandler add = (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+		p.OutputDataReceived += add;
+		p.ErrorDataReceived += add;
+		p.BeginOutputReadLine();
+		p.BeginErrorReadLine();
+		p.StandardInput.Write(commands);
+		p.StandardInput.Close();
+		if (!p.WaitForExit(seconds * 1000)) p.Kill();
+		p.WaitForExit();
+		lock (output) return output.ToString();
 	}
 }

@@ -162,6 +162,21 @@ public class MatchTests
 		Assert.Equal(0, mt.countkick);
 	}
 
+	// On its turn the AI finds the ball banked off a border into the goal, and a piece banked off a border onto the ball.
+	[Fact]
+	public void AiBanksTheBallOrAPieceOffABorder()
+	{
+		Begin("game");
+		for (int i = 0; i < 5; i++) { Put("player1_" + i, 2 + i, -4); Put("player2_" + i, 2 + i, -2.5f); }
+		Put("ball", -4, 1.6f);
+		Put("player2_0", -3.33f, 0.26f);
+		Put("player2_1", -1, -3);
+		var ai = G("main").GetComponent<AI>();
+		Until(() => mt.player == mt.eplayer.player2 && ai.kicks.Count > 0, 31);
+		Assert.Equal("9 player2_0", ai.kicks[0].level + " " + ai.kicks[0].obj.name);
+		Assert.Contains(ai.kicks, k => k.level == 8 && k.obj.name == "player2_1");
+	}
+
 	[Fact]
 	public void PieceLeftInAGoalIsMovedToAFreeSpotBeforeTheTurnPasses()
 	{

@@ -129,10 +129,13 @@ public class MenuTests
 		Assert.Equal("", d.deb.text);
 		Host.LoadScene("editor");
 		Host.Run(0.5f);
+		// The list at the screen's middle: the first entry dragged two slots down, the next slides up to the top (its last frame's step short).
+		Object.FindObjectOfType<animPosList>().transform.position = Vector3.zero;
 		var list = Object.FindObjectOfType<animPosList>().MyList;
 		Commands.Run("drag entry0 0 -1.8");
 		Host.Run(1);
-		Assert.Equal(-0.25f, list[0].transform.position.y, 3);
-		Assert.NotEqual(-0.25f, list[2].transform.position.y, 3);
+		Assert.Equal(-1.8f, list[0].transform.position.y, 3);
+		Assert.InRange(list[1].transform.position.y, -0.1f, 0);
+		Assert.NotEqual(-1.8f, list[2].transform.position.y, 3);
 	}
 }

@@ -29,6 +29,8 @@ public class OnlineTests
 		psi.Environment["UNITY_PREFS"] = Path.GetTempFileName();
 		File.WriteAllText(psi.Environment["UNITY_PREFS"], day + bPrefs);
 		psi.Environment["FOX_PORT"] = server.Port.ToString();
+		// B's system writes decimals with a comma, A's with a point.
+		psi.Environment["LANG"] = "de_DE.UTF-8";
 		b = Process.Start(psi);
 		DataReceivedEventHandler add = (s, e) => { if (e.Data != null) lock (bOut) bOut.Add(e.Data); };
 		b.OutputDataReceived += add;

@@ -47,16 +47,23 @@ public class ShopTests
 	public void SevenDayRewardGoesOnNextDayAndRestartsAfterAMissedOne()
 	{
 		string prefs = Boot("main_menu");
-		foreach (var (ago, day, gems) in new[] { (1, 3, 4), (2, 0, 1) })
+		// A device that writes the day before the month.
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+		try
 		{
-			PlayerPrefs.SetInt("numDayFromSevenDays", 2);
-			PlayerPrefs.SetString("daySevenDays", DateTime.Now.AddDays(-ago).ToString("MM/dd/yyyy"));
-			Boot("main_menu", prefs);
-			mt.gems = 0;
-			Tap("bYes");
-			Assert.Equal(gems, mt.gems);
-			Assert.Equal(day, PlayerPrefs.GetInt("numDayFromSevenDays"));
+			foreach (var (ago, day, gems) in new[] { (1, 3, 4), (2, 0, 1) })
+			{
+				PlayerPrefs.SetInt("numDayFromSevenDays", 2);
+				PlayerPrefs.SetString("daySevenDays", DateTime.Now.AddDays(-ago).ToString("MM/dd/yyyy"));
+				Boot("main_menu", prefs);
+				mt.gems = 0;
+				Tap("bYes");
+				Assert.Equal(gems, mt.gems);
+				Assert.Equal(day, PlayerPrefs.GetInt("numDayFromSevenDays"));
+			}
 		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]
@@ -153,7 +160,16 @@ public class ShopTests
 		{
 			Host.LoadScene("main_menu");
 			Host.Run(0.5f);
+			// Shown again, the button still opens one window a press.
+			var promo = UnityEngine.Object.FindObjectOfType<CrossPromo>().gameObject;
+			promo.SetActive(false);
+			promo.SetActive(true);
+			Host.Run(0.5f);
+			int windows = 0;
+			Host.Log = s => { if (s.Contains("Показали банер")) windows++; };
 			Tap("promo");
+			Host.Log = null;
+			Assert.Equal(1, windows);
 			Tap("bYes");
 			Assert.Contains("market://details?id=com.b", Host.OpenedUrls);
 			AndroidJavaObject.Installed.Add("com.b");
@@ -164,7 +180,38 @@ public class ShopTests
 			Host.LoadScene("main_menu");
 			Host.Run(0.5f);
 			Assert.Equal(2000, mt.money);
+			// A feed that closes its entries with end tags, its one game installed: no button.
+			File.WriteAllText(feed, "<games><game name=\"B\" url=\"com.b\" id=\"12\"></game></games>");
+			Host.LoadScene("main_menu");
+			Host.Run(0.5f);
+			Assert.StartsWith("error: no active object", Tap("promo"));
 		}
 		finally { Scenes.PromoUrl = "http://valratia.example/promotion/android/config.xml"; }
+	}
+
+	// "More games" from a config in a local folder: its ads with their pictures, a tapped one opens its own
+	// store page, a tab switch puts new ads in place of the old; a config without a banner to show goes on.
+	[Fact]
+	public void MoreGamesShowsTheConfigsAdsOpensTheTappedOneAndReplacesThemOnATabSwitch()
+	{
+		string dir = Directory.CreateTempSubdirectory().FullName + "/";
+		Directory.CreateDirectory(dir + "android/adv");
+		Directory.CreateDirectory(dir + "android/banners");
+		byte[] png = new Texture2D(2, 2).EncodeToPNG();
+		foreach (string f in new[] { "adv/adv_09.png", "adv/adv_01.png", "banners/bann_05.jpg" }) File.WriteAllBytes(dir + "android/" + f, png);
+		string prefs = Path.GetTempFileName();
+		File.WriteAllText(prefs, "s\tdaySevenDays\t" + DateTime.Now.ToString("MM/dd/yyyy") + "\n");
+		string[] env = { "URL_MAP=http://valratia.example/promotion/=" + new Uri(dir).AbsoluteUri, "UNITY_PREFS=" + prefs, "FOX_PORT=1" };
+		string game = "<game id=\"{0}\" name=\"G{0}\" ganre=\"all\" category=\"{1}\" priority=\"hi\" url=\"com.g{0}\" ban=\"{2}\"/>";
+		File.WriteAllText(dir + "android/config.xml", "<games>" + string.Format(game, 5, "new", 1) + string.Format(game, 9, "new", 0) + string.Format(game, 1, "top", 0) + "</games>");
+		string output = Fresh.Run("wait 3\nscreen\ntap 9_adv\ntap sp_new\nwait 1\nscreen\nquit\n", 60, env);
+		string[] screens = output.Split("scene:");
+		Assert.Equal(3, screens.Length);
+		Assert.Contains("5_ban (", screens[1]);
+		Assert.Single(Regex.Matches(screens[1], "9_adv \\(.*adv_9.png"));
+		Assert.Contains("OpenURL market://details?id=com.g9", output);
+		Assert.Single(Regex.Matches(screens[2], "9_adv \\("));
+		File.WriteAllText(dir + "android/config.xml", "<games>" + string.Format(game, 5, "new", 0) + string.Format(game, 9, "new", 0) + "</games>");
+		Assert.Contains("scene: main_menu", Fresh.Run("wait 3\nscreen\nquit\n", 30, env));
 	}
 }

@@ -112,6 +112,9 @@ public class SocialTests
 			Until(() => Bubble("guten tag " + tag)?.userIco.sprite?.texture.width == 3);
 			var his = Shown("guten tag " + tag);
 			Assert.Equal(new[] { "Hans", "7" }, new[] { his.userName.text, his.level.text });
+			// A long one of short words keeps to the bubble's width on every line.
+			Say(sf, hans, "Hans", "long" + tag + " " + string.Join(" ", Enumerable.Repeat("abcd", 40)));
+			Assert.All(Shown("long" + tag).message.text.Split('\n'), line => Assert.InRange(line.TrimEnd().Length, 1, 50));
 			var chat = Find<chatIn>();
 			Tap(his.userName.gameObject);
 			Assert.Equal("Hans,", chat.input.text);
