@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 
 public class manager_position : MonoBehaviour {
@@ -71,7 +72,7 @@ public class manager_position : MonoBehaviour {
                         if(ID==tagID)
                         {
                         int myPos = int.Parse(r.GetAttribute("pos"));
-                        Vector2 newPos = new Vector2(float.Parse(r.GetAttribute("x")), float.Parse(r.GetAttribute("y")));
+                        Vector2 newPos = new Vector2(float.Parse(r.GetAttribute("x"), CultureInfo.InvariantCulture), float.Parse(r.GetAttribute("y"), CultureInfo.InvariantCulture));
                         pos[myPos] = newPos;
                   }
 
@@ -104,7 +105,7 @@ public class manager_position : MonoBehaviour {
                   mt.pos = string.Empty;
                   foreach (Vector2 p in pos)
                   {
-                        mt.pos += "<pos id=\"" + tagID + "\" pos=\"" + i + "\" x=\"" + pos[i].x + "\" y=\"" + pos[i].y + "\"/>\n";
+                        mt.pos += "<pos id=\"" + tagID + "\" pos=\"" + i + "\" x=\"" + pos[i].x.ToString(CultureInfo.InvariantCulture) + "\" y=\"" + pos[i].y.ToString(CultureInfo.InvariantCulture) + "\"/>\n";
 
                         i++;
                   }

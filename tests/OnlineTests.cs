@@ -108,7 +108,9 @@ public class OnlineTests
 			Assert.True(Until(() => mt.player != mt.eplayer.none && BSaid("Игрок:")));
 			bool aFirst = mt.player == mt.eplayer.player1;
 			Assert.True(BSaid(aFirst ? "Игрок: player2" : "Игрок: player1"));
-			Assert.Contains("userName1: " + mt.user2.name, BScreen());
+			string start = BScreen();
+			Assert.Contains("userName1: " + mt.user2.name, start);
+			Assert.Contains("player1_0 (-6.80, 0.00)", start);
 			// The first to kick pushes a piece; the second scores from a ball A places before the
 			// first's goal, a piece behind it (on A's turn A's positions go over to B).
 			var ball = GameObject.Find("ball").transform;
