@@ -347,7 +347,7 @@ public class Billing_Manager : MonoBehaviour {
     {
         AudioSource.PlayClipAtPoint(s, Vector3.zero, 0.3f);
     }
-    win w = ((GameObject)GameObject.Instantiate (Resources.Load ("ok"), Vector3.zero, new Quaternion ())).GetComponent<win> ();
+    win w = ((GameObject)GameObject.Instantiate (Resources.Load ("ok"), Vector3.zero, Quaternion.identity)).GetComponent<win> ();
     w.SetWin(loc.get("senk"), loc.get("senkfull"), true);
     }
 }

@@ -38,7 +38,7 @@ public class connection : MonoBehaviour {
 		StartCoroutine(downip());
 		Timer.Instance.Init();
 		
-		Instantiate(billingManager, Vector3.zero, new Quaternion());
+		Instantiate(billingManager, Vector3.zero, Quaternion.identity);
 		
 	} 
 	
@@ -51,7 +51,7 @@ public class connection : MonoBehaviour {
 				fox.LeaveRoom();
 				
 				if (!create){
-					Instantiate(inviteManager, Vector3.zero, new Quaternion());
+					Instantiate(inviteManager, Vector3.zero, Quaternion.identity);
 					
 					create = true;
 					StartCoroutine(chekversion());

@@ -49,7 +49,7 @@ public class vkfriend:MonoBehaviour
 					foreach (com.playGenesis.VkUnityPlugin.VKUser user in friends) {
 						if (user.id.ToString () == o.ToString ()) {
 
-							friend_card fc = Instantiate (fcard, Vector3.zero, new Quaternion ()).GetComponent<friend_card> ();
+							friend_card fc = Instantiate (fcard, Vector3.zero, Quaternion.identity).GetComponent<friend_card> ();
 							// The "vk_id" prefix must match the user Name the server reports,
 							// because SetOnline joins on it.
 							fc.id = "vk_id" + user.id.ToString ();
@@ -154,7 +154,7 @@ public class vkfriend:MonoBehaviour
 			foreach (object s in list) {
 				
 				Dictionary<string ,object> d = (Dictionary<string, object>)s;
-				friend_card fc = Instantiate (fcard, Vector3.zero, new Quaternion ()).GetComponent<friend_card> ();
+				friend_card fc = Instantiate (fcard, Vector3.zero, Quaternion.identity).GetComponent<friend_card> ();
 				fc.id = "vk_id" + d ["id"];
 				fc.NamePlayer.text = d ["first_name"] + "\n" + d ["last_name"];
 				fc.fid = d ["id"].ToString ();
