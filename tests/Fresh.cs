@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using UnityEngine;
@@ -21,24 +22,31 @@ static class Fresh
 		Scenes.FoxPort = port;
 	}
 
-	// The host program in a child process with these settings (NAME=VALUE), fed the commands; its
-	// output and log, or what came of them when it has not ended after the seconds.
-	internal static string Run(string commands, int seconds, params string[] env)
+	// The host program in a child process with these settings (NAME=VALUE); its output and log lines go
+	// into output as they come.
+	internal static Process Start(List<string> output, params string[] env)
 	{
 		var psi = new ProcessStartInfo("dotnet", Path.Combine(Path.GetDirectoryName(typeof(Scenes).Assembly.Location), "host.dll"))
 			{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
 		foreach (string e in env) psi.Environment[e.Substring(0, e.IndexOf('='))] = e.Substring(e.IndexOf('=') + 1);
-		var output = new System.Text.StringBuilder();
 		var p = Process.Start(psi);
-		DataReceivedEventHandler add = (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+		DataReceivedEventHandler add = (s, e) => { if (e.Data != null) lock (output) output.Add(e.Data); };
 		p.OutputDataReceived += add;
 		p.ErrorDataReceived += add;
 		p.BeginOutputReadLine();
 		p.BeginErrorReadLine();
+		return p;
+	}
+
+	// The host fed the commands; its output and log, or what came of them when it has not ended after the seconds.
+	internal static string Run(string commands, int seconds, params string[] env)
+	{
+		var output = new List<string>();
+		var p = Start(output, env);
 		p.StandardInput.Write(commands);
 		p.StandardInput.Close();
 		if (!p.WaitForExit(seconds * 1000)) p.Kill();
 		p.WaitForExit();
-		lock (output) return output.ToString();
+		lock (output) return string.Join("\n", output);
 	}
 }

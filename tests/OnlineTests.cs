@@ -24,19 +24,10 @@ public class OnlineTests
 		Fresh.Game(prefs, server.Port);
 		Host.LoadScene("logo");
 		if (!withB) return;
-		var psi = new ProcessStartInfo("dotnet", Path.Combine(Path.GetDirectoryName(typeof(Scenes).Assembly.Location), "host.dll"))
-			{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-		psi.Environment["UNITY_PREFS"] = Path.GetTempFileName();
-		File.WriteAllText(psi.Environment["UNITY_PREFS"], day + bPrefs);
-		psi.Environment["FOX_PORT"] = server.Port.ToString();
+		string bp = Path.GetTempFileName();
+		File.WriteAllText(bp, day + bPrefs);
 		// B's system writes decimals with a comma, A's with a point.
-		psi.Environment["LANG"] = "de_DE.UTF-8";
-		b = Process.Start(psi);
-		DataReceivedEventHandler add = (s, e) => { if (e.Data != null) lock (bOut) bOut.Add(e.Data); };
-		b.OutputDataReceived += add;
-		b.ErrorDataReceived += add;
-		b.BeginOutputReadLine();
-		b.BeginErrorReadLine();
+		b = Fresh.Start(bOut, "UNITY_PREFS=" + bp, "FOX_PORT=" + server.Port, "LANG=de_DE.UTF-8");
 	}
 
 	void Stop()

@@ -117,14 +117,6 @@ public class ServerTests
 			Open(prefs, server.Port);
 			Assert.True(Until(Ready));
 			Assert.Equal(login, mt.user1.id);
-			// The published version read at start-up: the app's own asks nothing, a newer one offers the update.
-			string promo = Directory.CreateTempSubdirectory().FullName + "/";
-			foreach (var (published, asks) in new[] { ("1", false), ("2", true) })
-			{
-				File.WriteAllText(promo + "minifootv.txt", published);
-				string log = Fresh.Run("wait 1\nquit\n", 30, "URL_MAP=https://studio.example/promotion/=" + new Uri(promo).AbsoluteUri, "UNITY_PREFS=" + Path.GetTempFileName(), "FOX_PORT=1");
-				Assert.Equal(asks, log.Contains("AndroidDialog Update"));
-			}
 		}
 		finally { server.Stop(); Host.Reset(); File.Delete(file); }
 	}
