@@ -70,12 +70,12 @@ public class fox : MonoBehaviour
     //Для сохраняемой очереди репортов
     [SerializeField]
     public static List<SFSObject> ActionSaveList;
-    static List<byte[]> ActionSaveListJson;
+    static List<byte[]> ActionSaveListBytes;
 
     //Для сохраняемой очереди репортов
     [SerializeField]
     public static List<SFSObject> ActionSaveListGems;
-    static List<byte[]> ActionSaveListJsonGems;
+    static List<byte[]> ActionSaveListBytesGems;
 
     //Test local server//
 
@@ -85,10 +85,10 @@ public class fox : MonoBehaviour
         mt.LoadUserStat();
         //Для вступления данных//
         ActionSaveList = new List<SFSObject>();
-        ActionSaveListJson = new List<byte[]>();
+        ActionSaveListBytes = new List<byte[]>();
 
         ActionSaveListGems = new List<SFSObject>();
-        ActionSaveListJsonGems = new List<byte[]>();
+        ActionSaveListBytesGems = new List<byte[]>();
 
         string res = PlayerPrefs.GetString("ActionSaveListBinary");
         if (res.Length > 0)
@@ -96,10 +96,10 @@ public class fox : MonoBehaviour
             XmlSerializer serializer = new XmlSerializer(typeof(List<byte[]>));
             XmlTextReader reader = new XmlTextReader(new StringReader(res));
             reader.XmlResolver = null;
-            ActionSaveListJson = serializer.Deserialize(reader) as List<byte[]>;
+            ActionSaveListBytes = serializer.Deserialize(reader) as List<byte[]>;
         }
-        print("В экшен листе: " + ActionSaveListJson.Count + " операций");
-        foreach (byte[] i in ActionSaveListJson)
+        print("В экшен листе: " + ActionSaveListBytes.Count + " операций");
+        foreach (byte[] i in ActionSaveListBytes)
         {
             ByteArray data = new ByteArray(i);
             SFSObject sfsObject = SFSObject.NewFromBinaryData(data);
@@ -112,10 +112,10 @@ public class fox : MonoBehaviour
             XmlSerializer serializer = new XmlSerializer(typeof(List<byte[]>));
             XmlTextReader reader = new XmlTextReader(new StringReader(res));
             reader.XmlResolver = null;
-            ActionSaveListJsonGems = serializer.Deserialize(reader) as List<byte[]>;
+            ActionSaveListBytesGems = serializer.Deserialize(reader) as List<byte[]>;
         }
-        print("В экшен листе Gems: " + ActionSaveListJsonGems.Count + " операций");
-        foreach (byte[] i in ActionSaveListJsonGems)
+        print("В экшен листе Gems: " + ActionSaveListBytesGems.Count + " операций");
+        foreach (byte[] i in ActionSaveListBytesGems)
         {
             ByteArray data = new ByteArray(i);
             SFSObject sfsObject = SFSObject.NewFromBinaryData(data);
@@ -128,18 +128,18 @@ public class fox : MonoBehaviour
     {
         XmlSerializer serializer = new XmlSerializer(typeof(List<byte[]>));
         StringWriter writer = new StringWriter();
-        serializer.Serialize(writer, ActionSaveListJson);
+        serializer.Serialize(writer, ActionSaveListBytes);
         PlayerPrefs.SetString("ActionSaveListBinary", writer.ToString());
     }
     public static void AddToActionSaveList(SFSObject item)
     {
-        if (ActionSaveList != null && ActionSaveListJson != null)
+        if (ActionSaveList != null && ActionSaveListBytes != null)
         {
             ActionSaveList.Add(item);
-            ActionSaveListJson.Clear();
+            ActionSaveListBytes.Clear();
             foreach (SFSObject i in ActionSaveList)
             {
-                ActionSaveListJson.Add(i.ToBinary().Bytes);
+                ActionSaveListBytes.Add(i.ToBinary().Bytes);
             }
             SaveActionSaveList();
         }
@@ -147,10 +147,10 @@ public class fox : MonoBehaviour
     public static void RemoveToActionSaveList(SFSObject item)
     {
         ActionSaveList.Remove(item);
-        ActionSaveListJson.Clear();
+        ActionSaveListBytes.Clear();
         foreach (SFSObject i in ActionSaveList)
         {
-            ActionSaveListJson.Add(i.ToBinary().Bytes);
+            ActionSaveListBytes.Add(i.ToBinary().Bytes);
         }
         SaveActionSaveList();
     }
@@ -159,19 +159,19 @@ public class fox : MonoBehaviour
     {
         XmlSerializer serializer = new XmlSerializer(typeof(List<byte[]>));
         StringWriter writer = new StringWriter();
-        serializer.Serialize(writer, ActionSaveListJsonGems);
+        serializer.Serialize(writer, ActionSaveListBytesGems);
         PlayerPrefs.SetString("ActionSaveListBinaryGems", writer.ToString());
     }
 
     public static void AddToActionSaveListGems(SFSObject item)
     {
-        if (ActionSaveListGems != null && ActionSaveListJsonGems != null)
+        if (ActionSaveListGems != null && ActionSaveListBytesGems != null)
         {
             ActionSaveListGems.Add(item);
-            ActionSaveListJsonGems.Clear();
+            ActionSaveListBytesGems.Clear();
             foreach (SFSObject i in ActionSaveListGems)
             {
-                ActionSaveListJsonGems.Add(i.ToBinary().Bytes);
+                ActionSaveListBytesGems.Add(i.ToBinary().Bytes);
             }
             SaveActionSaveListGems();
         }
@@ -180,10 +180,10 @@ public class fox : MonoBehaviour
     public static void RemoveToActionSaveListGems(SFSObject item)
     {
         ActionSaveListGems.Remove(item);
-        ActionSaveListJsonGems.Clear();
+        ActionSaveListBytesGems.Clear();
         foreach (SFSObject i in ActionSaveListGems)
         {
-            ActionSaveListJsonGems.Add(i.ToBinary().Bytes);
+            ActionSaveListBytesGems.Add(i.ToBinary().Bytes);
         }
         SaveActionSaveListGems();
     }
@@ -438,8 +438,8 @@ public class fox : MonoBehaviour
         foreach (string stringData in stringDatas)
         {
             int dataInt = System.Convert.ToInt32(stringData);
-            int dataInt2 = dataInt < 0 ? 256 + dataInt : dataInt;
-            byteDatas.Add(System.Convert.ToByte(dataInt2));
+            int byteValue = dataInt < 0 ? 256 + dataInt : dataInt;
+            byteDatas.Add(System.Convert.ToByte(byteValue));
         }
 
         return byteDatas.ToArray();
@@ -591,18 +591,18 @@ public class fox : MonoBehaviour
                         //Удаление записи
                         if (ActionSaveList.Count > 0)
                         {
-                            SFSObject just = null;
+                            SFSObject confirmedItem = null;
                             foreach (SFSObject i in ActionSaveList)
                             {
                                 if (i.GetInt("packID") == packid)
                                 {
-                                    just = i;
+                                    confirmedItem = i;
                                 }
                             }
-                            if (just != null)
+                            if (confirmedItem != null)
                             {
                                 print("Удалена запись: " + packid);
-                                fox.RemoveToActionSaveList(just);
+                                fox.RemoveToActionSaveList(confirmedItem);
                                 syncTimeSyncData = Time.time;
                             }
                         }
@@ -614,18 +614,18 @@ public class fox : MonoBehaviour
                     int packid = data.GetInt("packID");
                     if (ActionSaveList.Count > 0)
                     {
-                        SFSObject just = null;
+                        SFSObject confirmedItem = null;
                         foreach (SFSObject i in ActionSaveList)
                         {
                             if (i.GetInt("packID") == packid)
                             {
-                                just = i;
+                                confirmedItem = i;
                             }
                         }
-                        if (just != null)
+                        if (confirmedItem != null)
                         {
                             print("Удалена запись: " + packid);
-                            fox.RemoveToActionSaveList(just);
+                            fox.RemoveToActionSaveList(confirmedItem);
                             syncTimeSyncData = Time.time;
                         }
                     }
@@ -636,8 +636,7 @@ public class fox : MonoBehaviour
 
         if (cmd == "getGems")
         {
-            int gems = data.GetInt("count");
-            mt.gems = gems;
+            mt.gems = data.GetInt("count");
             mt.SaveGems();
 
             print("Recive Opetation Gems(" + mt.gems + ")");
@@ -1157,8 +1156,8 @@ public class fox : MonoBehaviour
     {
         SFSObject loggedData = new SFSObject();
         loggedData.PutUtfString("name", name_);
-        ByteArray photowww = new ByteArray(photo_);
-        loggedData.PutByteArray("photo", photowww);
+        ByteArray photoBytes = new ByteArray(photo_);
+        loggedData.PutByteArray("photo", photoBytes);
         loggedData.PutUtfString("email", email_);
         loggedData.PutUtfString("pass", pass_);
         loggedData.PutUtfString("evt", "reg");
@@ -1333,17 +1332,17 @@ public class fox : MonoBehaviour
 
     void onUserVarsUpdate(int id, string data)
     {
-        Boolean chta = false;
+        Boolean isDuplicate = false;
         foreach (int k in packIds)
         {
             if (k == id)
             {
                 print("Совпадение пакетов!");
-                chta = true;
+                isDuplicate = true;
             }
         }
 
-        if (chta == false)
+        if (isDuplicate == false)
         {
             packIds.Add(id);
             stream.ReciveData(data);
@@ -1365,17 +1364,17 @@ public class fox : MonoBehaviour
 
         if (user.Name != userName)
         {
-            Boolean chta = false;
+            Boolean isDuplicate = false;
             foreach (int k in packIds)
             {
                 if (k == user.GetVariable("id").GetIntValue())
                 {
                     print("Совпадение пакетов!");
-                    chta = true;
+                    isDuplicate = true;
                 }
             }
 
-            if (chta == false)
+            if (isDuplicate == false)
             {
                 packIds.Add(user.GetVariable("id").GetIntValue());
                 stream.ReciveData(user.GetVariable("data").GetStringValue());
@@ -1493,9 +1492,9 @@ public class fox : MonoBehaviour
 
         data.PutUtfString("action", "add");
 
-        int packids = Prefs.GetInt("packID") + 1;
-        Prefs.SetInt("packID", packids);
-        data.PutInt("packID", packids);
+        int nextPackId = Prefs.GetInt("packID") + 1;
+        Prefs.SetInt("packID", nextPackId);
+        data.PutInt("packID", nextPackId);
 
         AddToActionSaveList(data);
     }
@@ -1510,9 +1509,9 @@ public class fox : MonoBehaviour
 
         data.PutUtfString("action", "remove");
 
-        int packids = Prefs.GetInt("packID") + 1;
-        Prefs.SetInt("packID", packids);
-        data.PutInt("packID", packids);
+        int nextPackId = Prefs.GetInt("packID") + 1;
+        Prefs.SetInt("packID", nextPackId);
+        data.PutInt("packID", nextPackId);
 
         AddToActionSaveList(data);
     }
@@ -1553,9 +1552,9 @@ public class fox : MonoBehaviour
 
         data.PutUtfString("action", "set");
 
-        int packids = Prefs.GetInt("packID") + 1;
-        Prefs.SetInt("packID", packids);
-        data.PutInt("packID", packids);
+        int nextPackId = Prefs.GetInt("packID") + 1;
+        Prefs.SetInt("packID", nextPackId);
+        data.PutInt("packID", nextPackId);
 
         AddToActionSaveList(data);
     }
