@@ -482,40 +482,40 @@ public class streaming : MonoBehaviour {
 		StringBuilder build = new StringBuilder(string.Empty);
 		
 		//Формирование данных для передачи
-		foreach (action ac in ac) {
+		foreach (action queued in ac) {
 			build.Append("Action;");
-			build.Append(ac.type+";");
-			if((ac.type == etype.kick) || (ac.type == etype.velocity)){
-				build.Append(ac.vec.x.ToString(CultureInfo.InvariantCulture) + ";");
-				build.Append(ac.vec.y.ToString(CultureInfo.InvariantCulture) + ";");
-				build.Append(ac.pos.x.ToString(CultureInfo.InvariantCulture) + ";");
-				build.Append(ac.pos.y.ToString(CultureInfo.InvariantCulture) + ";");
-				build.Append(ac.id + ";");
+			build.Append(queued.type+";");
+			if((queued.type == etype.kick) || (queued.type == etype.velocity)){
+				build.Append(queued.vec.x.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(queued.vec.y.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(queued.pos.x.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(queued.pos.y.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(queued.id + ";");
 			}
-			if(ac.type == etype.arrow){
-				build.Append(ac.vec.x.ToString(CultureInfo.InvariantCulture) + ";");
-				build.Append(ac.vec.y.ToString(CultureInfo.InvariantCulture) + ";");
-				build.Append(ac.pos.x.ToString(CultureInfo.InvariantCulture) + ";");
-				build.Append(ac.pos.y.ToString(CultureInfo.InvariantCulture) + ";");
-				build.Append(ac.id + ";");
+			if(queued.type == etype.arrow){
+				build.Append(queued.vec.x.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(queued.vec.y.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(queued.pos.x.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(queued.pos.y.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(queued.id + ";");
 			}
-			if(ac.type == etype.teleport){
-				build.Append(ac.pos.x.ToString(CultureInfo.InvariantCulture) + ";");
-				build.Append(ac.pos.y.ToString(CultureInfo.InvariantCulture) + ";");
-				build.Append(ac.id + ";");
+			if(queued.type == etype.teleport){
+				build.Append(queued.pos.x.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(queued.pos.y.ToString(CultureInfo.InvariantCulture) + ";");
+				build.Append(queued.id + ";");
 			}
-			if(ac.type == etype.goal){
-				build.Append(ac.player + ";");
-				build.Append(ac.score  + ";");
+			if(queued.type == etype.goal){
+				build.Append(queued.player + ";");
+				build.Append(queued.score  + ";");
 			}
-			if(ac.type == etype.endTurn){
+			if(queued.type == etype.endTurn){
 				// End of turn sends the current local player, not the player stored in the action.
 				build.Append(mt.player + ";");
 			}
-			if(ac.type == etype.macro){
-				build.Append(ac.macro  + ";");
+			if(queued.type == etype.macro){
+				build.Append(queued.macro  + ";");
 			}
-			if(ac.type == etype.initSession){
+			if(queued.type == etype.initSession){
 				// The field order here defines the offsets read in ParseActions. Adding or moving
 				// a field means updating both sides.
 				build.Append(toss  + ";");
@@ -536,7 +536,7 @@ public class streaming : MonoBehaviour {
 			
 			// Every action ends with its local Time.time. The receiver uses it to schedule
 			// playback.
-			build.Append(ac.time.ToString(CultureInfo.InvariantCulture) + ";");
+			build.Append(queued.time.ToString(CultureInfo.InvariantCulture) + ";");
 		}
 		
 		if(build.Length>0)
@@ -648,13 +648,13 @@ public class streaming : MonoBehaviour {
 	private void ParseActions(string data) {
 
 		UTF8Encoding encoding = new UTF8Encoding();
-		string temp = DecodePacket(encoding, data);
-		if (temp == null)
+		string text = DecodePacket(encoding, data);
+		if (text == null)
 		{
 			return;
 		}
 		
-		string[] deData = temp.Split(new char[]{';'});
+		string[] deData = text.Split(new char[]{';'});
 		
 		float time = 0.0f;
 		
@@ -672,19 +672,19 @@ public class streaming : MonoBehaviour {
 					// started in StatusRoom.
 					CancelInvoke("ConnectSend");
 					
-					int sh = int.Parse(deData[i+2]);
-					print ("Параметр: "+sh.ToString ());
+					int peerToss = int.Parse(deData[i+2]);
+					print ("Параметр: "+peerToss.ToString ());
 					
 					// Turn order comes from the two random tosses: the larger one plays first as
 					// player1. Equal tosses go to the else branch, which rerolls and resends
 					// InitSession until they differ.
-					if(toss!=sh)
+					if(toss!=peerToss)
 					{
-						if(toss>sh)
+						if(toss>peerToss)
 						{
 							mt.isFirst=true;
 						}
-						if (toss<sh)
+						if (toss<peerToss)
 						{
 							mt.isFirst=false;
 						}
@@ -725,8 +725,8 @@ public class streaming : MonoBehaviour {
 											if(res==manager_skin.etype.premium.ToString())skint=manager_skin.etype.premium;
 											if(res==manager_skin.etype.pseudo.ToString())skint=manager_skin.etype.pseudo;
 											if(res==manager_skin.etype.d3D.ToString())skint=manager_skin.etype.d3D;
-											int num =int.Parse(deData[i+11]);
-											int an =int.Parse(deData[i+12]);
+											int skinNum =int.Parse(deData[i+11]);
+											int baseNum =int.Parse(deData[i+12]);
 											int pos =int.Parse(deData[i+13]);
 											// If the opponent's skin equals the local one, the
 											// opponent's copy switches to the easy type with skin
@@ -734,17 +734,17 @@ public class streaming : MonoBehaviour {
 											// This keeps the two sides distinguishable. For any
 											// local number other than 0 or 1, the number stays
 											// unchanged.
-											if(skint.ToString()==PlayerPrefs.GetString("type_skin") && num==PlayerPrefs.GetInt("num_skin")){
-													int nn = PlayerPrefs.GetInt("num_skin");
-													if(nn==0)num=1;
-													if(nn==1)num=0;
+											if(skint.ToString()==PlayerPrefs.GetString("type_skin") && skinNum==PlayerPrefs.GetInt("num_skin")){
+													int ownSkinNum = PlayerPrefs.GetInt("num_skin");
+													if(ownSkinNum==0)skinNum=1;
+													if(ownSkinNum==1)skinNum=0;
 													skint=manager_skin.etype.easy;
 											}
 											
-											gost.GetComponent<manager_skin>().SetSkin(skint, num, an);	
+											gost.GetComponent<manager_skin>().SetSkin(skint, skinNum, baseNum);	
 											gost.GetComponent<manager_position>().SetReverPos(pos);
 											
-											mt.mscript.mini_skin2.SetSkin(res,num);
+											mt.mscript.mini_skin2.SetSkin(res,skinNum);
 									}
 							}
 						}
@@ -1206,24 +1206,24 @@ public class streaming : MonoBehaviour {
 							MSD msd = FindObjectOfType<MSD>(); 
 							
 							string tipe = PlayerPrefs.GetString("type_skin");
-							manager_skin.etype numeto = manager_skin.etype.easy;
-							if(tipe==manager_skin.etype.easy.ToString())numeto=manager_skin.etype.easy;
-							if(tipe==manager_skin.etype.flags.ToString())numeto=manager_skin.etype.flags;
-							if(tipe==manager_skin.etype.premium.ToString())numeto=manager_skin.etype.premium;
-							if(tipe==manager_skin.etype.pseudo.ToString())numeto=manager_skin.etype.pseudo;
-							if(tipe==manager_skin.etype.d3D.ToString())numeto=manager_skin.etype.d3D;
-							int num = PlayerPrefs.GetInt("num_skin");
+							manager_skin.etype ownSkinType = manager_skin.etype.easy;
+							if(tipe==manager_skin.etype.easy.ToString())ownSkinType=manager_skin.etype.easy;
+							if(tipe==manager_skin.etype.flags.ToString())ownSkinType=manager_skin.etype.flags;
+							if(tipe==manager_skin.etype.premium.ToString())ownSkinType=manager_skin.etype.premium;
+							if(tipe==manager_skin.etype.pseudo.ToString())ownSkinType=manager_skin.etype.pseudo;
+							if(tipe==manager_skin.etype.d3D.ToString())ownSkinType=manager_skin.etype.d3D;
+							int ownSkinNum = PlayerPrefs.GetInt("num_skin");
 							int ba = PlayerPrefs.GetInt("num_base");
 							
 							// The bot gets a random easy skin. If it equals the player's own easy
 							// skin, it moves to the next index, wrapping to 0 at the end.
-							int z = UnityEngine.Random.Range(0,msd.Easy.Length);
-							int ai = UnityEngine.Random.Range(0,msd.mainSh.Length);
+							int botSkin = UnityEngine.Random.Range(0,msd.Easy.Length);
+							int botBase = UnityEngine.Random.Range(0,msd.mainSh.Length);
 							
-							if(numeto==manager_skin.etype.easy && num==z){
-										z++;
-										if(z>=msd.Easy.Length){
-												z=0;
+							if(ownSkinType==manager_skin.etype.easy && ownSkinNum==botSkin){
+										botSkin++;
+										if(botSkin>=msd.Easy.Length){
+												botSkin=0;
 										}
 							}
 							
@@ -1234,7 +1234,7 @@ public class streaming : MonoBehaviour {
 								}
 								if(gost.GetComponent<fishka>()!=null){
 										if(gost.GetComponent<fishka>().player==mt.eplayer.player2){													
-												gost.GetComponent<manager_skin>().SetSkin(manager_skin.etype.easy, z, ai);
+												gost.GetComponent<manager_skin>().SetSkin(manager_skin.etype.easy, botSkin, botBase);
 										}
 								}
 							}
@@ -1243,7 +1243,7 @@ public class streaming : MonoBehaviour {
 							// player.
 							mt.SetUser2("Guest#"+UnityEngine.Random.Range(0,100000) , string.Empty, 0,
 							UnityEngine.Random.Range(0,10),UnityEngine.Random.Range(0,10),UnityEngine.Random.Range(0,25),UnityEngine.Random.Range(8,15),
-							z, ai, manager_skin.etype.easy.ToString(),"bot");	
+							botSkin, botBase, manager_skin.etype.easy.ToString(),"bot");	
 							
 							mt.mscript.lobb.SetUser();
 							mt.mscript.startgame=true;
@@ -1284,22 +1284,22 @@ public class streaming : MonoBehaviour {
 							MSD msd = FindObjectOfType<MSD>(); 
 							
 							string tipe = PlayerPrefs.GetString("type_skin");
-							manager_skin.etype numeto = manager_skin.etype.easy;
-							if(tipe==manager_skin.etype.easy.ToString())numeto=manager_skin.etype.easy;
-							if(tipe==manager_skin.etype.flags.ToString())numeto=manager_skin.etype.flags;
-							if(tipe==manager_skin.etype.premium.ToString())numeto=manager_skin.etype.premium;
-							if(tipe==manager_skin.etype.pseudo.ToString())numeto=manager_skin.etype.pseudo;
-							if(tipe==manager_skin.etype.d3D.ToString())numeto=manager_skin.etype.d3D;
-							int num = PlayerPrefs.GetInt("num_skin");
+							manager_skin.etype ownSkinType = manager_skin.etype.easy;
+							if(tipe==manager_skin.etype.easy.ToString())ownSkinType=manager_skin.etype.easy;
+							if(tipe==manager_skin.etype.flags.ToString())ownSkinType=manager_skin.etype.flags;
+							if(tipe==manager_skin.etype.premium.ToString())ownSkinType=manager_skin.etype.premium;
+							if(tipe==manager_skin.etype.pseudo.ToString())ownSkinType=manager_skin.etype.pseudo;
+							if(tipe==manager_skin.etype.d3D.ToString())ownSkinType=manager_skin.etype.d3D;
+							int ownSkinNum = PlayerPrefs.GetInt("num_skin");
 							int ba = PlayerPrefs.GetInt("num_base");
 							
-							int z = UnityEngine.Random.Range(0,msd.Easy.Length);
-							int ai = UnityEngine.Random.Range(0,msd.mainSh.Length);
+							int botSkin = UnityEngine.Random.Range(0,msd.Easy.Length);
+							int botBase = UnityEngine.Random.Range(0,msd.mainSh.Length);
 							
-							if(numeto==manager_skin.etype.easy && num==z){
-										z++;
-										if(z>=msd.Easy.Length){
-												z=0;
+							if(ownSkinType==manager_skin.etype.easy && ownSkinNum==botSkin){
+										botSkin++;
+										if(botSkin>=msd.Easy.Length){
+												botSkin=0;
 										}
 							}
 							
@@ -1310,14 +1310,14 @@ public class streaming : MonoBehaviour {
 								}
 								if(gost.GetComponent<fishka>()!=null){
 										if(gost.GetComponent<fishka>().player==mt.eplayer.player2){													
-												gost.GetComponent<manager_skin>().SetSkin(manager_skin.etype.easy, z, ai);
+												gost.GetComponent<manager_skin>().SetSkin(manager_skin.etype.easy, botSkin, botBase);
 										}
 								}
 							}
 							
 							mt.SetUser2("Guest#"+UnityEngine.Random.Range(0,100000) , string.Empty, 0,
 							UnityEngine.Random.Range(0,10),UnityEngine.Random.Range(0,10),UnityEngine.Random.Range(0,25),UnityEngine.Random.Range(8,15),
-							z, ai, manager_skin.etype.easy.ToString(),"bot");	
+							botSkin, botBase, manager_skin.etype.easy.ToString(),"bot");	
 							
 							mt.mscript.matc.SetUser();
 							
