@@ -79,15 +79,15 @@ public class bids : MonoBehaviour {
 
 	void Check () {
 		if (!close1 || !close2) return;
-		int v = Mathf.Min(values[pos1], values[pos2]);
+		int stake = Mathf.Min(values[pos1], values[pos2]);
 		if (mt.mode == gameModes.emodes.blitzBids) {
-			mt.bid = v;
-			mt.RemoveMoney(v);
+			mt.bid = stake;
+			mt.RemoveMoney(stake);
 		} else {
-			mt.bidScore = v;
-			fox.SetScoreChamp(v, false, true);
+			mt.bidScore = stake;
+			fox.SetScoreChamp(stake, false, true);
 		}
-		mt.mscript.moneyScoreText.text = v.ToString("# ### ###").Trim();
+		mt.mscript.moneyScoreText.text = stake.ToString("# ### ###").Trim();
 		mt.player = mt.isFirst ? mt.eplayer.player1 : mt.eplayer.player2;
 		mt.mscript.setAnimUserState(mt.player);
 		mt.mscript.startgame = true;
