@@ -719,12 +719,12 @@ public class streaming : MonoBehaviour {
 							if(gost.GetComponent<fishka>()!=null){
 									if(gost.GetComponent<fishka>().player==mt.eplayer.player2){
 											manager_skin.etype skint = manager_skin.etype.easy;
-											string res = deData[i+10];
-											if(res==manager_skin.etype.easy.ToString())skint=manager_skin.etype.easy;
-											if(res==manager_skin.etype.flags.ToString())skint=manager_skin.etype.flags;
-											if(res==manager_skin.etype.premium.ToString())skint=manager_skin.etype.premium;
-											if(res==manager_skin.etype.pseudo.ToString())skint=manager_skin.etype.pseudo;
-											if(res==manager_skin.etype.d3D.ToString())skint=manager_skin.etype.d3D;
+											string peerSkinType = deData[i+10];
+											if(peerSkinType==manager_skin.etype.easy.ToString())skint=manager_skin.etype.easy;
+											if(peerSkinType==manager_skin.etype.flags.ToString())skint=manager_skin.etype.flags;
+											if(peerSkinType==manager_skin.etype.premium.ToString())skint=manager_skin.etype.premium;
+											if(peerSkinType==manager_skin.etype.pseudo.ToString())skint=manager_skin.etype.pseudo;
+											if(peerSkinType==manager_skin.etype.d3D.ToString())skint=manager_skin.etype.d3D;
 											int skinNum =int.Parse(deData[i+11]);
 											int baseNum =int.Parse(deData[i+12]);
 											int pos =int.Parse(deData[i+13]);
@@ -744,7 +744,7 @@ public class streaming : MonoBehaviour {
 											gost.GetComponent<manager_skin>().SetSkin(skint, skinNum, baseNum);	
 											gost.GetComponent<manager_position>().SetReverPos(pos);
 											
-											mt.mscript.mini_skin2.SetSkin(res,skinNum);
+											mt.mscript.mini_skin2.SetSkin(peerSkinType,skinNum);
 									}
 							}
 						}
