@@ -254,19 +254,19 @@ public class valratia : MonoBehaviour {
 				
 				foreach (Transform child in g.transform) {
 					
-					string catcat = string.Empty;		
+					string category = string.Empty;		
 					for(int j=0; j < advgame.Length; j++)
 					{
 						if(advgame[j].id == id_game)
 						{
-							catcat = advgame[j].cat;
+							category = advgame[j].cat;
 						}
 					}
 					
 					int mode = 0;
-					if(countOccurences("new",catcat)>0)
+					if(countOccurences("new",category)>0)
 						mode = 1;
-					if(countOccurences("top",catcat)>0)
+					if(countOccurences("top",category)>0)
 						mode = 2;
 					
 					switch (mode)
@@ -446,35 +446,35 @@ public class valratia : MonoBehaviour {
 			while (id_banner == 0)
 			{
 				
-				int game_count = UnityEngine.Random.Range(0,advgame.Length);
+				int pick = UnityEngine.Random.Range(0,advgame.Length);
 				
-				if(countOccurences("new",advgame[game_count].cat)>0 && selected == "new" && advgame[game_count].banner == 1)
+				if(countOccurences("new",advgame[pick].cat)>0 && selected == "new" && advgame[pick].banner == 1)
 				{
-					id_banner = advgame[game_count].id;
+					id_banner = advgame[pick].id;
 				}
 				
-				if(countOccurences("top",advgame[game_count].cat)>0 && selected == "top" && advgame[game_count].banner ==1)
+				if(countOccurences("top",advgame[pick].cat)>0 && selected == "top" && advgame[pick].banner ==1)
 				{
-					id_banner = advgame[game_count].id;
+					id_banner = advgame[pick].id;
 					
 				}
 				
-				if(countOccurences("new",advgame[game_count].cat)>0 || countOccurences("top",advgame[game_count].cat)>0)
+				if(countOccurences("new",advgame[pick].cat)>0 || countOccurences("top",advgame[pick].cat)>0)
 				{
-                    if(selected =="all" && advgame[game_count].banner == 1)
+                    if(selected =="all" && advgame[pick].banner == 1)
 					{
-						id_banner = advgame[game_count].id;
+						id_banner = advgame[pick].id;
 					}
 				}
 				
 				int _prior = UnityEngine.Random.Range (1,100);
 				
-				if(advgame[game_count].priority == "lo" && _prior > 10)
+				if(advgame[pick].priority == "lo" && _prior > 10)
 				{
 					id_banner = 0;
 				}
 				
-				if(advgame[game_count].priority == "no" && _prior > 30)
+				if(advgame[pick].priority == "no" && _prior > 30)
 				{
 					id_banner = 0;
 				}
@@ -493,7 +493,7 @@ public class valratia : MonoBehaviour {
 				}
 				
 				
-				if(advgame[game_count].show == false)
+				if(advgame[pick].show == false)
 				{
 					id_banner = 0;
 				}				
@@ -507,62 +507,62 @@ public class valratia : MonoBehaviour {
 			
 			ga.analytics.TrackEvent ("Game - " + this_game.ToString(), "show baner", "id - "+ id_banner.ToString(), 1);
 			
-			int[] obj = new int[4];			
+			int[] newIds = new int[4];			
 			int iii =0;
 			
 			while(count_g < 3)
 			{			
 				
-				int game_count2 = UnityEngine.Random.Range(0,advgame.Length);
+				int pick = UnityEngine.Random.Range(0,advgame.Length);
 				
-				bool isRepeat = true;
+				bool isFit = true;
 				for(int o=0; o < 3; o++)
 				{				
-					if(obj[o] == advgame[game_count2].id || advgame[game_count2].id == id_banner)
+					if(newIds[o] == advgame[pick].id || advgame[pick].id == id_banner)
 					{
-						isRepeat = false;
+						isFit = false;
 					}
 				}
 				
 				int _prior_2 = UnityEngine.Random.Range (1,100);
 				
-				if(advgame[game_count2].priority == "lo" && _prior_2 > 10)
+				if(advgame[pick].priority == "lo" && _prior_2 > 10)
 				{
-					isRepeat = false;
+					isFit = false;
 				}
 				
-				if(advgame[game_count2].priority == "no" && _prior_2 > 30)
+				if(advgame[pick].priority == "no" && _prior_2 > 30)
 				{
-					isRepeat = false;
+					isFit = false;
 				}
 				
-				if(advgame[game_count2].show == false)
+				if(advgame[pick].show == false)
 				{				
-					isRepeat = false;
+					isFit = false;
 				}
 				
 				int ganr_count =0;
 				
-				if(advgame[game_count2].ganre != "all")
+				if(advgame[pick].ganre != "all")
 				{
 					ganr_count ++;
 				}
 				
-				if(advgame[game_count2].ganre !=genre)
+				if(advgame[pick].ganre !=genre)
 				{
 					ganr_count ++;					
 				}
 				
 				if(ganr_count > 1)
 				{
-					isRepeat = false;
+					isFit = false;
 				}
 				
-				if(countOccurences("new",advgame[game_count2].cat)>0 && isRepeat && advgame[game_count2].id != this_game)
+				if(countOccurences("new",advgame[pick].cat)>0 && isFit && advgame[pick].id != this_game)
 				{
-					obj [count_g] = advgame[game_count2].id;
+					newIds [count_g] = advgame[pick].id;
 					count_g++;	
-					ga.analytics.TrackEvent ("Game - " + this_game.ToString(), "show game", "id - "+ advgame[game_count2].id.ToString(), 1);
+					ga.analytics.TrackEvent ("Game - " + this_game.ToString(), "show game", "id - "+ advgame[pick].id.ToString(), 1);
 					
 				}
 				
@@ -575,68 +575,68 @@ public class valratia : MonoBehaviour {
 			
 			count_g = 0;
 			int iiii =0;
-			int[] obj_2 = new int[4];
+			int[] topIds = new int[4];
 			
 			while(count_g < 4)
 			{
 				
-				int game_count2 = UnityEngine.Random.Range(0,advgame.Length);
+				int pick = UnityEngine.Random.Range(0,advgame.Length);
 				
-				bool isRepeat = true;
+				bool isFit = true;
 				for(int o=0; o < 4; o++)
 				{				
-					if(obj_2[o] == advgame[game_count2].id || advgame[game_count2].id == id_banner)
+					if(topIds[o] == advgame[pick].id || advgame[pick].id == id_banner)
 					{
-						isRepeat = false;
+						isFit = false;
 					}
 				}
 				for(int o=0; o < 4; o++)
 				{				
-					if(obj[o] == advgame[game_count2].id || advgame[game_count2].id == id_banner)
+					if(newIds[o] == advgame[pick].id || advgame[pick].id == id_banner)
 					{
-						isRepeat = false;
+						isFit = false;
 					}
 				}
 				
 				int _prior_2 = UnityEngine.Random.Range (1,100);
 				
-				if(advgame[game_count2].priority == "lo" && _prior_2 > 10)
+				if(advgame[pick].priority == "lo" && _prior_2 > 10)
 				{
-					isRepeat = false;
+					isFit = false;
 				}
 				
-				if(advgame[game_count2].priority == "no" && _prior_2 > 30)
+				if(advgame[pick].priority == "no" && _prior_2 > 30)
 				{
-					isRepeat = false;
+					isFit = false;
 				}
 				
-				if(advgame[game_count2].show == false)
+				if(advgame[pick].show == false)
 				{				
-					isRepeat = false;
+					isFit = false;
 				}
 				int ganr_count =0;
 				
-				if(advgame[game_count2].ganre != "all")
+				if(advgame[pick].ganre != "all")
 				{
 					ganr_count ++;
 				}
 				
-				if(advgame[game_count2].ganre !=genre)
+				if(advgame[pick].ganre !=genre)
 				{
 					ganr_count ++;					
 				}
 				
 				if(ganr_count > 1)
 				{
-					isRepeat = false;
+					isFit = false;
 				}
 				
 				
-				if(countOccurences("top",advgame[game_count2].cat)>0  && isRepeat && advgame[game_count2].id != this_game)
+				if(countOccurences("top",advgame[pick].cat)>0  && isFit && advgame[pick].id != this_game)
 				{
-					obj_2 [count_g] = advgame[game_count2].id;
+					topIds [count_g] = advgame[pick].id;
 					count_g++;	
-					ga.analytics.TrackEvent ("Game - " + this_game.ToString(), "show game", "id - "+ advgame[game_count2].id.ToString(), 1);
+					ga.analytics.TrackEvent ("Game - " + this_game.ToString(), "show game", "id - "+ advgame[pick].id.ToString(), 1);
 					
 				}
 				
@@ -704,7 +704,7 @@ public class valratia : MonoBehaviour {
 				GameObject gg =  (GameObject)Instantiate(adv_sp,  pos_pos, Quaternion.identity);
 
 				gg.transform.localScale = new Vector3(_sz, _sz, _sz);			
-				int _id_ = obj[h];
+				int _id_ = newIds[h];
 				string nameApp = string.Empty;
 				foreach (advgames ag in advgame) {
 					if(ag.id == _id_)
@@ -738,7 +738,7 @@ public class valratia : MonoBehaviour {
 				}
 				GameObject gg =  (GameObject)Instantiate(adv_sp,  pos_pos, Quaternion.identity);	
 				gg.transform.localScale = new Vector3(_sz, _sz, _sz);				
-				int _id_ = obj_2[h];
+				int _id_ = topIds[h];
 				gg.transform.parent = this.gameObject.transform;
 				gg.transform.localPosition = pos_pos;
 				gg.name = _id_.ToString () + "_adv";
