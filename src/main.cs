@@ -214,8 +214,8 @@ public class main : MonoBehaviour
             cLevel.text = curLevel.ToString();
             nLevel.text = (curLevel + 1).ToString();
             // toNextLevelExp of zero gives infinity or NaN for the bar scale.
-            float a = (float)curExp / (float)toNextLevelExp;
-            XP_bar.transform.localScale = new Vector3(a, 1, 1);
+            float expFraction = (float)curExp / (float)toNextLevelExp;
+            XP_bar.transform.localScale = new Vector3(expFraction, 1, 1);
       }
       void OnLevelUp(int level, int toNextLevelExp, int curExp)
       {
@@ -223,8 +223,8 @@ public class main : MonoBehaviour
             TextInfoPanel.text ="Level UP! - "+level;
             cLevel.text = level.ToString();
             nLevel.text = (level+1).ToString();
-            float a = (float)curExp / (float)toNextLevelExp;
-            XP_bar.transform.localScale = new Vector3(a, 1, 1);
+            float expFraction = (float)curExp / (float)toNextLevelExp;
+            XP_bar.transform.localScale = new Vector3(expFraction, 1, 1);
       }
 
       /// <summary>
@@ -360,7 +360,7 @@ public class main : MonoBehaviour
       /// Moves a piece to the first free spot scanned column by column, from the left or right
       /// edge, in 0.2 steps; a spot is free when every body is at least 2.4 units away.
       /// </summary>
-      public void SetToPosFree(GameObject obj, bool left, bool right)
+      public void SetToPosFree(GameObject piece, bool left, bool right)
       {
             List<Rigidbody2D> rbs = new List<Rigidbody2D>();
             foreach (id_stream g in gos)
@@ -378,14 +378,14 @@ public class main : MonoBehaviour
                               bool occupied = false;
                               foreach (Rigidbody2D g in rbs)
                               {
-                                    if (Vector2.Distance(g.transform.localPosition, new Vector3(X, Y, obj.transform.localPosition.z)) < 2.4f)
+                                    if (Vector2.Distance(g.transform.localPosition, new Vector3(X, Y, piece.transform.localPosition.z)) < 2.4f)
                                     {
                                           occupied = true;
                                     }
                               }
                               if (!occupied)
                               {
-                                    fishka f = obj.GetComponent<fishka>();
+                                    fishka f = piece.GetComponent<fishka>();
                                     // isAnimCheck keeps a piece from being teleported twice before
                                     // its animation ends; break still stops the Y scan, but the X
                                     // loop carries on and may stop at a later column.
@@ -393,7 +393,7 @@ public class main : MonoBehaviour
                                     {
                                           f.isAnimCheck = true;
                                           f.newPos = newPos;
-                                          obj.GetComponent<Animator>().SetTrigger("on");
+                                          piece.GetComponent<Animator>().SetTrigger("on");
                                           // A non-empty teleportPositions holds back turn changes
                                           // and the timeout in Update until it is cleared.
                                           teleportPositions.Add(newPos);
@@ -414,19 +414,19 @@ public class main : MonoBehaviour
                               bool occupied = false;
                               foreach (Rigidbody2D g in rbs)
                               {
-                                    if (Vector2.Distance(g.transform.localPosition, new Vector3(X, Y, obj.transform.localPosition.z)) < 2.4f)
+                                    if (Vector2.Distance(g.transform.localPosition, new Vector3(X, Y, piece.transform.localPosition.z)) < 2.4f)
                                     {
                                           occupied = true;
                                     }
                               }
                               if (!occupied)
                               {
-                                    fishka f = obj.GetComponent<fishka>();
+                                    fishka f = piece.GetComponent<fishka>();
                                     if (!f.isAnimCheck)
                                     {
                                           f.isAnimCheck = true;
                                           f.newPos = newPos;
-                                          obj.GetComponent<Animator>().SetTrigger("on");
+                                          piece.GetComponent<Animator>().SetTrigger("on");
                                           teleportPositions.Add(newPos);
                                           streaming.AddActionTeleport(f.id, newPos);
                                     }
@@ -452,7 +452,7 @@ public class main : MonoBehaviour
             // findVel is rebuilt every frame from piece speeds; any axis above 0.005 means
             // something is still moving.
             mt.findVel = false;
-            bool check = false;
+            bool pieceAnimating = false;
             if (mt.player != mt.eplayer.none)
             {
 
@@ -481,19 +481,19 @@ public class main : MonoBehaviour
                   foreach (fishka go in fos)
                   {
                         if (go.inIsAnim)
-                              check = true;
+                              pieceAnimating = true;
                   }
             }
 
             // The turn passes only after a kick when everything has stopped, with no goal,
             // teleport or piece animation pending.
-            if (!mt.findVel && mt.motion && !goal && teleportPositions.Count == 0 && !check)
+            if (!mt.findVel && mt.motion && !goal && teleportPositions.Count == 0 && !pieceAnimating)
             {
                   // Online, only player1's client or the AI side decides the switch, and only a
                   // switch away from player1 is sent, so each turn end is reported once.
                   if (mt.player == mt.eplayer.player1 || mt.AI || mt.mode == gameModes.emodes.twoplayers)
                   {
-                        mt.eplayer nextplayer = mt.player;
+                        mt.eplayer endedPlayer = mt.player;
                         mt.motion = false;
                         mt.kick = false;
                         if (mt.player != mt.eplayer.none)
@@ -503,7 +503,7 @@ public class main : MonoBehaviour
                               else
                               if (mt.player == mt.eplayer.player2)
                                     mt.player = mt.eplayer.player1;
-                              if (nextplayer == mt.eplayer.player1)
+                              if (endedPlayer == mt.eplayer.player1)
                               {
                                     streaming.AddActionEndTurn(mt.player);
                               }
@@ -515,7 +515,7 @@ public class main : MonoBehaviour
 
             // The timeout runs only on the side that owns the clock, under the same at-rest
             // conditions as the turn switch.
-            if (!mt.findVel && !goal && teleportPositions.Count == 0 && !check)
+            if (!mt.findVel && !goal && teleportPositions.Count == 0 && !pieceAnimating)
             {
                   if (mt.player == mt.eplayer.player1 || mt.mode == gameModes.emodes.ai || mt.mode == gameModes.emodes.twoplayers || mt.AI)
                   {
@@ -837,29 +837,29 @@ public class main : MonoBehaviour
 	public void AITWO()
       {
             MSD m = FindObjectOfType<MSD>().GetComponent<MSD>();
-            int s1 = PlayerPrefs.GetInt("num_skin");
-            int r = Random.Range(0, m.Easy.Length);
-            if (s1 == r)
+            int playerSkin = PlayerPrefs.GetInt("num_skin");
+            int opponentSkin = Random.Range(0, m.Easy.Length);
+            if (playerSkin == opponentSkin)
             {
-                  if (r+1<m.Easy.Length)
+                  if (opponentSkin+1<m.Easy.Length)
                   {
-                        r++;
-                  }else if(r-1>=0)
+                        opponentSkin++;
+                  }else if(opponentSkin-1>=0)
                   {
-                        r--;
+                        opponentSkin--;
                   }
                   
             }
-            int pr = Random.Range(0,7);
-            mini_skin2.SetSkin(manager_skin.etype.easy.ToString(), r);
+            int formation = Random.Range(0,7);
+            mini_skin2.SetSkin(manager_skin.etype.easy.ToString(), opponentSkin);
             foreach (id_stream go in gos)
             {
                   if (go.GetComponent<fishka>() != null)
                         if (go.GetComponent<fishka>().player == mt.eplayer.player2)
                         {
-                              go.GetComponent<manager_skin>().SetSkin(manager_skin.etype.easy, r, 0);       
+                              go.GetComponent<manager_skin>().SetSkin(manager_skin.etype.easy, opponentSkin, 0);       
                               if(mt.mode == gameModes.emodes.ai)
-                              go.GetComponent<manager_position>().SetReverPos(pr);
+                              go.GetComponent<manager_position>().SetReverPos(formation);
                         }
             }
       }
