@@ -442,7 +442,7 @@ public class valratia : MonoBehaviour {
 			}
 			
 			int id_banner =0;
-			int ii =0;
+			int bannerTries =0;
 			while (id_banner == 0)
 			{
 				
@@ -498,8 +498,8 @@ public class valratia : MonoBehaviour {
 					id_banner = 0;
 				}				
 				
-				ii++;
-				if(ii > 1000)
+				bannerTries++;
+				if(bannerTries > 1000)
 				{
 					break;
 				}
@@ -508,7 +508,7 @@ public class valratia : MonoBehaviour {
 			ga.analytics.TrackEvent ("Game - " + this_game.ToString(), "show baner", "id - "+ id_banner.ToString(), 1);
 			
 			int[] newIds = new int[4];			
-			int iii =0;
+			int newTries =0;
 			
 			while(count_g < 3)
 			{			
@@ -566,15 +566,15 @@ public class valratia : MonoBehaviour {
 					
 				}
 				
-				iii++;
-				if(iii > 1000)
+				newTries++;
+				if(newTries > 1000)
 				{
 					break;
 				}
 			}
 			
 			count_g = 0;
-			int iiii =0;
+			int topTries =0;
 			int[] topIds = new int[4];
 			
 			while(count_g < 4)
@@ -640,8 +640,8 @@ public class valratia : MonoBehaviour {
 					
 				}
 				
-				iiii++;
-				if(iiii > 1000)
+				topTries++;
+				if(topTries > 1000)
 				{
 					break;
 				}
