@@ -198,7 +198,7 @@ public class champLobby : MonoBehaviour
     {
         string result = str;
         string[] arr = str.Split(new string[] { oldStr }, StringSplitOptions.RemoveEmptyEntries);
-        int length = 0;
+        int index = 0;
         int replace = 0;
 
         if (arr.Length > 1)
@@ -206,22 +206,22 @@ public class champLobby : MonoBehaviour
 
             result = string.Empty;
 
-            foreach (string str1 in arr)
+            foreach (string part in arr)
             {
-                if (length >= position && replace < count)
+                if (index >= position && replace < count)
                 {
-                    result += str1 + newStr;
+                    result += part + newStr;
                     replace++;
                 }
                 else
                 {
-                    if (length + 1 < arr.Length)
-                        result += str1 + oldStr;
+                    if (index + 1 < arr.Length)
+                        result += part + oldStr;
                     else
-                        result += str1;
+                        result += part;
                 }
 
-                length++;
+                index++;
             }
 
         }
@@ -242,56 +242,56 @@ public class champLobby : MonoBehaviour
 
         int i = 0;
 
-        ISFSObject obj1 = obj.GetSFSObject("me");
+        ISFSObject myData = obj.GetSFSObject("me");
 
         // Existing rows are matched by login and updated in place so they can animate to their new
         // place. Only unseen logins get a new row.
-        foreach (SFSObject obj2 in obj.GetSFSArray("users"))
+        foreach (SFSObject userData in obj.GetSFSArray("users"))
         {
-            bool isAdded = true;
+            bool isNew = true;
 
             foreach (champLider user in listOnlineUsers)
             {
-                if (user.login == obj2.GetUtfString("login"))
+                if (user.login == userData.GetUtfString("login"))
                 {
-                    isAdded = false;
-                    user.level.text = obj2.GetInt("level").ToString();
-                    user.score.text = obj2.GetInt("score").ToString();
-                    user.num.text = obj2.GetInt("position").ToString();
+                    isNew = false;
+                    user.level.text = userData.GetInt("level").ToString();
+                    user.score.text = userData.GetInt("score").ToString();
+                    user.num.text = userData.GetInt("position").ToString();
 
-                    user.numPos = obj2.GetInt("position");
+                    user.numPos = userData.GetInt("position");
                 }
             }
 
-            if (isAdded == true)
+            if (isNew == true)
             {
-                GameObject obj4 = (GameObject)Instantiate(LiderObj, Vector2.zero, Quaternion.identity);
-                champLider userScript = obj4.GetComponent<champLider>();
+                GameObject row = (GameObject)Instantiate(LiderObj, Vector2.zero, Quaternion.identity);
+                champLider userScript = row.GetComponent<champLider>();
                 userScript.chmpl = this;
 
-                userScript.NamePlayer.text = Replace(obj2.GetUtfString("name"), " ", "\n", 0, 1);
-                userScript.level.text = obj2.GetInt("level").ToString();
-                userScript.score.text = obj2.GetInt("score").ToString();
-                userScript.login = obj2.GetUtfString("login");
-                userScript.num.text = obj2.GetInt("position").ToString();
-                userScript.numPos = obj2.GetInt("position");
+                userScript.NamePlayer.text = Replace(userData.GetUtfString("name"), " ", "\n", 0, 1);
+                userScript.level.text = userData.GetInt("level").ToString();
+                userScript.score.text = userData.GetInt("score").ToString();
+                userScript.login = userData.GetUtfString("login");
+                userScript.num.text = userData.GetInt("position").ToString();
+                userScript.numPos = userData.GetInt("position");
 
-                obj4.transform.parent = Liders.transform;
+                row.transform.parent = Liders.transform;
                 // New rows are stacked below the current ones, and oldPos equals newPos so they do
                 // not slide in.
-                obj4.transform.localPosition = new Vector2(0, 1.47f - (listOnlineUsers.Count) * userScript.width);
+                row.transform.localPosition = new Vector2(0, 1.47f - (listOnlineUsers.Count) * userScript.width);
 
-                userScript.oldPos = obj4.transform.localPosition;
+                userScript.oldPos = row.transform.localPosition;
                 userScript.newPos = userScript.oldPos;
 
-                obj4.transform.localScale = LiderObj.transform.localScale;
+                row.transform.localScale = LiderObj.transform.localScale;
 
                 userScript.offsetY = offsetY;
 
                 userScript.maxwidth = userScript.width;
 
                 // The player's own row is tinted using the colours set on the prefab.
-                if (userScript.login == obj1.GetUtfString("login"))
+                if (userScript.login == myData.GetUtfString("login"))
                 {
                     userScript.farsh.GetComponent<SpriteRenderer>().color = userScript.myPos;
                     userScript.NamePlayer.color = userScript.myTextPos;
@@ -311,17 +311,17 @@ public class champLobby : MonoBehaviour
         // the list once it finishes.
         foreach (champLider user in listOnlineUsers)
         {
-            bool yes = false;
+            bool inReply = false;
 
-            foreach (SFSObject obj4 in obj.GetSFSArray("users"))
+            foreach (SFSObject userData in obj.GetSFSArray("users"))
             {
-                if (user.login == obj4.GetUtfString("login"))
+                if (user.login == userData.GetUtfString("login"))
                 {
-                    yes = true;
+                    inReply = true;
                 }
             }
 
-            if (yes == false)
+            if (inReply == false)
             {
                 user.removed = true;
             }
@@ -361,45 +361,45 @@ public class champLobby : MonoBehaviour
 
         int i = 0;
 
-        ISFSObject obj1 = obj.GetSFSObject("me");
+        ISFSObject myData = obj.GetSFSObject("me");
 
-        foreach (SFSObject obj2 in obj.GetSFSArray("users"))
+        foreach (SFSObject userData in obj.GetSFSArray("users"))
         {
-            bool isAdded = true;
+            bool isNew = true;
 
             foreach (champLider user in listTop10Users)
             {
-                if (user.login == obj2.GetUtfString("login"))
+                if (user.login == userData.GetUtfString("login"))
                 {
-                    isAdded = false;
-                    user.level.text = obj2.GetInt("level").ToString();
-                    user.score.text = obj2.GetInt("score").ToString();
-                    user.num.text = obj2.GetInt("position").ToString();
+                    isNew = false;
+                    user.level.text = userData.GetInt("level").ToString();
+                    user.score.text = userData.GetInt("score").ToString();
+                    user.num.text = userData.GetInt("position").ToString();
 
-                    user.numPos = obj2.GetInt("position");
+                    user.numPos = userData.GetInt("position");
                 }
             }
 
-            if (isAdded == true)
+            if (isNew == true)
             {
-                GameObject obj4 = (GameObject)Instantiate(LiderObj, Vector2.zero, Quaternion.identity);
-                champLider userScript = obj4.GetComponent<champLider>();
+                GameObject row = (GameObject)Instantiate(LiderObj, Vector2.zero, Quaternion.identity);
+                champLider userScript = row.GetComponent<champLider>();
                 userScript.chmpl = this;
 
-                userScript.NamePlayer.text = Replace(obj2.GetUtfString("name"), " ", "\n", 0, 1);
-                userScript.level.text = obj2.GetInt("level").ToString();
-                userScript.score.text = obj2.GetInt("score").ToString();
-                userScript.login = obj2.GetUtfString("login");
-                userScript.num.text = obj2.GetInt("position").ToString();
-                userScript.numPos = obj2.GetInt("position");
+                userScript.NamePlayer.text = Replace(userData.GetUtfString("name"), " ", "\n", 0, 1);
+                userScript.level.text = userData.GetInt("level").ToString();
+                userScript.score.text = userData.GetInt("score").ToString();
+                userScript.login = userData.GetUtfString("login");
+                userScript.num.text = userData.GetInt("position").ToString();
+                userScript.numPos = userData.GetInt("position");
 
-                obj4.transform.parent = LidersAll.transform;
-                obj4.transform.localPosition = new Vector2(0, 1.47f - (listTop10Users.Count) * userScript.width);
+                row.transform.parent = LidersAll.transform;
+                row.transform.localPosition = new Vector2(0, 1.47f - (listTop10Users.Count) * userScript.width);
 
-                userScript.oldPos = obj4.transform.localPosition;
+                userScript.oldPos = row.transform.localPosition;
                 userScript.newPos = userScript.oldPos;
 
-                obj4.transform.localScale = LiderObj.transform.localScale;
+                row.transform.localScale = LiderObj.transform.localScale;
 
                 userScript.offsetY = offsetYAll;
 
@@ -407,7 +407,7 @@ public class champLobby : MonoBehaviour
 
                 userScript.top10 = true;
 
-                if (userScript.login == obj1.GetUtfString("login"))
+                if (userScript.login == myData.GetUtfString("login"))
                 {
                     userScript.farsh.GetComponent<SpriteRenderer>().color = userScript.myPos;
                     userScript.NamePlayer.color = userScript.myTextPos;
@@ -425,17 +425,17 @@ public class champLobby : MonoBehaviour
 
         foreach (champLider user in listTop10Users)
         {
-            bool yes = false;
+            bool inReply = false;
 
-            foreach (SFSObject obj4 in obj.GetSFSArray("users"))
+            foreach (SFSObject userData in obj.GetSFSArray("users"))
             {
-                if (user.login == obj4.GetUtfString("login"))
+                if (user.login == userData.GetUtfString("login"))
                 {
-                    yes = true;
+                    inReply = true;
                 }
             }
 
-            if (yes == false)
+            if (inReply == false)
             {
                 user.removed = true;
             }
