@@ -48,42 +48,42 @@ public class champEnd : MonoBehaviour
         if (prm.GetBool("endchamp") == true)
         {
 
-            ISFSObject obj = prm.GetSFSObject("me");
-            me.login = obj.GetUtfString("login");
+            ISFSObject myData = prm.GetSFSObject("me");
+            me.login = myData.GetUtfString("login");
             // The player's own row is filled from the "me" object even when the player is also in
             // the top list.
-            me.score.text = obj.GetInt("score").ToString();
-            me.num.text = obj.GetInt("position").ToString();
+            me.score.text = myData.GetInt("score").ToString();
+            me.num.text = myData.GetInt("position").ToString();
             // Each space becomes a line break so long names wrap on the card.
-            me.NamePlayer.text = obj.GetUtfString("name").Replace(" ", "\n");
+            me.NamePlayer.text = myData.GetUtfString("name").Replace(" ", "\n");
             me.LoadPhoto();
 
 
-            int pos = obj.GetInt("position");
+            int pos = myData.GetInt("position");
             int jackpot = prm.GetInt("jackpot");
-            int score = obj.GetInt("score");
+            int score = myData.GetInt("score");
             int id = prm.GetInt("id");
             // Prizes are granted before the rows are drawn, so a failure further down still leaves
             // the rewards applied.
             SetBonus(pos, jackpot, score,id);
 
-            foreach (SFSObject obj2 in prm.GetSFSArray("users"))
+            foreach (SFSObject userData in prm.GetSFSArray("users"))
             {
                 // If the player already appears in the top list, the separate "me" card is hidden
                 // to avoid showing them twice.
-                if (obj.GetUtfString("login") == obj2.GetUtfString("login"))
+                if (myData.GetUtfString("login") == userData.GetUtfString("login"))
                 {
                     me.gameObject.SetActive(false);
                 }
                 // Positions from the server are 1-based. Rows outside the prefab list are ignored,
                 // so the number of rows shown is capped by users.Count.
-                int i = obj2.GetInt("position")-1;
+                int i = userData.GetInt("position")-1;
                 if (i >= 0 && i < users.Count)
                 {
-                    users[i].login = obj2.GetUtfString("login");
-                    users[i].score.text = obj2.GetInt("score").ToString();
-                    users[i].num.text = obj2.GetInt("position").ToString();
-                    users[i].NamePlayer.text = obj2.GetUtfString("name").Replace(" ", "\n");
+                    users[i].login = userData.GetUtfString("login");
+                    users[i].score.text = userData.GetInt("score").ToString();
+                    users[i].num.text = userData.GetInt("position").ToString();
+                    users[i].NamePlayer.text = userData.GetUtfString("name").Replace(" ", "\n");
                     users[i].LoadPhoto();
                 }
             }
