@@ -21,8 +21,8 @@ public class menuChamps : MonoBehaviour {
     {
         // Unsubscribes on the first reply, so later score replies do not change the buttons again.
         mt.fox.OnGetScore -= OnGetScore;
-        var isMember = res.GetInt("id");
-        if (isMember == 0)
+        var memberChampId = res.GetInt("id");
+        if (memberChampId == 0)
         {
             foreach(var openChampT in ids)
                 openChampT.isOpenChamp = true;
@@ -33,7 +33,7 @@ public class menuChamps : MonoBehaviour {
             {
                 openChampT.isCloseChamp = true;
                 openChampT.isOpenChamp = false;
-                if (openChampT.id == isMember)
+                if (openChampT.id == memberChampId)
                 {
                     openChampT.isOpenChamp = true;
                     openChampT.isCloseChamp = false;
