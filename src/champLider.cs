@@ -182,10 +182,10 @@ public class champLider : MonoBehaviour
         if (Input.GetMouseButtonUp(0) && !mt.cliclLock)
         {
 
-            Vector3 mousePosition2 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector3 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             // RaycastAll is used so the photo zone is found even when another collider lies in
             // front of it.
-            RaycastHit2D[] hit = Physics2D.RaycastAll(mousePosition2, Vector3.forward);
+            RaycastHit2D[] hit = Physics2D.RaycastAll(mousePosition, Vector3.forward);
             for (int i = 0; i < hit.Length; i++)
             {
                 if (hit[i].collider != null && hit[i].collider.gameObject == photoZone && timeClick > Time.time)

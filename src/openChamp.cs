@@ -17,8 +17,8 @@ public class openChamp : MonoBehaviour {
 	void Update () {
         if (Input.GetMouseButtonDown(0))
         {
-            var ray = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            var hitt = Physics2D.Raycast(ray, Vector3.forward);
+            var mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            var hitt = Physics2D.Raycast(mousePosition, Vector3.forward);
             if (hitt.collider != null)
             {
                 if (hitt.collider.gameObject == this.gameObject)
