@@ -10,7 +10,7 @@ public class AI : MonoBehaviour
 {
 	public	GameObject ball;
 	public	List<GameObject> gos;
-	GameObject lg;
+	GameObject chosenPiece;
 	fishka fis;
 	float angle;
 	float addedAngle;
@@ -86,7 +86,7 @@ public class AI : MonoBehaviour
 		// This is set every frame, so the mt.AI test in the next line is always true here.
 		mt.AI = true;
 		if (!mt.findVel && mt.player == mt.eplayer.player2 && mt.AI && !kic) {
-			lg = null;
+			chosenPiece = null;
 			direct = mt.Angle2Vector (angle + addedAngle, 0) * -1;
 			foreach (GameObject go in gos) {
 				// Turned off so casts starting at this piece do not hit the piece itself. It is
@@ -114,10 +114,10 @@ public class AI : MonoBehaviour
 							if(hit2.collider != null) {
 								if (hit2.collider.tag == "vorota1") {
 									kick = true;
-									lg = go;
-									Debug.DrawLine(lg.transform.position, hit.point);
+									chosenPiece = go;
+									Debug.DrawLine(chosenPiece.transform.position, hit.point);
 									Debug.DrawLine (hit.transform.position, hit2.point);
-									AddKick (direct, lg, 10, new List<Vector2>(new Vector2[]{lg.transform.position, hit.point, hit.transform.position, hit2.point}));
+									AddKick (direct, chosenPiece, 10, new List<Vector2>(new Vector2[]{chosenPiece.transform.position, hit.point, hit.transform.position, hit2.point}));
 									// The first scoring angle ends this piece's sweep. The other
 									// pieces are still tried.
 									break;
@@ -136,11 +136,11 @@ public class AI : MonoBehaviour
 									if (hit3.collider != null){
 										if(hit3.collider.tag == "vorota1") {
 											kick = true;
-											lg = go;
-											Debug.DrawLine(lg.transform.position, hit.point);
+											chosenPiece = go;
+											Debug.DrawLine(chosenPiece.transform.position, hit.point);
 											Debug.DrawLine (hit.transform.position, hit2.point);
 											Debug.DrawLine (hit2.point, hit3.point);
-											AddKick (direct, lg, 9, new List<Vector2>(new Vector2[]{lg.transform.position, hit.point, hit.transform.position, hit2.point, hit2.point, hit3.point}));
+											AddKick (direct, chosenPiece, 9, new List<Vector2>(new Vector2[]{chosenPiece.transform.position, hit.point, hit.transform.position, hit2.point, hit2.point, hit3.point}));
 											break;
 										}
 									}
@@ -168,11 +168,11 @@ public class AI : MonoBehaviour
 									if (hit3.collider != null) {
 										if (hit3.collider.tag == "vorota1") {
 											kick = true;
-											lg = go;
-											Debug.DrawLine(lg.transform.position, hit.point);
+											chosenPiece = go;
+											Debug.DrawLine(chosenPiece.transform.position, hit.point);
 											Debug.DrawLine (hit.point, hit2.point);
 											Debug.DrawLine (hit2.transform.position, hit3.point);
-											AddKick (direct, lg, 8, new List<Vector2>(new Vector2[]{lg.transform.position, hit.point, hit.point, hit2.transform.position, hit3.point}));
+											AddKick (direct, chosenPiece, 8, new List<Vector2>(new Vector2[]{chosenPiece.transform.position, hit.point, hit.point, hit2.transform.position, hit3.point}));
 											break;
 										}
 									}
@@ -199,11 +199,11 @@ public class AI : MonoBehaviour
 									if (hit3.collider != null) {
 										if (hit3.collider.tag == "vorota1") {
 											kick = true;
-											lg = go;
-											Debug.DrawLine(lg.transform.position, hit.point);
+											chosenPiece = go;
+											Debug.DrawLine(chosenPiece.transform.position, hit.point);
 											Debug.DrawLine (hit.transform.position, hit2.point);
 											Debug.DrawLine (hit2.transform.position, hit3.point);
-											AddKick (direct, lg, 6, new List<Vector2>(new Vector2[]{lg.transform.position, hit.point, hit.transform.position, hit2.point, hit2.transform.position, hit3.point}));
+											AddKick (direct, chosenPiece, 6, new List<Vector2>(new Vector2[]{chosenPiece.transform.position, hit.point, hit.transform.position, hit2.point, hit2.transform.position, hit3.point}));
 											break;
 										}
 									}
@@ -226,12 +226,12 @@ public class AI : MonoBehaviour
 											if (hit4.collider != null) {
 												if (hit4.collider.tag == "vorota1") {
 													kick = true;
-													lg = go;
-													Debug.DrawLine(lg.transform.position, hit.point);
+													chosenPiece = go;
+													Debug.DrawLine(chosenPiece.transform.position, hit.point);
 													Debug.DrawLine (hit.transform.position, hit2.point, Color.red);
 													Debug.DrawLine (hit2.point, hit3.point, new Color32((byte)255, (byte)255, (byte)0, (byte)255));
 													Debug.DrawLine (hit3.transform.position, hit4.point, Color.magenta);
-													AddKick (direct, lg, 7, new List<Vector2>(new Vector2[]{lg.transform.position, hit.point, hit.transform.position, hit2.point, hit2.point, hit3.point, hit3.transform.position, hit4.point}));
+													AddKick (direct, chosenPiece, 7, new List<Vector2>(new Vector2[]{chosenPiece.transform.position, hit.point, hit.transform.position, hit2.point, hit2.point, hit3.point, hit3.transform.position, hit4.point}));
 													break;
 												}
 											}
@@ -249,8 +249,8 @@ public class AI : MonoBehaviour
 				ball.GetComponent<Collider2D> ().enabled = true;
 			}
 			// Fallback when no path scores: prefer pieces with greater x than the ball, otherwise
-			// take the nearest piece. At least one piece is needed, or lg stays null.
-			if (lg == null) {
+			// take the nearest piece. At least one piece is needed, or chosenPiece stays null.
+			if (chosenPiece == null) {
 				List<GameObject> best = new List<GameObject>();
 				float minDist = 10000000000;
 				foreach (GameObject go in gos) {
@@ -263,7 +263,7 @@ public class AI : MonoBehaviour
 					foreach (GameObject go22 in gos) {
 						float newD = Vector2.Distance(go22.transform.position, ball.transform.position);
 						if(newD < minDist) {
-							lg = go22;
+							chosenPiece = go22;
 							minDist = newD;
 						}
 					}
@@ -272,20 +272,20 @@ public class AI : MonoBehaviour
 					foreach (GameObject go22 in best){
 						float newD = Vector2.Distance(go22.transform.position, ball.transform.position);
 						if(newD < minDist) {
-							lg = go22;
+							chosenPiece = go22;
 							minDist = newD;
 						}
 					}
 				}
-				fis = lg.GetComponent<fishka> ();
-				Vector3 posFromB = (lg.transform.position - ball.transform.position).normalized;
+				fis = chosenPiece.GetComponent<fishka> ();
+				Vector3 posFromB = (chosenPiece.transform.position - ball.transform.position).normalized;
 				posFromB *= -1;
-				angle = mt.Angle2 (ball.transform.position, lg.transform.position, 0);
+				angle = mt.Angle2 (ball.transform.position, chosenPiece.transform.position, 0);
 				kick = true;
 				// Adds up to one degree of random spread, so repeated fallback shots differ.
 				addedAngle = UnityEngine.Random.Range(-1f, 1f);
 				direct = mt.Angle2Vector (angle + addedAngle, 0);
-				AddKick (direct, lg, 1,new List<Vector2>(new Vector2[]{}));
+				AddKick (direct, chosenPiece, 1,new List<Vector2>(new Vector2[]{}));
 			}
 			
 			// The kic latch freezes the choice until the reset runs. The push waits 2 seconds.
@@ -293,11 +293,11 @@ public class AI : MonoBehaviour
 				kic = true;
 				time = Time.time + 2;
 				kicks.Sort(SortLevel);
-				lg = kicks[0].obj;
+				chosenPiece = kicks[0].obj;
 				direct = kicks[0].direction;
 				if (isDebug){
 					foreach (ekick tempKick in kicks) {
-						LineRenderer temp = tempKick.line.GetComponent<LineRenderer>() as LineRenderer;
+						LineRenderer temp = tempKick.line.GetComponent<LineRenderer>();
 						temp.SetVertexCount(tempKick.points.Count);
 						int i = 0;
 						foreach (Vector2 v2 in tempKick.points){
@@ -311,7 +311,7 @@ public class AI : MonoBehaviour
 			}
 		}
 		// addkic lets the push happen only once per turn.
-		if (Time.time > time && kic && mt.player == mt.eplayer.player2 && !mt.findVel && !addkic && lg != null) {
+		if (Time.time > time && kic && mt.player == mt.eplayer.player2 && !mt.findVel && !addkic && chosenPiece != null) {
 			addkic = true;
 			ki ();
 		}
@@ -325,14 +325,14 @@ public class AI : MonoBehaviour
 		// Calls the parameterless AddKick 2 seconds later to clear the turn state.
 		Invoke ("AddKick", 2);
 		mt.mscript.Kick ();
-		lg.GetComponent<Rigidbody2D> ().AddForce (direct.normalized * mt.force * 2);
+		chosenPiece.GetComponent<Rigidbody2D> ().AddForce (direct.normalized * mt.force * 2);
 	}
 
 	/// <summary>
 	/// Resets the turn, so the next player2 turn searches again from an empty list.
 	/// </summary>
 	public void AddKick () {
-		lg = null;
+		chosenPiece = null;
 		kic = false;
 		kick = false;
 		addkic = false;
