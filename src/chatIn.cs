@@ -117,25 +117,25 @@ public class chatIn : MonoBehaviour {
     /// </summary>
     public void CreateMessage(string text, string login, string name, string time, string lang, int level, int likes)
     {
-        Vector3 a = Vector3.zero;
+        Vector3 spawnPos = Vector3.zero;
         lock (messages)
         {
             if (messages.Count > 0 && messages[messages.Count - 1] != null)
-                a = new Vector3(0, messages[messages.Count - 1].transform.position.y + messages[messages.Count - 1].width);
+                spawnPos = new Vector3(0, messages[messages.Count - 1].transform.position.y + messages[messages.Count - 1].width);
         }        
-        var go = Instantiate(messagePrefab, a, Quaternion.identity) as GameObject;
-        var s = go.GetComponent<chatMessage>();        
-        s.message.text = text;
-        s.userName.text = name;
-        s.time.text = time;
-        s.login = login;
+        var go = Instantiate(messagePrefab, spawnPos, Quaternion.identity) as GameObject;
+        var bubble = go.GetComponent<chatMessage>();        
+        bubble.message.text = text;
+        bubble.userName.text = name;
+        bubble.time.text = time;
+        bubble.login = login;
         // CalcWidth must run before messages.Add because GetMaxW below adds up the width values.
-        s.CalcWidth();
-        messages.Add(s);
-        s.LoadPhoto();
-        s.flag.sprite = GetLangIcon(lang);                     
-        s.level.text = level.ToString();
-        s.likes.text = likes.ToString();
+        bubble.CalcWidth();
+        messages.Add(bubble);
+        bubble.LoadPhoto();
+        bubble.flag.sprite = GetLangIcon(lang);                     
+        bubble.level.text = level.ToString();
+        bubble.likes.text = likes.ToString();
 
         // If the content is taller than maxY, it only scrolls to the end while autoscroll is on.
         // Shorter content always snaps to its full height.
@@ -170,17 +170,17 @@ public class chatIn : MonoBehaviour {
 
     /// <summary>
     /// Eases position from oldPos to newPos over 0.2 s, ending at newTime. Example: newTime =
-    /// Time.time + 0.1 gives one = 0.5, so the move starts halfway; once one is past 1, the
+    /// Time.time + 0.1 gives progress = 0.5, so the move starts halfway; once progress is past 1, the
     /// interpolation stops.
     /// </summary>
     void FixedUpdate()
     {
         float maxTime = 0.2f;
-        float start = newTime - Time.time;
-        float one = 1 - start / maxTime;
-        if (one <= 1)
+        float timeLeft = newTime - Time.time;
+        float progress = 1 - timeLeft / maxTime;
+        if (progress <= 1)
         {
-            position = Vector2.Lerp(oldPos, newPos, one).y;
+            position = Vector2.Lerp(oldPos, newPos, progress).y;
         }        
     }
 
@@ -369,19 +369,19 @@ public class chatIn : MonoBehaviour {
             }
             if (clickTry)
             {            
-                var ray = Physics2D.Raycast(mp, Vector3.forward);
-                if (ray.collider != null && activeButton)
+                var hit = Physics2D.Raycast(mp, Vector3.forward);
+                if (hit.collider != null && activeButton)
                 {                    
                     // The bubble's name and photo colliders are children of the bubble, so the
                     // chatMessage is looked up on the hit's parent.
-                    if (ray.collider.gameObject.transform.parent.GetComponent<chatMessage>() != null)
+                    if (hit.collider.gameObject.transform.parent.GetComponent<chatMessage>() != null)
                     {
-                        var sender = ray.collider.gameObject.transform.parent.GetComponent<chatMessage>();                        
-                        if (ray.collider.tag == "nameZone")
+                        var sender = hit.collider.gameObject.transform.parent.GetComponent<chatMessage>();                        
+                        if (hit.collider.tag == "nameZone")
                         {
                             input.text += sender.userName.text + ",";
                         }
-                        if (ray.collider.tag == "photoZone")
+                        if (hit.collider.tag == "photoZone")
                         {
                             activeButton = false;
                             info.GetComponent<Animator>().SetTrigger("chat");
@@ -395,16 +395,16 @@ public class chatIn : MonoBehaviour {
         }
         // Bubbles that lie fully outside the band between y = -4 and y = 4 are deactivated;
         // bubbles that overlap it are shown.
-        foreach (var x1 in messages)
+        foreach (var bubble in messages)
         {                        
-            if (x1.transform.position.y < -4 || x1.transform.position.y - x1.width > 4)
+            if (bubble.transform.position.y < -4 || bubble.transform.position.y - bubble.width > 4)
             {
-                x1.gameObject.SetActive(false);
+                bubble.gameObject.SetActive(false);
             }
-            if (x1.transform.position.y > -4)                
-                if (x1.transform.position.y - x1.width < 4)
+            if (bubble.transform.position.y > -4)                
+                if (bubble.transform.position.y - bubble.width < 4)
                 {
-                    x1.gameObject.SetActive(true);
+                    bubble.gameObject.SetActive(true);
                 }
         }
 }
