@@ -64,13 +64,13 @@ public class ball : MonoBehaviour
             {
                 if (item.name == "score")
                 {
-                    int s = spawFromMiniGame.instance.GetScoreInCircle(obj.gameObject);
-                    string txt = s.ToString();
+                    int score = spawFromMiniGame.instance.GetScoreInCircle(obj.gameObject);
+                    string txt = score.ToString();
                     if (spawFromMiniGame.instance.isGoldShaiba)
                     {
                         // Gold mode shows the circle score in red through rich text in the
                         // TextMesh.
-                        txt = "<color=red>" + s + "</color>";
+                        txt = "<color=red>" + score + "</color>";
                     }
                     item.GetComponent<TextMesh>().text = txt;
                 }
@@ -144,14 +144,14 @@ public class ball : MonoBehaviour
         {
             if (mt.player == mt.eplayer.player1)
             {
-                var bl = new GameObject("star");
-                bl.transform.position = obj.transform.position;
-                var spr = bl.AddComponent<SpriteRenderer>();
+                var flyingStar = new GameObject("star");
+                flyingStar.transform.position = obj.transform.position;
+                var spr = flyingStar.AddComponent<SpriteRenderer>();
                 spr.sprite = obj.GetComponent<SpriteRenderer>().sprite;
                 spr.sortingLayerName = "help";
-                bl.AddComponent<curvePathSeek>().Start();
+                flyingStar.AddComponent<curvePathSeek>().Start();
                 
-                bl.GetComponent<curvePathSeek>().SetPoints(obj.transform.position, starBar.instance.GetPosition());
+                flyingStar.GetComponent<curvePathSeek>().SetPoints(obj.transform.position, starBar.instance.GetPosition());
             }
             else {
                
@@ -171,8 +171,8 @@ public class ball : MonoBehaviour
         {
             // Plays the warning sound only when the ball's current heading ray crosses a goal
             // collider.
-            Vector2 markidos =  GetComponent<Rigidbody2D>().velocity.normalized;
-            var hits = Physics2D.RaycastAll(transform.position, markidos);
+            Vector2 heading =  GetComponent<Rigidbody2D>().velocity.normalized;
+            var hits = Physics2D.RaycastAll(transform.position, heading);
 
             foreach (RaycastHit2D item in hits)
             {
