@@ -173,13 +173,13 @@ public class chatUserInfo : MonoBehaviour {
 					if (hit.collider.gameObject == but_addFriend && activButton){
 						var friendsList = PlayerPrefs.GetString("friendsList").Split(',').OfType<string>().ToList();
 						// Stays true only when id_friend is not yet in the saved list.
-						var contains = true;
+						var notInList = true;
 						foreach (var value in friendsList){
 							if (value == id_friend){
-								contains = false;
+								notInList = false;
 							}
 						}
-						if (contains){
+						if (notInList){
 							but_addFriend.GetComponent<Animator>().SetTrigger("push");
 							but_addFriend_text.text = loc.get("addedf");
 							friendsList.Add(id_friend);

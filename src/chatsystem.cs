@@ -31,8 +31,8 @@ public class chatsystem : MonoBehaviour {
 			for (int i = 0; i < phraseButtons.Length; i++)
 				if (g == phraseButtons[i]) streaming.AddActionMacro("chat:" + i + ":");
 			if (g == sendButton && input.text != string.Empty) {
-				byte[] b = CLZF2.Compress(Encoding.UTF8.GetBytes(input.text));
-				streaming.AddActionMacro("chatIn:" + streaming.ConvertByteDataToString(b) + ":");
+				byte[] packed = CLZF2.Compress(Encoding.UTF8.GetBytes(input.text));
+				streaming.AddActionMacro("chatIn:" + streaming.ConvertByteDataToString(packed) + ":");
 				input.text = string.Empty;
 			}
 			if (g == toggleButton) isOn = !isOn;
