@@ -332,14 +332,14 @@ public class fishka : MonoBehaviour {
                         if (hit.collider.tag == "Player" || hit.collider.tag == "ball") {
                             line.SetPosition(1, m_circle.transform.position);
 
-                            float aa;
-                            Vector2 cc;
+                            float targetAngle;
+                            Vector2 targetDir;
                             Vector3 apos2;
                             Vector3 apff;
 
-                            aa = mt.Angle2(hit.point, hit.collider.gameObject.transform.position);
-                            cc = mt.Angle2Vector(aa);
-                            apos2 = new Vector3(cc.x, cc.y);
+                            targetAngle = mt.Angle2(hit.point, hit.collider.gameObject.transform.position);
+                            targetDir = mt.Angle2Vector(targetAngle);
+                            apos2 = new Vector3(targetDir.x, targetDir.y);
 
                             apff = hit.collider.gameObject.transform.position - apos2 * 1.5f;
                             line2.SetPosition(0, m_circle.transform.position);
@@ -353,22 +353,22 @@ public class fishka : MonoBehaviour {
 
                             float aa;
                             float bb;
-                            Vector3 ff;
+                            Vector3 contactPos;
                             Vector3 apos2;
-                            Vector3 norm;
+                            Vector3 tangent;
 
                             
                             apos2 = transform.position - new Vector3(hit.point.x, hit.point.y);
                             apos2 = hit.normal;
                             aa = mt.Angle2(Vector3.zero,transform.position- new Vector3(hit.point.x, hit.point.y));
                             bb = mt.Angle2(Vector3.zero, apos2);
-                            ff = new Vector2(hit.point.x, hit.point.y) - ahit;
+                            contactPos = new Vector2(hit.point.x, hit.point.y) - ahit;
 
-                            norm = new Vector3(-apos2.y, apos2.x).normalized;
-                            Vector3 ban = Vector3.Reflect(transform.position-ff, norm).normalized*1.5f;
+                            tangent = new Vector3(-apos2.y, apos2.x).normalized;
+                            Vector3 bounce = Vector3.Reflect(transform.position-contactPos, tangent).normalized*1.5f;
 
                             line2.SetPosition(0, m_circle.transform.position);
-                            line2.SetPosition(1, ban+ff-ahit);
+                            line2.SetPosition(1, bounce+contactPos-ahit);
                             break;
                         }
                     }
@@ -386,22 +386,22 @@ public class fishka : MonoBehaviour {
 
                             float aa;
                             float bb;
-                            Vector3 ff;
+                            Vector3 contactPos;
                             Vector3 apos2;
-                            Vector3 norm;
+                            Vector3 tangent;
 
 
                             apos2 = transform.position - new Vector3(hit.point.x, hit.point.y);
                             apos2 = hit.normal;
                             aa = mt.Angle2(Vector3.zero, transform.position - new Vector3(hit.point.x, hit.point.y));
                             bb = mt.Angle2(Vector3.zero, apos2);
-                            ff = new Vector2(hit.point.x, hit.point.y) - ahit;
+                            contactPos = new Vector2(hit.point.x, hit.point.y) - ahit;
 
-                            norm = new Vector3(-apos2.y, apos2.x).normalized;
-                            Vector3 ban = Vector3.Reflect(transform.position - ff, norm).normalized * 1.5f;
+                            tangent = new Vector3(-apos2.y, apos2.x).normalized;
+                            Vector3 bounce = Vector3.Reflect(transform.position - contactPos, tangent).normalized * 1.5f;
 
                             line2.SetPosition(0, m_circle.transform.position);
-                            line2.SetPosition(1, ban + ff - ahit);
+                            line2.SetPosition(1, bounce + contactPos - ahit);
                             break;
                         }
                     }
