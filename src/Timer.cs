@@ -12,7 +12,7 @@ using System.IO;
 public class Timer : MonoBehaviour
 {
     private bool init = false;
-    private double timerSeconds = 0;
+    private double nextCheckTime = 0;
     private static Action<timer> rv;
 
     [SerializeField]
@@ -72,9 +72,9 @@ public class Timer : MonoBehaviour
         {
             if (Instance_ == null)
             {
-                var obj = new GameObject("Timers");
-                var a = obj.AddComponent<Timer>();
-                Instance_ = a.GetComponent<Timer>();
+                var timersObject = new GameObject("Timers");
+                var instance = timersObject.AddComponent<Timer>();
+                Instance_ = instance.GetComponent<Timer>();
             }
             return Instance_;
         }
@@ -119,15 +119,15 @@ public class Timer : MonoBehaviour
         timer NewTimer = null;
         lock (this.timers)
         {
-            var fd = false;
+            var exists = false;
             foreach (var item in this.timers)
             {
                 if (item.id == id)
                 {
-                    fd = true;
+                    exists = true;
                 }
             }
-            if (!fd)
+            if (!exists)
             {
                 NewTimer = new timer(id, seconds);
                 this.timers.Add(NewTimer);
@@ -142,11 +142,11 @@ public class Timer : MonoBehaviour
         lock (this.timers)
         {
             // An empty string means nothing was saved yet, so the stored list is left as is.
-            var a = PlayerPrefs.GetString("TimersListBinary");
-            if (a.Length > 0)
+            var saved = PlayerPrefs.GetString("TimersListBinary");
+            if (saved.Length > 0)
             {
                 var ser = new XmlSerializer(typeof(List<timer>));
-                var reader = new System.Xml.XmlTextReader(new StringReader(a));
+                var reader = new System.Xml.XmlTextReader(new StringReader(saved));
                 reader.XmlResolver = null;
                 // Replaces the list object itself; code that kept a reference from GetTimers
                 // before this point no longer sees changes.
@@ -161,17 +161,17 @@ public class Timer : MonoBehaviour
         lock (this.timers)
         {
             var ser = new XmlSerializer(typeof(List<timer>));
-            var sb = new StringWriter();
-            ser.Serialize(sb, this.timers);
+            var writer = new StringWriter();
+            ser.Serialize(writer, this.timers);
 
-            PlayerPrefs.SetString("TimersListBinary", sb.ToString());
+            PlayerPrefs.SetString("TimersListBinary", writer.ToString());
         }
     }
     
     void Update()
     {
         // Throttles checks to every 0.5 s of wall-clock time rather than every frame.
-        if (timerSeconds <= TimeSpan.FromTicks(DateTime.Now.Ticks).TotalSeconds)
+        if (nextCheckTime <= TimeSpan.FromTicks(DateTime.Now.Ticks).TotalSeconds)
         {
             if (init)
             {
@@ -187,7 +187,7 @@ public class Timer : MonoBehaviour
                             OnTimer(item);
                         }
                     }
-                    timerSeconds = TimeSpan.FromTicks(DateTime.Now.Ticks).TotalSeconds + 0.5;
+                    nextCheckTime = TimeSpan.FromTicks(DateTime.Now.Ticks).TotalSeconds + 0.5;
                 }
             }
             lock (this.timers)
@@ -212,31 +212,31 @@ public class Timer : MonoBehaviour
     /// </summary>
     public timer GetTimer(string id)
     {
-        timer rtn = null;
+        timer found = null;
         foreach (var item in this.timers)
         {
             if (item.id == id)
             {
-                rtn = item;
+                found = item;
             }
         }
-        return rtn;
+        return found;
     }
     public void RemoveTimer(string id)
     {
         lock (this.timers)
         {
-            timer Timer = null;
+            timer found = null;
             foreach (var item in this.timers)
             {
                 if (item.id == id)
                 {
-                    Timer = item;
+                    found = item;
                 }
             }
-            if (Timer != null)
+            if (found != null)
             {
-                Timer.remove();
+                found.remove();
             }
         }
     }
