@@ -131,7 +131,7 @@ public class addCoinsFromAd : MonoBehaviour {
                             button.GetComponent<Animator>().SetTrigger("push");
 
                             ShowOptions options = new ShowOptions();
-                            options.resultCallback += result;
+                            options.resultCallback += OnAdResult;
                             Advertisement.Show(null, options);
                         }
                         else
@@ -153,9 +153,9 @@ public class addCoinsFromAd : MonoBehaviour {
     /// Only a fully watched ad grants the bonus; skipped or failed results give nothing and start
     /// no cooldown.
     /// </summary>
-    void result(ShowResult obj)
+    void OnAdResult(ShowResult showResult)
     {
-        if (obj == ShowResult.Finished)
+        if (showResult == ShowResult.Finished)
         {
             // The cooldown starts before the bonus is granted, so the button is locked for
             // secondsToNew from this moment.

@@ -38,7 +38,7 @@ public class addSteps : MonoBehaviour {
                             button.GetComponent<Animator>().SetTrigger("push");
 
                             ShowOptions options = new ShowOptions();
-                            options.resultCallback += result;
+                            options.resultCallback += OnAdResult;
                             Advertisement.Show(null, options);
                         }
                         else
@@ -56,9 +56,9 @@ public class addSteps : MonoBehaviour {
         }
     }
 
-    void result(ShowResult obj)
+    void OnAdResult(ShowResult showResult)
     {
-        if (obj == ShowResult.Finished)
+        if (showResult == ShowResult.Finished)
         {
             // A finished video always adds exactly 5 moves and hides the button for good.
             spawFromMiniGame.instance.AddSteps(5);

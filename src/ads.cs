@@ -168,11 +168,11 @@ public class ads : MonoBehaviour {
     {
         noAd = false;
     }
-    private void Chartboost_didFailToLoadInterstitial(CBLocation arg1, CBImpressionError arg2)
+    private void Chartboost_didFailToLoadInterstitial(CBLocation location, CBImpressionError error)
     {
         // The first NoAdFound only sets noAd; a second one in a row falls through to
         // ShowAdForceAdMob. A successful cache or display clears noAd.
-        if(arg2 == CBImpressionError.NoAdFound)
+        if(error == CBImpressionError.NoAdFound)
         {
             if(noAd)
             {
