@@ -22,9 +22,9 @@ public class CrossPromoWindow : MonoBehaviour
             w.CloseWindow();
         }
         CrossPromoWindow promoWindow = null;
-        var _promo = Resources.Load<GameObject>("GetApp");
+        var prefab = Resources.Load<GameObject>("GetApp");
 
-        promoWindow = Instantiate(_promo).GetComponent<CrossPromoWindow>();
+        promoWindow = Instantiate(prefab).GetComponent<CrossPromoWindow>();
         promoWindow.game = game;
 
         return promoWindow;

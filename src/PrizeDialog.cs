@@ -31,9 +31,9 @@ public class PrizeDialog : MonoBehaviour
                 item.Get();
             }
 
-            var _dialog = Resources.Load<GameObject>("GetPrizeDialog");
+            var prefab = Resources.Load<GameObject>("GetPrizeDialog");
 
-            dialog = Instantiate(_dialog).GetComponent<PrizeDialog>();
+            dialog = Instantiate(prefab).GetComponent<PrizeDialog>();
 
             var icon = dialog.icons.GetSpriteByType(item.type);
 
