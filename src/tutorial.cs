@@ -237,7 +237,7 @@ public class tutorial : MonoBehaviour
 		
 		// Counts bodies moving slower than 0.05 on both axes. The check against 3 assumes rigs
 		// holds exactly three bodies.
-		int a = 0;
+		int restingCount = 0;
 		foreach (Rigidbody2D rig in rigs) {
 			float xx = rig.velocity.x;
 			float yy = rig.velocity.y;
@@ -249,7 +249,7 @@ public class tutorial : MonoBehaviour
 			}
 
 			if (xx < 0.05f && yy < 0.05f) {
-				a++;
+				restingCount++;
 			}
 			// findVel stays true once any body has moved on both axes, so the stop check only
 			// fires after play has started.
@@ -261,7 +261,7 @@ public class tutorial : MonoBehaviour
 
 		}
 		// Everything at rest after movement, with no goal, means the shot missed.
-		if (a == 3  && findVel && !fail && !finish) {
+		if (restingCount == 3  && findVel && !fail && !finish) {
 			FailSet ();
 
 		}
@@ -274,9 +274,9 @@ public class tutorial : MonoBehaviour
 			if (!kick) {
 				if (type == eType.mega) {
 					// RaycastAll is used so obj1 is found even under overlapping colliders.
-					RaycastHit2D[] hit1 = Physics2D.RaycastAll (Camera.main.ScreenToWorldPoint (Input.mousePosition), Vector3.forward);
+					RaycastHit2D[] hits = Physics2D.RaycastAll (Camera.main.ScreenToWorldPoint (Input.mousePosition), Vector3.forward);
 
-					foreach (RaycastHit2D hit in hit1) {
+					foreach (RaycastHit2D hit in hits) {
 						if (hit.collider != null && (hit.collider.gameObject == obj1)) {
 							isMegaDist = true;
 							timer.transform.position=obj1.transform.position+new Vector3(0,1.3f);

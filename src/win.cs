@@ -47,8 +47,8 @@ public class win : MonoBehaviour
 			float s = Camera.main.orthographicSize;
 			// Scales with the camera. For example, orthographicSize 5 gives a scale of about 1.67,
 			// and 2.99 gives 1.
-			float s1 = s / 2.99f;
-			transform.localScale = new Vector3 (s1, s1, s1);
+			float scale = s / 2.99f;
+			transform.localScale = new Vector3 (scale, scale, scale);
 		}
 
 	}
@@ -119,8 +119,8 @@ public class win : MonoBehaviour
 	{
 		if (Input.GetMouseButtonDown (0)) {
 			cam = Camera.main;
-			RaycastHit2D[] hit1 = Physics2D.RaycastAll (cam.ScreenToWorldPoint (Input.mousePosition), Vector3.forward);
-			foreach (RaycastHit2D hit in hit1) {
+			RaycastHit2D[] hits = Physics2D.RaycastAll (cam.ScreenToWorldPoint (Input.mousePosition), Vector3.forward);
+			foreach (RaycastHit2D hit in hits) {
 				// isPush takes the first answer only, so a second tap during the close animation
 				// does nothing.
 				if (hit.collider != null && !isPush) {
