@@ -29,7 +29,7 @@ public class connection : MonoBehaviour {
 	void Start () {
 		DontDestroyOnLoad(this.gameObject);
 		
-		GooglePlayConnection.ActionConnectionResultReceived += ACRR;
+		GooglePlayConnection.ActionConnectionResultReceived += OnConnectionResult;
 		mt.LoadSoundSetting();
 		
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
@@ -42,7 +42,7 @@ public class connection : MonoBehaviour {
 		
 	} 
 	
-	void ACRR(GooglePlayConnectionResult result){
+	void OnConnectionResult(GooglePlayConnectionResult result){
 		if (result.code == GooglePlayConnectionResult.State.SUCCESS){
 			if (!mt.online){
 				mt.online = true;
