@@ -18,13 +18,13 @@ public class changeName : MonoBehaviour {
 	    // mt.cliclLock blocks opening the editor while another window holds input.
 	    if(Input.GetMouseButtonDown(0) && !mt.cliclLock)
 	    {
-	        var ray = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            var hitt = Physics2D.Raycast(ray, Vector3.forward);
+	        var point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            var hitt = Physics2D.Raycast(point, Vector3.forward);
             if(hitt.collider != null)
             {
                 if(hitt.collider.gameObject == edit){                    
-                    var win =  Instantiate(winInstance, Vector3.zero, Quaternion.identity) as GameObject;
-                    var win_script = win.GetComponent<win>();
+                    var window =  Instantiate(winInstance, Vector3.zero, Quaternion.identity) as GameObject;
+                    var win_script = window.GetComponent<win>();
                     win_script.SetWinInput(loc.get("edit"), mt.user1.name ,mt.user1.name);
                     win_script.OnValue += OnValue;
                 }
