@@ -36,7 +36,7 @@ public class vkJoinGroup : MonoBehaviour
 		VkApi.VkApiInstance.Call ("groups.isMember?group_id="+113547663+"&user_id=" + VkApi.currentToken.user_id, isMember1);
 	}
 
-	void JoinGroup1 (VkResponseRaw arg1, object[] arg2)
+	void OnJoinGroup1 (VkResponseRaw arg1, object[] arg2)
 	{
 		if (arg1.ei == null) {
 			print (arg1.text);
@@ -50,7 +50,7 @@ public class vkJoinGroup : MonoBehaviour
 		}
 		
 	}
-	void JoinGroup2 (VkResponseRaw arg1, object[] arg2)
+	void OnJoinGroup2 (VkResponseRaw arg1, object[] arg2)
 	{
 		if (arg1.ei == null) {
 			print (arg1.text);
@@ -106,12 +106,12 @@ public class vkJoinGroup : MonoBehaviour
 
 	public void JoinGroup1 ()
 	{
-		VkApi.VkApiInstance.Call ("groups.join?group_id="+113547663, JoinGroup1);
+		VkApi.VkApiInstance.Call ("groups.join?group_id="+113547663, OnJoinGroup1);
 	}
 
 	public void JoinGroup2 ()
 	{
-		VkApi.VkApiInstance.Call ("groups.join?group_id="+78616012, JoinGroup2);
+		VkApi.VkApiInstance.Call ("groups.join?group_id="+78616012, OnJoinGroup2);
 	}
 
 	void Update ()
