@@ -42,10 +42,10 @@ public class vkfriend:MonoBehaviour
 			if (dict.Count > 0) {
 				// The response lists the ids of friends who use the app. Cards are made only for
 				// friends already loaded by friends.get.
-				List<object> ob = (List<object>)dict ["response"];
-				string[] id = new string[ob.Count];
+				List<object> appUserIds = (List<object>)dict ["response"];
+				string[] cardIds = new string[appUserIds.Count];
 				int n = 0;
-				foreach (object o in ob) {
+				foreach (object o in appUserIds) {
 					foreach (com.playGenesis.VkUnityPlugin.VKUser user in friends) {
 						if (user.id.ToString () == o.ToString ()) {
 
@@ -57,13 +57,13 @@ public class vkfriend:MonoBehaviour
 							fc.fid = user.id.ToString ();
 							fc.urlToPhoto = user.photo_200;
 							fc.transform.parent = sc.transform;
-							id [n] = fc.id;
+							cardIds [n] = fc.id;
 							n++;
 						}
 					}
 				}
 				sc.OnEnable ();
-				GetOnline (id);
+				GetOnline (cardIds);
 			}
 		}
 	}
@@ -116,8 +116,7 @@ public class vkfriend:MonoBehaviour
 		sc.OnEnable ();
 		
 		
-		string method2 = "apps.getFriendsList?extended=1&count=10&offset=0&type=invite&fields=photo_200";
-		vk.Call (method2, OnGetFriendsCompleted2);
+		vk.Call ("apps.getFriendsList?extended=1&count=10&offset=0&type=invite&fields=photo_200", OnGetFriendsCompleted2);
 	}
 
 
@@ -127,16 +126,15 @@ public class vkfriend:MonoBehaviour
 			reff.SetTrigger ("on");
 			
 			Dictionary<string ,object> dict = Json.Deserialize (arg1.text) as Dictionary<string, object>;
-			Dictionary<string, object> dict1 = (Dictionary<string, object>)dict ["response"];
+			Dictionary<string, object> response = (Dictionary<string, object>)dict ["response"];
 			
-			List<object> list = (List<object>)dict1 ["items"];
+			List<object> list = (List<object>)response ["items"];
 			
 			foreach (object s in list) {
 				friends.Add (com.playGenesis.VkUnityPlugin.VKUser.Deserialize (s));
 			}
 
-			string m = "friends.getAppUsers?";
-			vk.Call (m, OnGetAppUsers);
+			vk.Call ("friends.getAppUsers?", OnGetAppUsers);
 		} else {
 			reff.SetTrigger ("off");
 		}
@@ -149,8 +147,8 @@ public class vkfriend:MonoBehaviour
 			
 			
 			Dictionary<string ,object> dict = Json.Deserialize (arg1.text) as Dictionary<string, object>;
-			Dictionary<string, object> dict1 = (Dictionary<string, object>)dict ["response"];
-			List<object> list = (List<object>)dict1 ["items"];
+			Dictionary<string, object> response = (Dictionary<string, object>)dict ["response"];
+			List<object> list = (List<object>)response ["items"];
 			foreach (object s in list) {
 				
 				Dictionary<string ,object> d = (Dictionary<string, object>)s;
