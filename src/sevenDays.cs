@@ -23,7 +23,7 @@ public class sevenDays : MonoBehaviour {
 
 	public static int GetDay() {
 		int numDay = 0;
-		int daySevenDays = Prefs.GetInt("numDayFromSevenDays");
+		int dayIndex = Prefs.GetInt("numDayFromSevenDays");
 
 		string strOldDay = PlayerPrefs.GetString("daySevenDays");
 		if (strOldDay == string.Empty) {
@@ -32,21 +32,21 @@ public class sevenDays : MonoBehaviour {
 		string strTodayDay = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
 		DateTime startDay = DateTime.Parse(strOldDay, CultureInfo.InvariantCulture);
 		if ((DateTime.Now - startDay).Days == 1) {
-			daySevenDays++;
-			if (daySevenDays > 6) {
-				daySevenDays = 0;
+			dayIndex++;
+			if (dayIndex > 6) {
+				dayIndex = 0;
 				Prefs.SetString("zeroDaySevenDays",strTodayDay);
 			}
-			numDay = daySevenDays;
-			Prefs.SetInt("numDayFromSevenDays",daySevenDays);
+			numDay = dayIndex;
+			Prefs.SetInt("numDayFromSevenDays",dayIndex);
 			Prefs.SetString("daySevenDays",strTodayDay);
 		}
 		else {
 			string strSevenDay = Prefs.GetString("daySevenDays");
 			if(strSevenDay != strTodayDay){ // если выполняем на следующий день позже игры
-				daySevenDays = 0;
-				numDay = daySevenDays;
-				Prefs.SetInt("numDayFromSevenDays",daySevenDays);
+				dayIndex = 0;
+				numDay = dayIndex;
+				Prefs.SetInt("numDayFromSevenDays",dayIndex);
 				Prefs.SetString("daySevenDays",strTodayDay);
 				Prefs.SetString("zeroDaySevenDays",strTodayDay);
 			}
@@ -66,34 +66,34 @@ public class sevenDays : MonoBehaviour {
 				if (i == day ) {
 					dayFromSevenDays dayState = days [i];
 					dayState.boxDay.color = colorNowDayBox;
-					foreach (TextMesh der in dayState.texts) {
-						der.color = colorNowDayText;
+					foreach (TextMesh text in dayState.texts) {
+						text.color = colorNowDayText;
 					}
 					
-					foreach (SpriteRenderer der in dayState.gems) {
-						der.color = colorNowDayGems;
+					foreach (SpriteRenderer gem in dayState.gems) {
+						gem.color = colorNowDayGems;
 					}
 				}
 				if (i < day ) {
 					dayFromSevenDays dayState = days [i];
 					dayState.boxDay.color = colorLastDayBox;
-					foreach (TextMesh der in dayState.texts) {
-						der.color = colorLastDayText;
+					foreach (TextMesh text in dayState.texts) {
+						text.color = colorLastDayText;
 					}
 					
-					foreach (SpriteRenderer der in dayState.gems) {
-						der.color = colorLastDayGems;
+					foreach (SpriteRenderer gem in dayState.gems) {
+						gem.color = colorLastDayGems;
 					}
 				}
 				if (i > day ) {
 					dayFromSevenDays dayState = days [i];
 					dayState.boxDay.color = colortoBeDayBox;
-					foreach (TextMesh der in dayState.texts) {
-						der.color = colortoBeDayText;
+					foreach (TextMesh text in dayState.texts) {
+						text.color = colortoBeDayText;
 					}
 					
-					foreach (SpriteRenderer der in dayState.gems) {
-						der.color = colortoBeDayGems;
+					foreach (SpriteRenderer gem in dayState.gems) {
+						gem.color = colortoBeDayGems;
 					}
 				}
 			}
