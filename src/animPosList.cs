@@ -117,22 +117,22 @@ public class animPosList : MonoBehaviour {
                          
                             // Turns a neighbour's world y back into a slot index from its distance
                             // below this object.
-                            int left = Mathf.RoundToInt((transform.position.y - MyList[q].transform.position.y) / dist);
+                            int slot = Mathf.RoundToInt((transform.position.y - MyList[q].transform.position.y) / dist);
                               float Height = transform.position.y - q *dist;
-                            print(left);
+                            print(slot);
                             print(newID);
                             print(string.Empty);
                             
-                            if (left >= newID && MyList[q]!=selectObj && left+1 < MyList.Length)
+                            if (slot >= newID && MyList[q]!=selectObj && slot+1 < MyList.Length)
                             {
                                 Vector3 oldpos = MyList[q].transform.position;
-                                Vector2 newpos = new Vector2(transform.position.x, transform.position.y - (left + 1) * dist);
+                                Vector2 newpos = new Vector2(transform.position.x, transform.position.y - (slot + 1) * dist);
                                 npos.Add(new nPos(MyList[q], oldpos, newpos,speed));
                             }
-                            if (left <= newID && MyList[q]!=selectObj&&left-1>=0)
+                            if (slot <= newID && MyList[q]!=selectObj&&slot-1>=0)
                             {
                                 Vector3 oldpos = MyList[q].transform.position;
-                                Vector2 newpos = new Vector2(transform.position.x, transform.position.y - (left - 1) * dist);
+                                Vector2 newpos = new Vector2(transform.position.x, transform.position.y - (slot - 1) * dist);
                                 npos.Add(new nPos(MyList[q], oldpos, newpos, speed));
                             }
                         }
@@ -157,8 +157,8 @@ public class animPosList : MonoBehaviour {
         public Vector2 newPos;
         public float timeToId;
         public float speed;
-        float timeCurrent;
-        float time;
+        float timeLeft;
+        float progress;
 
         public nPos(GameObject obj, Vector2 oldPos, Vector2 newPos, float speed)
         {
@@ -170,11 +170,11 @@ public class animPosList : MonoBehaviour {
         }
         public void Process()
         {
-            timeCurrent = timeToId - Time.time;
-            if (timeCurrent >= 0)
+            timeLeft = timeToId - Time.time;
+            if (timeLeft >= 0)
             {
-                time = 1f - timeCurrent / speed;
-                obj.transform.position = Vector2.Lerp(oldPos, newPos, time);
+                progress = 1f - timeLeft / speed;
+                obj.transform.position = Vector2.Lerp(oldPos, newPos, progress);
             }
         }
     }
