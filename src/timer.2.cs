@@ -29,10 +29,10 @@ public class timer : MonoBehaviour
 			}
 			// Clears the aim arrow and selection on every piece so the next player starts with
 			// none selected.
-			foreach (id_stream go in mt.mscript.gos) {
-				if (go.GetComponent<fishka> () != null) {
-					go.GetComponent<fishka> ().arrow.SetActive (false);
-					go.GetComponent<fishka> ().selected = false;
+			foreach (id_stream piece in mt.mscript.gos) {
+				if (piece.GetComponent<fishka> () != null) {
+					piece.GetComponent<fishka> ().arrow.SetActive (false);
+					piece.GetComponent<fishka> ().selected = false;
 				}
 			}
 			mt.mscript.setAnimUserState (mt.player);
