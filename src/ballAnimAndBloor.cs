@@ -18,7 +18,7 @@ public class ballAnimAndBloor : MonoBehaviour {
     public Animator[] anim;
     public int oldAngle;
     public int oldAngle2;
-    float tF;
+    float turnEndTime;
     public bool isRot;
     float timeAdded;
     public bool isBloor;
@@ -34,34 +34,34 @@ public class ballAnimAndBloor : MonoBehaviour {
         // Speed measure is (|vx|+|vy|)*1.5, capped at 5 further down.
         speed = (Mathf.Abs(rig.velocity.x) + Mathf.Abs(rig.velocity.y))*1.5f;
 
-        Vector2 action = new Vector2(rig.velocity.x, rig.velocity.y).normalized;
+        Vector2 direction = new Vector2(rig.velocity.x, rig.velocity.y).normalized;
       
 
         // Stops turning toward the heading while the ball spins fast (over 600), and isRot is set
         // instead.
         if (speed > 0.1f && Mathf.Abs(rig.angularVelocity) < 600)
         {
-            int ang = (int)mt.Angle2(Vector2.zero, action, 1);
-            if (ang != oldAngle && Time.time > tF)
+            int ang = (int)mt.Angle2(Vector2.zero, direction, 1);
+            if (ang != oldAngle && Time.time > turnEndTime)
             {
                 oldAngle2 = (int)transform.rotation.eulerAngles.z;
                
                 oldAngle = ang;
 
-                tF = Time.time + 0.03f;
+                turnEndTime = Time.time + 0.03f;
                 // Normal turns blend over 0.03 s; the first turn after a fast spin blends slowly
                 // over 0.5 s.
                 timeAdded = 0.03f;
                 if (isRot)
                 {
                     isRot = false;
-                    tF = Time.time + 0.5f;
+                    turnEndTime = Time.time + 0.5f;
                     timeAdded = 0.5f;
                 }
             }
-            // Fraction of the turn blend done; it goes past 1 after tF, and Quaternion.Lerp clamps
+            // Fraction of the turn blend done; it goes past 1 after turnEndTime, and Quaternion.Lerp clamps
             // it at the end.
-            var t = 1f - (tF - Time.time) / (timeAdded);
+            var t = 1f - (turnEndTime - Time.time) / (timeAdded);
 
             spr[0].transform.rotation = Quaternion.Lerp(Quaternion.Euler(0, 0, oldAngle2), Quaternion.Euler(0, 0, oldAngle), t);
             spr[1].transform.rotation = Quaternion.Lerp(Quaternion.Euler(0, 0, oldAngle2), Quaternion.Euler(0, 0, oldAngle), t);
@@ -121,14 +121,14 @@ public class ballAnimAndBloor : MonoBehaviour {
             // Entry uses a 0.5 s window but divides by 0.1, so t starts negative and the
             // float-to-byte cast sees out-of-range values until about the last 0.1 s.
             var t = 1f - ((bloorTime - Time.time) / 0.1f);
-            var a = Mathf.Lerp(0,255,t);
-            spr[1].color = new Color32(255,255,255,(byte)a);
+            var alpha = Mathf.Lerp(0,255,t);
+            spr[1].color = new Color32(255,255,255,(byte)alpha);
         }
         if (!isBloor && Time.time <= bloorTime)
         {
             var t = 1f - ((bloorTime - Time.time) / 0.1f);
-            var a = Mathf.Lerp(255,0, t);
-            spr[1].color = new Color32(255, 255, 255, (byte)a);
+            var alpha = Mathf.Lerp(255,0, t);
+            spr[1].color = new Color32(255, 255, 255, (byte)alpha);
         }
 
 

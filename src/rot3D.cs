@@ -21,7 +21,7 @@ public class rot3D : MonoBehaviour {
         float vy = rig.velocity.y;
 
         // Only the direction is used to pick the axis; speed comes in through shift below.
-        Vector2 action = new Vector2(vx, vy).normalized;
+        Vector2 direction = new Vector2(vx, vy).normalized;
 
         float abs_x = vx;
         if (abs_x < 0)
@@ -39,8 +39,8 @@ public class rot3D : MonoBehaviour {
 
         // Maps the 2D velocity onto the XZ plane for the cross product, then brings the result
         // back to X and Y.
-        Vector3 cr = Vector3.Cross(Vector3.up, new Vector3(action.x, 0, action.y)) ;
+        Vector3 axis = Vector3.Cross(Vector3.up, new Vector3(direction.x, 0, direction.y)) ;
 
-        obj.Rotate(new Vector3(cr.x, cr.z) * 2, shift * Time.deltaTime);
+        obj.Rotate(new Vector3(axis.x, axis.z) * 2, shift * Time.deltaTime);
     }
 }
