@@ -10,7 +10,7 @@ public class system3DSkins : MonoBehaviour
 	public SpriteRenderer sp;
 	private float a;
 	private Rigidbody2D rig;
-	private int num;
+	private int frame;
 	public float grad;
 
 	// Use this for initialization
@@ -21,7 +21,7 @@ public class system3DSkins : MonoBehaviour
 		sps = Resources.LoadAll<Sprite> (name);
 		sp = GetComponent<SpriteRenderer> ();
 		rig = transform.parent.GetComponent<Rigidbody2D> ();
-		num = 1;
+		frame = 1;
 		sp.sprite = sps [0];
 	}
 	// Update is called once per frame
@@ -29,34 +29,34 @@ public class system3DSkins : MonoBehaviour
 	{
 		// Below 50 degrees per second the last frame is kept, so a slow or resting disc does not
 		// flicker.
-		float a = rig.angularVelocity;
-		if (a > 50 || a < -50) {
+		float spin = rig.angularVelocity;
+		if (spin > 50 || spin < -50) {
 			// Splits the parent's rotation into three 120-degree sectors (0, 1 or 2). Each sector
 			// is expected to cycle through every frame once, so grad times sps.Length should come
 			// to about 120.
-			int tr = (int)(transform.parent.transform.rotation.eulerAngles.z / 120);
-			int t = Mathf.CeilToInt (transform.parent.transform.rotation.eulerAngles.z);
-			if (tr == 0) {
-				num = (int)(t / grad);
+			int sector = (int)(transform.parent.transform.rotation.eulerAngles.z / 120);
+			int angle = Mathf.CeilToInt (transform.parent.transform.rotation.eulerAngles.z);
+			if (sector == 0) {
+				frame = (int)(angle / grad);
 			}
-			if (tr == 1) {
+			if (sector == 1) {
 				// For example, with grad 10 and 12 frames, z = 130 gives 13 - 12 = 1, which
 				// becomes frame 0 after the decrement.
-				num = (int)(t / grad) - sps.Length;
+				frame = (int)(angle / grad) - sps.Length;
 			}
-			if (tr == 2) {
-				num = (int)(t / grad) - sps.Length * 2;
+			if (sector == 2) {
+				frame = (int)(angle / grad) - sps.Length * 2;
 			}
-			num--;
+			frame--;
 			// Wraps out-of-range results to the other end of the array instead of indexing outside
 			// it.
-			if (num < 0) {
-				num = sps.Length - 1;
+			if (frame < 0) {
+				frame = sps.Length - 1;
 			}
-			if (num > sps.Length - 1) {
-				num = 0;
+			if (frame > sps.Length - 1) {
+				frame = 0;
 			}
-			sp.sprite = sps [num];
+			sp.sprite = sps [frame];
 		}
 	}
 }
