@@ -41,7 +41,7 @@ public class posrot : MonoBehaviour {
         }
         if (isProj)
         {
-            float a = 0f;
+            float tilt = 0f;
             // Horizontal distance from the x = 0 line. It is negated on the right so the tilt
             // mirrors across the centre, e.g. x = 2 gives -11 degrees.
             float d = Vector2.Distance(transform.position, new Vector2(0, transform.position.y));
@@ -50,22 +50,22 @@ public class posrot : MonoBehaviour {
                 d *= -1;
             }
 
-            a = d * 5.5f;
-            transform.rotation =  Quaternion.Euler(0f, 0f, a);
+            tilt = d * 5.5f;
+            transform.rotation =  Quaternion.Euler(0f, 0f, tilt);
         }
         if (isPP)
         {
-            float d = 0f;
-            float d2 =  Vector2.Distance(transform.position, Vector2.zero);
+            float shift = 0f;
+            float distance =  Vector2.Distance(transform.position, Vector2.zero);
             if (transform.position.x > 0)
             {
-                d2 *= -1;
+                distance *= -1;
             }
 
             // A larger inet gives a smaller sideways shift; with the default 90, a point 9 units
             // from the origin moves 0.1.
-            d = d2 / inet;
-          transform.position  = transform.parent.transform.position + new Vector3(d,0f);
+            shift = distance / inet;
+          transform.position  = transform.parent.transform.position + new Vector3(shift,0f);
         }
     }
 }
