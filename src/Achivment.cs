@@ -21,7 +21,7 @@ public static class Achivment {
     /// </summary>
     public static void OpenLiderboard() {
 
-        NPBinding.GameServices.ShowLeaderboardUIWithGlobalID(null,eLeaderboardTimeScope.ALL_TIME,(a)=>{
+        NPBinding.GameServices.ShowLeaderboardUIWithGlobalID(null,eLeaderboardTimeScope.ALL_TIME,(error)=>{
         
         });
 

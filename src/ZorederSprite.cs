@@ -25,10 +25,10 @@ public class ZorederSprite : MonoBehaviour {
             // Only the absolute value counts; the foot point always sits below the pivot.
             OffsetY *= -1;
         }
-        var pospos = new Vector2(transform.position.x, transform.position.y - OffsetY);
+        var footPos = new Vector2(transform.position.x, transform.position.y - OffsetY);
         // Screen pixels become the sorting order directly, so the value range grows with screen
         // height.
-        int layer =  (int) cam.WorldToScreenPoint(pospos).y;
+        int layer =  (int) cam.WorldToScreenPoint(footPos).y;
         if (flip)
         {
             layer = Screen.height - layer;

@@ -71,9 +71,9 @@ public class manager_position : MonoBehaviour {
                         string ID = r.GetAttribute("id");
                         if(ID==tagID)
                         {
-                        int myPos = int.Parse(r.GetAttribute("pos"));
+                        int slot = int.Parse(r.GetAttribute("pos"));
                         Vector2 newPos = new Vector2(float.Parse(r.GetAttribute("x"), CultureInfo.InvariantCulture), float.Parse(r.GetAttribute("y"), CultureInfo.InvariantCulture));
-                        pos[myPos] = newPos;
+                        pos[slot] = newPos;
                   }
 
                   }
