@@ -18,10 +18,8 @@ public class base64 : MonoBehaviour
     public Sprite FromBase64(string st)
     {
 
-        var stringData = st;
-
         // Create Buffer from String Data
-        byte[] data = Convert.FromBase64String(stringData);
+        byte[] data = Convert.FromBase64String(st);
 
         // The 1x1 size is only a starting point; LoadImage resizes the texture to the decoded
         // image.
