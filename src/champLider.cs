@@ -89,8 +89,8 @@ public class champLider : MonoBehaviour
 
         if (noadded == false)
         {
-            PhotoСache.OnLoadSprite += OnLoadSprite;
-            PhotoСache.GetPhoto(this.login);
+            PhotoCache.OnLoadSprite += OnLoadSprite;
+            PhotoCache.GetPhoto(this.login);
         }
     }
 
@@ -98,17 +98,17 @@ public class champLider : MonoBehaviour
     {
         // OnLoadSprite is a shared event raised for every photo, so each row filters by its own
         // login.
-        PhotoСache.OnLoadSprite += OnLoadSprite;
-        PhotoСache.GetPhoto(this.login);
+        PhotoCache.OnLoadSprite += OnLoadSprite;
+        PhotoCache.GetPhoto(this.login);
     }
 
-    void OnLoadSprite(PhotoСache.Photo photoUser)
+    void OnLoadSprite(PhotoCache.Photo photoUser)
     {
         if (photoUser.UserLogin == this.login)
         {
             // Unsubscribes on its own photo only, so replies for other logins keep the row
             // listening.
-            PhotoСache.OnLoadSprite -= OnLoadSprite;
+            PhotoCache.OnLoadSprite -= OnLoadSprite;
             if (photoUser.UserSp != null)
                 photo.sprite = photoUser.UserSp;
         }
@@ -117,7 +117,7 @@ public class champLider : MonoBehaviour
     void OnDestroy()
     {
         // Guards against a callback to a destroyed row if its photo never arrived.
-        PhotoСache.OnLoadSprite -= OnLoadSprite;
+        PhotoCache.OnLoadSprite -= OnLoadSprite;
     }
 
     // Update is called once per frame

@@ -58,18 +58,18 @@ public class chatMessage : MonoBehaviour {
     /// </summary>
     public void LoadPhoto()
     {
-        PhotoСache.OnLoadSprite -= OnLoadSprite;
-        PhotoСache.OnLoadSprite += OnLoadSprite;
-        PhotoСache.GetPhoto(this.login);
+        PhotoCache.OnLoadSprite -= OnLoadSprite;
+        PhotoCache.OnLoadSprite += OnLoadSprite;
+        PhotoCache.GetPhoto(this.login);
     }
 
-    void OnLoadSprite(PhotoСache.Photo photoUser)
+    void OnLoadSprite(PhotoCache.Photo photoUser)
     {
         // Every bubble receives every photo event, so each keeps only its own login's photo and
         // stops listening once it arrives.
         if (photoUser.UserLogin == this.login)
         {
-            PhotoСache.OnLoadSprite -= OnLoadSprite;
+            PhotoCache.OnLoadSprite -= OnLoadSprite;
             if (photoUser.UserSp != null)
             {                
                 userIco.sprite = photoUser.UserSp;
@@ -79,7 +79,7 @@ public class chatMessage : MonoBehaviour {
 
     void OnDestroy()
     {
-        PhotoСache.OnLoadSprite -= OnLoadSprite;
+        PhotoCache.OnLoadSprite -= OnLoadSprite;
     }
 
     /// <summary>

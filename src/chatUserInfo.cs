@@ -106,7 +106,7 @@ public class chatUserInfo : MonoBehaviour {
 		if (mt.fox != null){
 			mt.fox.OnGetUserStat -= OnGetUserStat;			
 		}
-		PhotoСache.OnLoadSprite 	   -= OnLoadSprite;
+		PhotoCache.OnLoadSprite 	   -= OnLoadSprite;
 		show = false;
 	}
 	
@@ -141,17 +141,17 @@ public class chatUserInfo : MonoBehaviour {
 	}
 	
 	public void LoadPhoto(){
-		PhotoСache.OnLoadSprite 	   -= OnLoadSprite;
-		PhotoСache.OnLoadSprite 	   += OnLoadSprite;
+		PhotoCache.OnLoadSprite 	   -= OnLoadSprite;
+		PhotoCache.OnLoadSprite 	   += OnLoadSprite;
 		
-		PhotoСache.GetPhoto(login);
+		PhotoCache.GetPhoto(login);
 	}
 	
-	void OnLoadSprite(PhotoСache.Photo photoUser){
+	void OnLoadSprite(PhotoCache.Photo photoUser){
 		// The cache raises this for every photo it loads, so only a photo for the current login is
 		// used. Unsubscribing then stops later loads from replacing it.
 		if (photoUser.UserLogin == login){
-			PhotoСache.OnLoadSprite 	   -= OnLoadSprite;
+			PhotoCache.OnLoadSprite 	   -= OnLoadSprite;
 			if (photoUser.UserSp != null){
 				photo.sprite = photoUser.UserSp;
 			}

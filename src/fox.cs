@@ -655,12 +655,12 @@ public class fox : MonoBehaviour
                     if (isLoad)
                     {
                         mt.user2.ico = mt.CreateSpriteFromTexture(tex);
-                        PhotoСache.AddPhoto(login, mt.CreateSpriteFromTexture(tex));
+                        PhotoCache.AddPhoto(login, mt.CreateSpriteFromTexture(tex));
                     }
                 }
                 else
                 {
-                    PhotoСache.AddPhoto(login, null);
+                    PhotoCache.AddPhoto(login, null);
                 }
             }
             else
@@ -678,11 +678,11 @@ public class fox : MonoBehaviour
                 bool isLoad = tex.LoadImage(data.GetByteArray("photo").Bytes);
                 if (isLoad)
                 {
-                    PhotoСache.AddPhoto(gLogin, mt.CreateSpriteFromTexture(tex));
+                    PhotoCache.AddPhoto(gLogin, mt.CreateSpriteFromTexture(tex));
                 }
                 else
                 {
-                    PhotoСache.AddPhoto(gLogin, null);
+                    PhotoCache.AddPhoto(gLogin, null);
                 }
             }
         }

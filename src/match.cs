@@ -26,7 +26,7 @@ public class match : MonoBehaviour {
 		state.text = text;
 	}
 
-	public void SetConneсеt () {
+	public void SetConnected () {
 		connected.SetActive(true);
 	}
 

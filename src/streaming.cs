@@ -74,7 +74,7 @@ public class streaming : MonoBehaviour {
 				if (mt.mscript.matc.gameObject.activeSelf) {
 					mt.mscript.matc.ResetState();
 					mt.mscript.matc.SetConnState(loc.get("prepare"));
-					mt.mscript.matc.SetConneсеt();
+					mt.mscript.matc.SetConnected();
 					mt.SetUser2("Guest", string.Empty, 1, 0, 0, 0, 0, 0,1,manager_skin.etype.easy.ToString(),"bot");	
 					mt.player=mt.eplayer.player1;
 					mt.mscript.SetIco2();
@@ -167,7 +167,7 @@ public class streaming : MonoBehaviour {
 				if (mt.mscript.matc.gameObject.activeSelf) {
 					mt.mscript.matc.ResetState();
 					mt.mscript.matc.SetConnState(loc.get("prepare"));
-					mt.mscript.matc.SetConneсеt();
+					mt.mscript.matc.SetConnected();
 					mt.SetUser2("Guest", string.Empty, 1, 0, 0, 0, 0, 0,1,manager_skin.etype.easy.ToString(),"bot");	
 					mt.player=mt.eplayer.player1;
 					mt.mscript.SetIco2();
@@ -277,7 +277,7 @@ public class streaming : MonoBehaviour {
 						if((mt.mode == gameModes.emodes.champ && !mt.mscript.matc.isLoser) || (mt.fmode == gameModes.emodes.champ && !mt.mscript.matc.isLoser)){
 							mt.mscript.matc.ResetState();
 							mt.mscript.matc.SetConnState(loc.get("prepare"));
-							mt.mscript.matc.SetConneсеt();
+							mt.mscript.matc.SetConnected();
 						}
 					}
 					
@@ -1132,7 +1132,7 @@ public class streaming : MonoBehaviour {
 								if (mt.mscript.matc.gameObject.activeSelf) {
 									mt.mscript.matc.ResetState();
 									mt.mscript.matc.SetConnState(loc.get("prepare"));
-									mt.mscript.matc.SetConneсеt();
+									mt.mscript.matc.SetConnected();
 									mt.SetUser2("Guest", string.Empty, 1, 0, 0, 0, 0, 0,1,manager_skin.etype.easy.ToString(),"bot");	
 									mt.player=mt.eplayer.player1;
 									mt.mscript.SetIco2();
@@ -1273,7 +1273,7 @@ public class streaming : MonoBehaviour {
 							
 							mt.mscript.matc.ResetState();
 							mt.mscript.matc.SetConnState(loc.get("prepare"));
-							mt.mscript.matc.SetConneсеt();
+							mt.mscript.matc.SetConnected();
 							
 							mt.mode=gameModes.emodes.ai;
 							mt.player=mt.eplayer.player1;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Players' photos by login. A photo not held yet is asked of the server; fox hands the reply to
 /// AddPhoto.
 /// </summary>
-public static class PhotoСache
+public static class PhotoCache
 {
     public class Photo
     {
