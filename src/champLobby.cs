@@ -168,7 +168,7 @@ public class champLobby : MonoBehaviour
 
     private void GetOnline()
     {
-        fox.getRaitingChamp2V(mt.champIDOpen);
+        fox.getRaitingChampV2(mt.champIDOpen);
         fox.GetScoreChamp(0);
     }
 

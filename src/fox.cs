@@ -144,7 +144,7 @@ public class fox : MonoBehaviour
             SaveActionSaveList();
         }
     }
-    public static void RemoveToActionSaveList(SFSObject item)
+    public static void RemoveFromActionSaveList(SFSObject item)
     {
         ActionSaveList.Remove(item);
         ActionSaveListBytes.Clear();
@@ -177,7 +177,7 @@ public class fox : MonoBehaviour
         }
     }
 
-    public static void RemoveToActionSaveListGems(SFSObject item)
+    public static void RemoveFromActionSaveListGems(SFSObject item)
     {
         ActionSaveListGems.Remove(item);
         ActionSaveListBytesGems.Clear();
@@ -602,7 +602,7 @@ public class fox : MonoBehaviour
                             if (confirmedItem != null)
                             {
                                 print("Удалена запись: " + packid);
-                                fox.RemoveToActionSaveList(confirmedItem);
+                                fox.RemoveFromActionSaveList(confirmedItem);
                                 syncTimeSyncData = Time.time;
                             }
                         }
@@ -625,7 +625,7 @@ public class fox : MonoBehaviour
                         if (confirmedItem != null)
                         {
                             print("Удалена запись: " + packid);
-                            fox.RemoveToActionSaveList(confirmedItem);
+                            fox.RemoveFromActionSaveList(confirmedItem);
                             syncTimeSyncData = Time.time;
                         }
                     }
@@ -1193,7 +1193,7 @@ public class fox : MonoBehaviour
         }
     }
 
-    public static void getRaitingChamp2V(int id)
+    public static void getRaitingChampV2(int id)
     {
         if (smartFox != null)
         {
@@ -1605,7 +1605,7 @@ public class fox : MonoBehaviour
         if (smartFox != null && mt.online == true)
         {
             smartFox.Send(new ExtensionRequest("UpdateSaveData", item));
-            RemoveToActionSaveList(item);
+            RemoveFromActionSaveList(item);
         }
     }
 
@@ -1622,7 +1622,7 @@ public class fox : MonoBehaviour
         if (smartFox != null && mt.online == true)
         {
             smartFox.Send(new ExtensionRequest("setGems", item));
-            RemoveToActionSaveListGems(item);
+            RemoveFromActionSaveListGems(item);
         }
     }
 
